@@ -45,6 +45,15 @@ public class GammaScreenUI : MonoBehaviour
         blackPanel.gameObject.SetActive(false);
     }
 
+    /// <summary>
+    /// The gamma slider's handler. The stored value is what the main menu and every later scene
+    /// put into Color Grading's gamma offset.
+    /// </summary>
+    public void OnGammaValueChange(float value)
+    {
+        PlayerPrefs.SetFloat("GammaCorrection", value);
+    }
+
     public void Back()
     {
         StartCoroutine(_Back());

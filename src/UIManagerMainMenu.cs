@@ -79,7 +79,7 @@ public class UIManagerMainMenu : MonoBehaviour
         volume.profile.TryGetSettings(out colorGrading);
         // The stored gamma goes into the w component, which Color Grading uses as the overall
         // gamma offset. GetFloat returns 0 when the key is missing, leaving that offset neutral.
-        colorGrading.gamma.value = new Vector4(colorGrading.gamma.value.x, colorGrading.gamma.value.y, colorGrading.gamma.value.x, PlayerPrefs.GetFloat("GammaCorrection"));
+        colorGrading.gamma.value = new Vector4(colorGrading.gamma.value.x, colorGrading.gamma.value.y, colorGrading.gamma.value.z, PlayerPrefs.GetFloat("GammaCorrection"));
         // When another scene sets OpenOptions to 1 before returning here, the menu opens straight
         // on the options panel. Panels, overlay and camera are snapped rather than tweened, so the
         // player sees no slide-in.
@@ -323,8 +323,7 @@ public class UIManagerMainMenu : MonoBehaviour
         SceneManager.LoadScene("Watchtower");
     }
     /// <summary>
-    /// This chapter loads its own intro scene and gives the flashlight and spray in hand instead of
-    /// setting FromMenu.
+    /// This chapter loads its own intro scene and gives the flashlight and spray in hand.
     /// </summary>
     public void LoadSeq4()
     {
@@ -332,6 +331,7 @@ public class UIManagerMainMenu : MonoBehaviour
         PlayerPrefs.SetInt("InHandFlashlight", 1);
         PlayerPrefs.SetInt("InHandSpray", 1);
         PlayerPrefs.SetInt("StartSeq", 4);
+        PlayerPrefs.SetInt("FromMenu", 1);
         SceneManager.LoadScene("Seq 4 Intro");
     }
     public void LoadSomethingStrange()
