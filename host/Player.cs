@@ -40,14 +40,34 @@ namespace Host
                 Engine.RunInitializers(typeof(IntroManager).Assembly, typeof(Engine).Assembly);
             }
             SceneManager.builder = Build;
+            // The platform's object, kept across scenes, that achievements go through.
+            var steam = new GameObject("SteamManager") { tag = "SteamManager" };
+            steam.AddComponent<steamAch>();
+            UnityEngine.Object.DontDestroyOnLoad(steam);
             SceneManager.Load(firstScene);
+            Flush();
             Check();
         }
 
+        readonly HashSet<string> logged = new HashSet<string>();
+        int repeats;
+
+        /// <summary>
+        /// Every line is kept; a log line that the game already printed during this input line is
+        /// only counted, as the game logs some lines every frame.
+        /// </summary>
         void Show(string line)
         {
             Lines.Add(line);
+            if (line.StartsWith("[log] ") && !logged.Add(line)) { repeats++; return; }
             print?.Invoke(line);
+        }
+
+        void Flush()
+        {
+            if (repeats > 0) print?.Invoke($"[host] ({repeats} repeated log line{(repeats > 1 ? "s" : "")} not shown)");
+            repeats = 0;
+            logged.Clear();
         }
 
         bool Build(string name)
@@ -111,6 +131,7 @@ namespace Host
                 case "quit": Ended = true; break;
                 default: throw new ArgumentException($"unknown input \"{verb}\"");
             }
+            Flush();
             Check();
         }
 

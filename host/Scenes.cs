@@ -28,7 +28,8 @@ namespace Host
         // ---- helpers ----
         public static T Make<T>(string name, bool active = true, Transform parent = null) where T : Component
         {
-            var g = new GameObject(name);
+            // Like a placeholder, a scene object has whatever engine part its scripts ask for.
+            var g = new GameObject(name) { isPlaceholder = true };
             if (parent != null) g.transform.SetParent(parent, false);
             g.SetActive(active);
             return g.GetComponent<T>() ?? g.AddComponent<T>();

@@ -289,7 +289,7 @@ public class Binoculars : MonoBehaviour
 
         if (GameManager.instance.watchTowerManager.seq != WatchTowerManager.Seq.Seq8 || !GameManager.instance.watchTowerManager.seq8CultSeen)
         {
-            GameManager.instance.uIManager.controlsText.text = CYDARIALocalizedText.GetLocalizedText(
+            GameManager.instance.uIManager.controlsText.text = F2FLocalizedText.GetLocalizedText(
         "ep4_controls",
         "Zoom");
         }
@@ -334,7 +334,7 @@ public class Binoculars : MonoBehaviour
         inTransition = false;
         if (GameManager.instance.watchTowerManager.seq != WatchTowerManager.Seq.Seq8 || !GameManager.instance.watchTowerManager.seq8CultSeen)
         {
-            GameManager.instance.uIManager.controlsText.text = CYDARIALocalizedText.GetLocalizedText(
+            GameManager.instance.uIManager.controlsText.text = F2FLocalizedText.GetLocalizedText(
         "ep4_controls",
         "BinocularsUse");
         }

@@ -521,7 +521,7 @@ public class ComputerManager : MonoBehaviour
         {
             // Only these sequences go through boot and login. Every other sequence falls through
             // to the desktop setup below.
-            if(GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq0 || 
+            if(GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq1 || 
                 GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq2 ||
                 GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq5 || 
                 GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq8 )
@@ -756,7 +756,7 @@ public class ComputerManager : MonoBehaviour
 
 
         //****************************************Check for thr corrent value**************************************
-        if(GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq0)
+        if(GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq1)
         {
             // Exact string comparison with ToString of the expected value, so an entry with extra
             // zeros or spaces counts as wrong.
@@ -809,7 +809,7 @@ public class ComputerManager : MonoBehaviour
         {
             GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs", "RightWeatherCondition"));
         }
-        else if (GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq0)
+        else if (GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq1)
         {
 
             inputname.text = reportedBy.text;
@@ -855,7 +855,7 @@ public class ComputerManager : MonoBehaviour
         {
             
             //Start the Connor radios
-            if (GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq0)
+            if (GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq1)
             {
                 GameManager.instance.watchTowerManager.reportDone = true;
                 GameManager.instance.watchTowerManager.ConversationConnorFinal();
@@ -888,7 +888,7 @@ public class ComputerManager : MonoBehaviour
             yield return new WaitForSeconds(.3f);
 
             //Show Sheets of the days
-            if (GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq0)
+            if (GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq1)
             {
                 OpenSheetsWindow();
             }
@@ -908,7 +908,7 @@ public class ComputerManager : MonoBehaviour
         yield return new WaitForSeconds(8f);
 
         //Its just a visual effect to fill the items of 8th row of the sheets of seq1
-        if (GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq0)
+        if (GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq1)
         {
             // Runs 8 s after submit, and only if the sheets window is still open and the submit
             // was valid. It swaps the blank row for the filled one.
@@ -945,7 +945,7 @@ public class ComputerManager : MonoBehaviour
 
         // Once a sequence's report is filed, reopening the form shows that sequence's sheet
         // instead.
-        if (GameManager.instance.watchTowerManager.reportDone && GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq0)
+        if (GameManager.instance.watchTowerManager.reportDone && GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq1)
         {
             OpenSheetsWindow();
             return;
@@ -963,7 +963,7 @@ public class ComputerManager : MonoBehaviour
             return;
         }
 
-        if (GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq0)
+        if (GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq1)
         {
             formDate.text = "6/11/2002\u200B";
             formTime.text = "11:32 pm\u200B";
@@ -989,9 +989,9 @@ public class ComputerManager : MonoBehaviour
         formWindow.transform.DOScale(1, .2f);
 
 
-        // The first radio conversation starts only on the first form open in Seq0. canGetup is
+        // The first radio conversation starts only on the first form open in Seq1. canGetup is
         // cleared so the player stays at the desk for it.
-        if (GameManager.instance.watchTowerManager.firstRadioConversationDone == false && GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq0)
+        if (GameManager.instance.watchTowerManager.firstRadioConversationDone == false && GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq1)
         {
             GameManager.instance.watchTowerManager.firstRadioConversationDone = true;
             GameManager.instance.watchTowerManager.ConversationConnor();

@@ -216,7 +216,7 @@ public class FoodTray : MonoBehaviour
 
         if (itemsConsumed == 1)
         {
-            GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs", "WhileBeforeMeal"));
+            GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs", "WhileBeforeMeal"));
         }
         else if (itemsConsumed == 2)
         {

@@ -86,7 +86,7 @@ public class GameManager : MonoBehaviour
 
         if (SceneManager.GetActiveScene().name == "First Scene")
         {
-            instance.uIManager.controlsText.text = CYDARIALocalizedText.GetLocalizedText("ep4_controls", "WASDtoDrive");
+            instance.uIManager.controlsText.text = F2FLocalizedText.GetLocalizedText("ep4_controls", "WASDtoDrive");
             StartCoroutine(uIManager.FadeIn());
         }
         else if (SceneManager.GetActiveScene().name == "Trail Start")
@@ -169,6 +169,6 @@ public class GameManager : MonoBehaviour
     }
     public void WentBack2()
     {
-        subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs", "SecondGuess"), 5f);
+        subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs", "SecondGuess"), 5f);
     }
 }

@@ -325,14 +325,14 @@ public class RVController : MonoBehaviour
 							if(isDoorOpen)
 							{
 								if(Random.Range(0,2) == 0)
-									GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","doorOpen1"), 5f);
+									GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","doorOpen1"), 5f);
 								else	
-									GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","doorOpen2"), 5f);
+									GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","doorOpen2"), 5f);
 							}
 							else
 							{
 								if(bagOutsideRV)
-									GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","BagOutside"), 5f);
+									GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","BagOutside"), 5f);
 								else
 									StartCoroutine(GameManager.instance.uIManager.FadeToDrive());
 							}
@@ -463,7 +463,7 @@ public class RVController : MonoBehaviour
 				if((frontLeft.rpm + frontRight.rpm)/2 < 10 && (frontLeft.rpm + frontRight.rpm)/2 > -10 )
 				{
 					rvState = RVState.StoppedRV;
-					GameManager.instance.uIManager.controlsText.text = CYDARIALocalizedText.GetLocalizedText("ep4_controls","GetUp");
+					GameManager.instance.uIManager.controlsText.text = F2FLocalizedText.GetLocalizedText("ep4_controls","GetUp");
 					getUpTextOn = true;
 				}
 
@@ -556,7 +556,7 @@ public class RVController : MonoBehaviour
 				if((frontLeft.rpm + frontRight.rpm)/2 < 10 && (frontLeft.rpm + frontRight.rpm)/2 > -10 )
 				{
 					rvState = RVState.StoppedRV;
-					GameManager.instance.uIManager.controlsText.text = CYDARIALocalizedText.GetLocalizedText("ep4_controls","GetUp");
+					GameManager.instance.uIManager.controlsText.text = F2FLocalizedText.GetLocalizedText("ep4_controls","GetUp");
 					getUpTextOn = true;
 				}
 
@@ -940,13 +940,13 @@ public class RVController : MonoBehaviour
 	}
 	public IEnumerator _MissedDiner()
 	{
-		GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","MissedDiner"));
+		GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","MissedDiner"));
 		yield return new WaitForSeconds(20);
 		// The 20 s follow-up subtitle appears only if the RV is still slowed down, that is, the
 		// player has not yet come back to the stop.
 		if(rvSlowDown)
 		{
-			GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","GrabFood"));
+			GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","GrabFood"));
 		}
 	}
 	public void MissedTrail()
@@ -955,11 +955,11 @@ public class RVController : MonoBehaviour
 	}
 	public IEnumerator _MissedTrail()
 	{
-		GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","MissedTrail"));
+		GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","MissedTrail"));
 		yield return new WaitForSeconds(20);
 		if(rvSlowDown)
 		{
-			GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","DriveBack"));
+			GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","DriveBack"));
 		}
 	}
 
@@ -980,7 +980,7 @@ public class RVController : MonoBehaviour
 		// toward the target and zoom to 40.
 		drivingCam.enabled = false;
 		fov.enabled = false;
-		GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","GetFood"));
+		GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","GetFood"));
 		float timer = 0;
 		while(timer < 3)
 		{
@@ -1011,7 +1011,7 @@ public class RVController : MonoBehaviour
 
 	public void LooseJobSub()
 	{
-		GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","IWasGoingToLoose"));
+		GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","IWasGoingToLoose"));
 	}
 	public void LookAtTrailGate()
 	{
@@ -1045,7 +1045,7 @@ public class RVController : MonoBehaviour
 	}
 	public void LookAtParking()
 	{
-		GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","LookAtParking"));
+		GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","LookAtParking"));
 	}
 
 	public void EnterDestination()
@@ -1063,7 +1063,7 @@ public class RVController : MonoBehaviour
 		// A jammed door only plays the jam sound and subtitle; isBathroomDoorOpen stays unchanged.
 		if(bathroomDoorJammed)
 		{
-			GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","DoorJammed"));
+			GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","DoorJammed"));
 			bathroomDoorJammedAS.Play();
 			return;
 		}

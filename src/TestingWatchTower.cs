@@ -64,12 +64,14 @@ public class TestingWatchTower : MonoBehaviour
     /// Start only places the player and items and resets the pickup state. Story and lighting state
     /// is applied one frame later in Update. Nothing happens when inTestMode is false.
     /// </summary>
+    // Assigned in Awake, because WatchTowerManager's Start and CultistSeq8's Awake read it.
+    private void Awake()
+    {
+        instance = this;
+    }
+
     private void Start()
     {
-        // The singleton is assigned in Start, not Awake, so any code that reads it from Awake, or
-        // from a Start that runs earlier, sees null.
-        instance = this;
-
         if (inTestMode)
         {
             oneFrameLater = false;

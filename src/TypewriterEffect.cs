@@ -6,6 +6,7 @@ using UnityEngine;
 /// Types out the intro title one character at a time, then tells the IntroManager that the title
 /// is done so the story texts can follow.
 /// </summary>
+[RequireComponent(typeof(TextMeshProUGUI))]
 public class TypewriterEffect : MonoBehaviour
 {
     public float timeBetweenChars = 0.08f;

@@ -1141,8 +1141,8 @@ public class UIManager : MonoBehaviour {
 
         yield return new WaitForSeconds(1f);
 
-        // The first-visit subtitle appears 1 s after the reveal, once only, and only during Seq0.
-        if(GameManager.instance.watchTowerManager.computerFirstTime && GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq0) {
+        // The first-visit subtitle appears 1 s after the reveal, once only, and only during Seq1.
+        if(GameManager.instance.watchTowerManager.computerFirstTime && GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq1) {
             GameManager.instance.watchTowerManager.computerFirstTime = false;
 
             GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs", "Seq1Radio"), 7f);

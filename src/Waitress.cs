@@ -587,7 +587,7 @@ public class Waitress : MonoBehaviour
 
             if (!GameManager.instance.dinerManager.playerPeed)
             {
-                GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs","HabitPee"), 5, 3f);
+                GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs","HabitPee"), 5, 3f);
 
                 StartCoroutine(GameManager.instance.dinerManager._PeeSub());
             }
@@ -653,8 +653,8 @@ public class Waitress : MonoBehaviour
             StartRandomWalk();
             GameManager.instance.dinerManager.playerLockedToSeat = false;
             GameManager.instance.dinerManager.dinerDone = true;
-            GameManager.instance.uIManager.controlsText.text = CYDARIALocalizedText.GetLocalizedText("ep4_controls", "GetUp");
-            StartCoroutine(GameManager.instance.uIManager.HideControlsIn(5f, CYDARIALocalizedText.GetLocalizedText("ep4_controls", "GetUp")));
+            GameManager.instance.uIManager.controlsText.text = F2FLocalizedText.GetLocalizedText("ep4_controls", "GetUp");
+            StartCoroutine(GameManager.instance.uIManager.HideControlsIn(5f, F2FLocalizedText.GetLocalizedText("ep4_controls", "GetUp")));
         }
         UpdateHeadRig(head1, 0, 0.25f);//trackingA
         UpdateHeadRig(head2, 0, 1);//trackingB

@@ -5,12 +5,6 @@ using DG.Tweening;
 public partial class WatchTowerManager : MonoBehaviour
 {
     /// <summary>
-    /// The tower area the player is in. Each chapter start sets it to match where the player
-    /// spawns.
-    /// </summary>
-    public enum State { InBed, OutsideUpstairs, InsideUpstairs, OutsideDownstairs, InsideDownstairs};
-
-    /// <summary>
     /// Puts the tower into the chapter-two night layout: the player is in bed, blinds are closed,
     /// the stove is lit, the generator is running and the 3AM taskbar is shown. Every flag and
     /// object is set outright so the result does not depend on what the previous chapter left

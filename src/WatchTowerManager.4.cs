@@ -15,7 +15,7 @@ public partial class WatchTowerManager : MonoBehaviour
         // Each state branch raises its own ray from the mouse position. The ray is limited to 20
         // units and the layerMask, and each interaction then applies its own tighter distance
         // check.
-        if (state == State.Outside)
+        if (state == State.OutsideDownstairs)
         {
             
             RaycastHit hit;
@@ -29,12 +29,12 @@ public partial class WatchTowerManager : MonoBehaviour
                     if (!GameManager.instance.uIManager.inTransition)
                     {
                                             // The generator only reacts while it is off. In stage
-                                            // None it always starts. In Seq7 it starts only with
+                                            // Seq1 it always starts. In Seq7 it starts only with
                                             // gas in hand. In any other stage the click does
                                             // nothing.
                                             if (hit.collider.gameObject == generator && hit.distance < 1.8f && !isGeneratorOn)
                                             {
-                                                if (seq == Seq.None)
+                                                if (seq == Seq.Seq1)
                                                 {
                                                     StartCoroutine(GameManager.instance.uIManager.FadeStartGenerator());
                                                     // Untagging the generator after the first start
@@ -679,7 +679,7 @@ public partial class WatchTowerManager : MonoBehaviour
                                                 // come on. In the other stages only the middle light
                                                 // comes on, at lightIntensity, and the tube stays
                                                 // off.
-                                                if (seq == Seq.None || seq == Seq.Seq3 || seq == Seq.Seq4 || seq == Seq.Seq6 || seq == Seq.Seq7)
+                                                if (seq == Seq.Seq1 || seq == Seq.Seq3 || seq == Seq.Seq4 || seq == Seq.Seq6 || seq == Seq.Seq7)
                                                 {
                                                     middleLight.SetActive(true);
                                                     tubeLight.SetActive(true);
@@ -711,10 +711,10 @@ public partial class WatchTowerManager : MonoBehaviour
 
                                 else if (hit.collider.gameObject == stoveDoor && hit.distance < 1.8f)
                                 {
-                                    // The first stove click in stage None plays the firewood
+                                    // The first stove click in stage Seq1 plays the firewood
                                     // conversation once. It does not return, so the same click
                                     // also opens the stove.
-                                    if (toTriggerStoveConvo && seq == Seq.None && !stoveConvoDone)
+                                    if (toTriggerStoveConvo && seq == Seq.Seq1 && !stoveConvoDone)
                                     {
                                         GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs", "NoFirewood"));
                                         toTriggerStoveConvo = false;
@@ -768,7 +768,7 @@ public partial class WatchTowerManager : MonoBehaviour
 
                                 else if (hit.collider.gameObject == bed && hit.distance < 1.8f && !GameManager.instance.uIManager.inTransition)
                                 {
-                                    if (seq == Seq.None)
+                                    if (seq == Seq.Seq1)
                                     {
 
                                         // The bed checks run in order, and only the first unmet
@@ -1009,7 +1009,7 @@ public partial class WatchTowerManager : MonoBehaviour
 
                                     // The temperature is read per stage and shown with °F
                                     // appended. Stages after Seq6 show nothing.
-                                    if (seq == Seq.None)
+                                    if (seq == Seq.Seq1)
                                     {
                                         GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs", "CheckTemp") + " " + seq1Temp.ToString() + "°F");
                                     }
@@ -1066,9 +1066,9 @@ public partial class WatchTowerManager : MonoBehaviour
 
                                 else if (hit.collider.gameObject == osborneFireFinder.gameObject && hit.distance < 1.8f)
                                 {
-                                    // The fire-finder lines play only in stage None. Other stages
+                                    // The fire-finder lines play only in stage Seq1. Other stages
                                     // ignore the click.
-                                    if (seq == Seq.None)
+                                    if (seq == Seq.Seq1)
                                     {
                                         StartCoroutine(OsborneSubs());
                                     }
@@ -1083,7 +1083,7 @@ public partial class WatchTowerManager : MonoBehaviour
             // not. It only shows or hides the bed prompt. In these early stages the prompt offers
             // just sleeping. In every other stage the block below adds right-click hiding under
             // the bed.
-            if (seq == Seq.None || seq == Seq.Seq2 || seq == Seq.Seq3 || seq == Seq.Seq4)
+            if (seq == Seq.Seq1 || seq == Seq.Seq2 || seq == Seq.Seq3 || seq == Seq.Seq4)
             {
                         // Bed controls
                         if (Physics.Raycast(ray, out hit, 20f, layerMask))
@@ -1143,7 +1143,7 @@ public partial class WatchTowerManager : MonoBehaviour
                                 GameManager.instance.uIManager.controlsText.text = F2FLocalizedText.GetLocalizedText("ep4_controls", "SleepHide");
                                 // Right-click is read here, inside the hover block. Hiding under
                                 // the bed therefore needs the ray on the bed within 1.8 units, in
-                                // stages outside None, Seq2, Seq3 and Seq4.
+                                // stages outside Seq1, Seq2, Seq3 and Seq4.
                                 if (GameManager.instance.inputHandler.mouseRightClickDown)
                                 {
                                     // inTransition is set before the coroutine starts so that

@@ -237,7 +237,7 @@ public partial class WatchTowerManager : MonoBehaviour
 		if (seq5TriggerJumpScareWhenLook && seq5cultistOnScreen && cultist.area != Cultist.Area.A && cultist.area != Cultist.Area.F)
 		{
 			seq5TriggerJumpScareWhenLook = false;
-			if (cultist.state == Cultist.State.StandAtXPoint)
+			if (cultist.state == Cultist.State.Hiding)
 			{
 				HuntTriggeredNear();
 			}
@@ -337,7 +337,7 @@ public partial class WatchTowerManager : MonoBehaviour
 			StartCoroutine(GameManager.instance.uIManager.FadeToFPSFromBino());
 			seq6CanGetOff = false;
 		}
-		if (state == State.Outside)
+		if (state == State.OutsideDownstairs)
 		{
 			Vector3 vector = GameManager.instance.fpCamera.WorldToViewportPoint(badGuySeq6.viewPoint.position);
 			seq6BadGuyOnScreen = (vector.z > 0f && vector.x > 0f && vector.x < 1f && vector.y > 0f && vector.y < 1f);
@@ -486,7 +486,7 @@ public partial class WatchTowerManager : MonoBehaviour
 			Vector3 vector3 = GameManager.instance.fpCamera.WorldToViewportPoint(cultistSeq8.transform.position + Vector3.up * 1.4f);
 			Debug.DrawLine(cultistSeq8.transform.position, cultistSeq8.transform.position + Vector3.up * 1.4f, Color.red);
 			bool flag2 = vector3.z > 0f && vector3.x > 0f && vector3.x < 1f && vector3.y > 0f && vector3.y < 1f;
-			if ((state == State.OutsideUpstairs || state == State.Outside) && !portaPotty.playerHiddenInside)
+			if ((state == State.OutsideUpstairs || state == State.OutsideDownstairs) && !portaPotty.playerHiddenInside)
 			{
 				// On any area other than F, a sighting or an active chase triggers only when the
 				// player's area enum matches the cultist's. This depends on Seq8Area and
@@ -524,7 +524,7 @@ public partial class WatchTowerManager : MonoBehaviour
 					cultistSeq8.UpdateHeadRig(cultistSeq8.head, 1f, 0.1f);
 				}
 			}
-			else if (state == State.Outside && portaPotty.playerHiddenInside)
+			else if (state == State.OutsideDownstairs && portaPotty.playerHiddenInside)
 			{
 				// While hidden in the porta potty, the player is caught only by shouting while the
 				// cultist is in area J.

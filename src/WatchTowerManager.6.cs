@@ -24,7 +24,7 @@ public partial class WatchTowerManager : MonoBehaviour
                 // Because && binds tighter than ||, this reads as (walking and Idle) or
                 // hidingAroundCorner. A cultist hiding around the corner therefore restarts
                 // walking whatever seq5CultistWalking is.
-                if (seq5CultistWalking && cultist.state == CultistAI.CultistState.Idle || cultist.hidingAroundCorner)
+                if (seq5CultistWalking && cultist.state == Cultist.State.Hiding || cultist.hidingAroundCorner)
                 {
                     if (!cultist.ritualDone)
                     {
@@ -221,7 +221,7 @@ public partial class WatchTowerManager : MonoBehaviour
         }
         else
         {
-            StartCoroutine(ShowOvenLockedSub());
+            StartCoroutine(ars());
         }
 
     }
@@ -415,7 +415,7 @@ public partial class WatchTowerManager : MonoBehaviour
 
     public void ConversationConnor()
     {
-        StartCoroutine(StartConnorConversation());
+        StartCoroutine(RadioStartAfterComputer());
     }
 
     public void ConversationConnorFinal()
@@ -423,7 +423,7 @@ public partial class WatchTowerManager : MonoBehaviour
         // The final conversation needs the fire lit. Otherwise the call does nothing.
         if (fireLit)
         {
-            StartCoroutine(StartConnorFinalConversation());
+            StartCoroutine(ReportDoneRadio());
         }
     }
 

@@ -420,7 +420,7 @@ public partial class WatchTowerManager : MonoBehaviour
 
     public void TriggerCultistWalkAround()
     {
-        StartCoroutine(CultistWalkAround());
+        StartCoroutine(WaitForCultistWalking());
     }
     public void HuntTriggered()
     {
@@ -806,7 +806,7 @@ public partial class WatchTowerManager : MonoBehaviour
     public void StartKnocking()
     {
         parkRangerViolinAS.Play();
-        StartCoroutine(Knocking());
+        StartCoroutine(ParkRangerArrives());
     }
     public IEnumerator StartParkRangerConvo()
     {

@@ -239,7 +239,7 @@ public partial class WatchTowerManager : MonoBehaviour
 
     public void PowerOut()
     {
-        StartCoroutine(PowerOutRoutine());
+        StartCoroutine(PowerOutSequence());
 
     }
 
@@ -370,7 +370,7 @@ public partial class WatchTowerManager : MonoBehaviour
     }
 
     public void Seq8CultistEnableAndLookAt(){
-        StartCoroutine(Seq8CultistEnableAndLookAtRoutine());
+        StartCoroutine(CultistNoticedSequence());
 
     }
 
@@ -688,13 +688,13 @@ public partial class WatchTowerManager : MonoBehaviour
     }
 
     public void LookAtCultist(float duration){
-        StartCoroutine(LookAtCultistRoutine(duration));
+        StartCoroutine(LookAtCultistFor(duration));
 
     }
 
     public void Seq8TriggerChase()
     {
-        StartCoroutine(Seq8TriggerChaseRoutine());
+        StartCoroutine(JumpscareChase());
     }
 
     public void StopChase()

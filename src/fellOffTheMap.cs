@@ -9,7 +9,7 @@ public class fellOffTheMap : MonoBehaviour
     {
         if(col.transform.tag == "Player")
         {
-            GameManager.instance.subtitle.ShowSubAndClose(CYDARIALocalizedText.GetLocalizedText("ep4_subs", "FellOffMap"));
+            GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs", "FellOffMap"));
         }
     }
 }

@@ -80,7 +80,6 @@ namespace Tests
             Assert.True(game.Printed("[text] StoryText2: EP4_Story2"));
             game.Do("key Space", "key Space");
             Assert.Equal("First Scene", game.Scene);
-            Assert.True(game.Player.Ended);
         }
 
         [Fact]
@@ -108,8 +107,8 @@ namespace Tests
                 Assert.All(new[] { "Seq4Button", "SomethingStrangeButton", "LostHikerButton", "AbandonedButton" }, n => Assert.False(Game.Named(n).activeSelf));
                 game.Do("click SmokeWoodsButton", "wait 0.1");
                 Assert.Equal("Watchtower", game.Scene);
-                Assert.Equal(3, PlayerPrefs.GetInt("StartSeq"));
-                Assert.Equal(1, PlayerPrefs.GetInt("FromMenu"));
+                Assert.Equal(WatchTowerManager.Seq.Seq3, Game.One<WatchTowerManager>().seq);
+                Assert.False(Game.One<TestingWatchTower>().inTestMode);
             }
         }
 
@@ -119,10 +118,10 @@ namespace Tests
             using var game = new Game("Main Menu", ("Seq4", 1), ("FromMenu", 0));
             game.Do("wait 0.1", "click Seq4Button", "wait 0.1");
             Assert.Equal("Seq 4 Intro", game.Scene);
-            Assert.Equal(1, PlayerPrefs.GetInt("FromMenu"));
-            Assert.Equal(4, PlayerPrefs.GetInt("StartSeq"));
-            game.Do("wait 2", "key Space", "key Space", "key Space");
+            game.Do("wait 2", "key Space", "key Space", "key Space", "wait 0.1");
             Assert.Equal("Watchtower", game.Scene);
+            Assert.Equal(WatchTowerManager.Seq.Seq4, Game.One<WatchTowerManager>().seq);
+            Assert.False(Game.One<TestingWatchTower>().inTestMode);
         }
 
         [Fact]

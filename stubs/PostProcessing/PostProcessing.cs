@@ -71,4 +71,4 @@ namespace UnityEngine.Rendering.PostProcessing
     public class PostProcessLayer : MonoBehaviour { }
 }
 
-namespace UnityEngine.PostProcessing { }
+namespace UnityEngine.PostProcessing { class PackageMarker { } }

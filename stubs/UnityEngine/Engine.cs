@@ -32,7 +32,9 @@ namespace UnityEngine
         {
             while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
             errors.Add(e);
-            Print("[exception] " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
+            // The first frame of the game's own code says where it threw.
+            var frames = e.StackTrace?.Split('\n').Select(l => l.Trim()) ?? Enumerable.Empty<string>();
+            Print("[exception] " + e.GetType().Name + ": " + e.Message + " " + (frames.FirstOrDefault(l => l.Contains("/src/")) ?? frames.FirstOrDefault()));
         }
 
         /// <summary>Clears everything: a new player run (the tests start each from here).</summary>

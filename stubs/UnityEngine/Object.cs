@@ -141,11 +141,28 @@ namespace UnityEngine
             return c;
         }
 
+        /// <summary>A blank object made for a reference the scene table left unset.</summary>
+        public bool isPlaceholder { get; set; }
+
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(Type t) => components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
+        public Component GetComponent(Type t) => components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c)) ?? Stand(t);
+        /// <summary>
+        /// A placeholder stands for a scene object nobody described: it has whatever engine part
+        /// (collider, renderer, audio...) the code asks it for, blank.
+        /// </summary>
+        Component Stand(Type t)
+        {
+            if (!isPlaceholder || destroyed || t.Assembly != typeof(GameObject).Assembly || !typeof(Component).IsAssignableFrom(t)) return null;
+            t = SceneManagement.Placeholders.Concrete(t);
+            return t == null || t.IsAbstract || t == typeof(Component) ? null : AddComponent(t);
+        }
         public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null && !(c is Object o && o == null); }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            var found = GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+            return found != null ? found : (T)(object)Stand(typeof(T));
+        }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();

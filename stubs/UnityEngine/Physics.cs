@@ -184,10 +184,12 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 p, float r, int layerMask) =>
             Live().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (c.ClosestPoint(p) - p).magnitude <= r).ToArray();
 
+        /// <summary>As in Unity, a ray that starts inside a collider does not hit it.</summary>
         static bool Intersect(Bounds b, Vector3 o, Vector3 d, out float dist)
         {
             float tmin = 0, tmax = float.PositiveInfinity;
             dist = 0;
+            if (b.Contains(o)) return false;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(d[i]) < 1e-8f) { if (o[i] < b.min[i] || o[i] > b.max[i]) return false; continue; }

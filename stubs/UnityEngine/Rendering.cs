@@ -1,13 +1,71 @@
 // Stand-in for Unity's rendering types: they keep the values the game sets and draw nothing.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
     public class Texture : Object { public int width { get; set; } = 1; public int height { get; set; } = 1; }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    /// <summary>A texture that keeps its size; what it reads from the screen is blank, as nothing is drawn.</summary>
     public class Texture2D : Texture
     {
         public Texture2D() { }
         public Texture2D(int w, int h) { width = w; height = h; }
+        public Texture2D(int w, int h, TextureFormat format, bool mipChain) { width = w; height = h; }
+        public void ReadPixels(Rect source, int x, int y) { }
+        public void ReadPixels(Rect source, int x, int y, bool recalculateMipMaps) { }
+        public void Apply() { }
+        public byte[] EncodeToPNG() => Png.Blank(width, height);
+    }
+
+    public static class ScreenCapture
+    {
+        public static void CaptureScreenshot(string filename) => System.IO.File.WriteAllBytes(filename, Png.Blank(Screen.width, Screen.height));
+    }
+
+    /// <summary>A black RGB image in the PNG format.</summary>
+    static class Png
+    {
+        internal static byte[] Blank(int w, int h)
+        {
+            var raw = new byte[(w * 3 + 1) * h];
+            var zipped = new System.IO.MemoryStream();
+            using (var z = new System.IO.Compression.ZLibStream(zipped, System.IO.Compression.CompressionLevel.Fastest, true)) z.Write(raw, 0, raw.Length);
+            var png = new System.IO.MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            Chunk(png, "IHDR", BigEndian(w).Concat(BigEndian(h)).Concat(new byte[] { 8, 2, 0, 0, 0 }).ToArray());
+            Chunk(png, "IDAT", zipped.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+        static byte[] BigEndian(int v) => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
+        static void Chunk(System.IO.Stream s, string type, byte[] data)
+        {
+            var typed = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+            s.Write(BigEndian(data.Length));
+            s.Write(typed);
+            s.Write(BigEndian((int)Crc(typed)));
+        }
+        static uint Crc(byte[] b)
+        {
+            uint c = 0xFFFFFFFF;
+            foreach (var x in b)
+            {
+                c ^= x;
+                for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
+            }
+            return ~c;
+        }
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>The screen point in the rectangle's plane, from the screen's centre.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = screenPoint - new Vector2(Screen.width / 2f, Screen.height / 2f);
+            return true;
+        }
     }
     public class RenderTexture : Texture { }
     public class Sprite : Object { public Texture2D texture { get; set; } }

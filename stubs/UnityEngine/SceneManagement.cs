@@ -128,8 +128,7 @@ namespace UnityEngine.SceneManagement
             { typeof(Collider), typeof(BoxCollider) }, { typeof(Renderer), typeof(MeshRenderer) },
             { typeof(Behaviour), typeof(MonoBehaviour) }, { typeof(Component), typeof(Transform) },
         };
-        public static readonly List<Type> abstractMap = new List<Type>();
-        public static readonly Dictionary<Type, Func<string, object>> factories = new Dictionary<Type, Func<string, object>>();
+        internal static Type Concrete(Type t) => concrete.TryGetValue(t, out var c) ? c : t;
 
         static readonly HashSet<(object, string)> empty = new HashSet<(object, string)>();
         /// <summary>A reference the scene leaves empty on purpose (the code tests it for null).</summary>
@@ -156,7 +155,7 @@ namespace UnityEngine.SceneManagement
                 if (!seen.Add(c) || c.GetType().Assembly == stubs) continue;
                 foreach (var f in Engine.AllFields(c.GetType()))
                 {
-                    if (f.IsInitOnly || f.IsLiteral || f.GetCustomAttribute<HideInInspector>() != null || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
+                    if (f.IsInitOnly || f.IsLiteral || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || empty.Contains((c, f.Name))) continue;
                     var ft = f.FieldType;
                     if (typeof(Object).IsAssignableFrom(ft))
@@ -185,16 +184,15 @@ namespace UnityEngine.SceneManagement
 
         static object Make(Type t, string name)
         {
-            if (factories.TryGetValue(t, out var factory)) return factory(name);
             if (t == typeof(Object)) t = typeof(GameObject);
             if (concrete.TryGetValue(t, out var ct)) t = ct;
-            if (t == typeof(GameObject)) return new GameObject(name) { scene = scene };
+            if (t == typeof(GameObject)) return new GameObject(name) { scene = scene, isPlaceholder = true };
             if (typeof(Component).IsAssignableFrom(t))
             {
                 if (t.IsAbstract) return null;
                 bool own = t.Assembly != stubs;
                 if (own && shared.TryGetValue(t, out var existing)) return existing;
-                var g = new GameObject(name) { scene = scene };
+                var g = new GameObject(name) { scene = scene, isPlaceholder = true };
                 // A script of the game's that the scene does not hold stays inactive: it exists, but runs nothing.
                 if (own) g.activeSelfValue = false;
                 var c = g.AddComponent(t);

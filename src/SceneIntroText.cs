@@ -1,0 +1,39 @@
+using System.Collections;
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// Types a scene's intro text over the black screen. isTyping stays true from StartTyping until
+/// the text has been typed and held, then the text is hidden.
+/// </summary>
+[RequireComponent(typeof(TextMeshProUGUI))]
+public class SceneIntroText : MonoBehaviour
+{
+    public float timeBetweenChars = 0.05f;
+    public float holdTime = 2f;
+
+    public bool isTyping;
+
+    public void StartTyping()
+    {
+        isTyping = true;
+        gameObject.SetActive(true);
+        StartCoroutine(Type());
+    }
+
+    IEnumerator Type()
+    {
+        TMP_Text text = GetComponent<TMP_Text>();
+        text.maxVisibleCharacters = 0;
+        for (int i = 1; i <= text.text.Length; i++)
+        {
+            text.maxVisibleCharacters = i;
+            yield return new WaitForSeconds(timeBetweenChars);
+        }
+
+        yield return new WaitForSeconds(holdTime);
+
+        isTyping = false;
+        gameObject.SetActive(false);
+    }
+}
