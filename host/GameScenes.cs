@@ -10,14 +10,23 @@ namespace Host
     {
         static Scenes()
         {
-            Table["First Scene"] = FirstScene;
-            Table["Trail Start"] = TrailStart;
-            Table["Watchtower"] = Watchtower;
-            Table["Camping"] = Camping;
-            Table["Trail End"] = TrailEnd;
+            Table["First Scene"] = Story(FirstScene);
+            Table["Trail Start"] = Story(TrailStart);
+            Table["Watchtower"] = Story(Watchtower);
+            Table["Camping"] = Story(Camping);
+            Table["Trail End"] = Story(TrailEnd);
             Table["Credits Scene"] = Credits;
             Table["Zombie Game"] = ZombieGame;
         }
+
+        /// <summary>The story scenes' layer masks that the table leaves unset see every layer.</summary>
+        static System.Action Story(System.Action build) => () =>
+        {
+            build();
+            foreach (var c in Engine.FindAll<MonoBehaviour>(true))
+                foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                    if (f.FieldType == typeof(LayerMask) && ((LayerMask)f.GetValue(c)).value == 0) f.SetValue(c, (LayerMask)~0);
+        };
 
         /// <summary>
         /// What every story scene holds: the input first (its Update runs before its readers'), the
@@ -36,17 +45,20 @@ namespace Host
             gm.notifSystem = ui.notifSystem = Make<NotifSystem>("NotifSystem");
             for (int t = 0; t < 2; t++)
             {
-                var thread = new NotifSystem.Thread { contact = "Contact" + t, messages = new GameObject[3] };
-                for (int m = 0; m < 3; m++) thread.messages[m] = Text($"Message{t}_{m}", $"Message{t}_{m}", false).gameObject;
+                var thread = new NotifSystem.Thread { contact = "Contact" + t, messages = new GameObject[5] };
+                for (int m = 0; m < 5; m++) thread.messages[m] = Text($"Message{t}_{m}", $"Message{t}_{m}", false).gameObject;
                 gm.notifSystem.list.Add(thread);
             }
             gm.phone = Make<Phone>("Phone");
+            var consume = ui.consumeSlider = Make<ConsumeSlider>("ConsumeSlider");
+            consume.slider = Make<UnityEngine.UI.Slider>("ConsumeBar", false);
             var runner = ui.dialogueRunner = Make<DialogueRunner>("DialogueRunner");
             runner.gameObject.AddComponent<InMemoryVariableStorage>();
             gm.volume = Make<PostProcessVolume>("PostProcessVolume");
 
             var player = gm.firstPersonController = Make<FirstPersonController>("PlayerFP");
             player.gameObject.tag = "Player";
+            player.standingCenter = player.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
             var fpCamera = gm.fpCamera = player.playerCamera = Make<Camera>("FPCamera", true, player.transform);
             fpCamera.gameObject.tag = "MainCamera";
             fpCamera.transform.localPosition = new Vector3(0, 1.6f, 0);
@@ -54,21 +66,83 @@ namespace Host
             return gm;
         }
 
-        /// <summary>The RV, its driving seat and camera, and its door, horn and crash triggers.</summary>
+        /// <summary>An object with a box collider at a place, for the scripts' clicks and triggers.</summary>
+        static GameObject Box(string name, Vector3 position, float size = 0.5f, Transform parent = null, bool trigger = false)
+        {
+            var g = Make<BoxCollider>(name, true, parent);
+            g.transform.position = position;
+            g.size = Vector3.one * size;
+            g.isTrigger = trigger;
+            return g.gameObject;
+        }
+
+        static Transform Marker(string name, Vector3 position, Transform parent = null)
+        {
+            var t = Make<Transform>(name, true, parent);
+            t.position = position;
+            return t;
+        }
+
+        /// <summary>Music and radio clips last minutes, not a placeholder's second.</summary>
+        static AudioClip[] Clips(string name, int count, float seconds)
+        {
+            var clips = new AudioClip[count];
+            for (int i = 0; i < count; i++) clips[i] = new AudioClip { name = name + i, length = seconds };
+            return clips;
+        }
+
+        /// <summary>
+        /// The RV on the road at the origin, facing +z: its body on four wheels, the driving seat
+        /// with its camera, the door, seat, horn and radio to click, the bag, and its triggers.
+        /// </summary>
         static RVController RV(GameManager gm)
         {
             var rv = gm.rVController = Make<RVController>("RV");
-            rv.gameObject.AddComponent<Rigidbody>();
+            var body = rv.rigidbody = rv.gameObject.AddComponent<Rigidbody>();
+            body.mass = 2000;
+            rv.boundsCollider = rv.gameObject.AddComponent<BoxCollider>();
+            rv.boundsCollider.size = new Vector3(2.4f, 3f, 8f);
+            rv.boundsCollider.center = new Vector3(0, 1.5f, 0);
+            rv.boundsCollider.enabled = false;
+            foreach (var (field, x, z) in new[] { ("frontRight", 1f, 2.5f), ("frontLeft", -1f, 2.5f), ("backRight", 1f, -2.5f), ("backLeft", -1f, -2.5f) })
+            {
+                var wheel = Make<WheelCollider>(field, true, rv.transform);
+                wheel.transform.localPosition = new Vector3(x, 0.4f, z);
+                Set(rv, field, wheel);
+            }
             var seat = Seat("PlayerDrive", "DriveCamera", rv.transform);
+            seat.transform.localPosition = new Vector3(-0.5f, 1.8f, 2.5f);
             gm.playerDrive = seat.gameObject;
             rv.fov = seat;
             rv.drivingCam = seat.GetComponent<DrivingCam>();
-            var driveCamera = gm.driveCamera = seat.thisCam;
-            driveCamera.gameObject.tag = "MainCamera";
-            Make<CheckPlayerInRV>("CheckPlayerInRV", true, rv.transform).gameObject.AddComponent<BoxCollider>().isTrigger = true;
-            Make<HornTrigger>("HornTrigger", true, rv.transform);
-            Make<RVCollisionCheck>("RVCollisionCheck", true, rv.transform);
-            Make<Radio>("Radio", true, rv.transform);
+            gm.driveCamera = seat.thisCam;
+            gm.driveCamera.gameObject.tag = "MainCamera";
+            rv.fPTransform = Marker("RVInside", rv.transform.position + new Vector3(0, 0.2f, 0), rv.transform);
+            rv.driverSeatCollider = Box("DriverSeat", new Vector3(-0.5f, 1f, 2.5f), 0.6f, rv.transform);
+            rv.hornCollider = Box("Horn", new Vector3(-0.5f, 1.5f, 3.3f), 0.2f, rv.transform);
+            rv.doorCollider = Box("RVDoor", new Vector3(1.2f, 1.2f, 0f), 0.5f, rv.transform).transform;
+            rv.door = rv.doorCollider;
+            rv.bag = Box("Bag", new Vector3(0.4f, 0.5f, -2.5f), 0.4f, rv.transform);
+            rv.bag.tag = "Bag";
+            var radio = rv.radio = Make<Radio>("Radio", true, rv.transform);
+            radio.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.3f;
+            radio.transform.localPosition = new Vector3(0.4f, 1.4f, 3.3f);
+            radio.radioClips = Clips("radioSong", 3, 150);
+            var inside = Make<CheckPlayerInRV>("InsideRVTrigger", true, rv.transform);
+            inside.inside = true;
+            var insideBox = inside.gameObject.AddComponent<BoxCollider>();
+            insideBox.isTrigger = true;
+            insideBox.size = new Vector3(2f, 2f, 6f);
+            insideBox.center = new Vector3(0, 1, 0);
+            var outside = Make<CheckPlayerInRV>("OutsideRVTrigger", true, rv.transform);
+            outside.transform.localPosition = new Vector3(2.5f, 0, 0);
+            outside.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+
+            var crash = Make<RVCollisionCheck>("RVCollisionCheck", true, rv.transform);
+            crash.transform.localPosition = new Vector3(0, 1f, 4.2f);
+            var bumper = crash.gameObject.AddComponent<BoxCollider>();
+            bumper.isTrigger = true;
+            bumper.size = new Vector3(2.4f, 1f, 0.4f);
             return rv;
         }
 
@@ -81,27 +155,123 @@ namespace Host
             return zoom;
         }
 
+        /// <summary>
+        /// The road from the RV's start north to the diner at z = 200: the diner's door, its
+        /// inside with one booth and its tray, the waitress and her waypoints, two guests, the
+        /// stranger, the washroom with its door, pee spot, sink and blower, and the jukebox.
+        /// </summary>
         static void FirstScene()
         {
             var gm = Core();
+            gm.playerFP.SetActive(false);
             RV(gm);
+            var horn = Make<HornTrigger>("HornTrigger");
+            horn.transform.position = new Vector3(4, 1, 100);
+            var hornZone = horn.gameObject.AddComponent<BoxCollider>();
+            hornZone.isTrigger = true;
+            hornZone.size = new Vector3(4, 2, 4);
             var optimization = Make<OptimizationFirstScene>("OptimizationFirstScene");
-            optimization.gameObject.AddComponent<TestingFirstScene>();
+            var testing = optimization.gameObject.AddComponent<TestingFirstScene>();
             var diner = gm.dinerManager = Make<DinerManager>("DinerManager");
-            diner.waitress = Make<Waitress>("Waitress");
+            diner.dinerDoor = Box("DinerDoor", new Vector3(20, 1.2f, 200), 0.6f);
+            diner.playerOutside = testing.playerOutsideDiner = Marker("OutsideDiner", new Vector3(20, 0, 198)).gameObject;
+            gm.rVController.lookAtDiner = Marker("DinerSign", new Vector3(20, 4, 200)).gameObject;
+            diner.playerInside = Marker("InsideDiner", new Vector3(20, 0, 202)).gameObject;
+            diner.washroomDoorCollider = Box("WashroomDoor", new Vector3(14, 1.2f, 204), 0.6f);
+            diner.washroomDoor = diner.washroomDoorCollider.transform;
+            diner.peeTrigger = Make<PeeTrigger>("Toilet");
+            diner.peeTrigger.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
+            diner.peeTrigger.transform.position = new Vector3(12, 1, 206);
+            var sink = Make<DinerSink>("Sink");
+            sink.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.4f;
+            sink.transform.position = new Vector3(12, 1, 203);
+            var blower = Make<DinerSink>("HandDryer");
+            blower.thisIsBlower = true;
+            blower.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.4f;
+            blower.transform.position = new Vector3(11, 1.4f, 203);
+
             var booth = Make<DinerBooth>("Booth");
-            booth.foodTray = booth.gameObject.AddComponent<FoodTray>();
-            booth.fovFood = booth.gameObject.AddComponent<FovFood>();
-            booth.fovZoom = booth.fovFood.fovZoom = Seat("BoothSeat", "BoothCamera", booth.transform);
+            diner.booths = new[] { booth };
+            booth.seatCollider = Box("BoothSeat", new Vector3(24, 0.6f, 206), 0.6f);
+            booth.waitressHere = Marker("WaitressAtBooth", new Vector3(23, 0, 207)).gameObject;
+            booth.playerGetup = Marker("BoothGetUp", new Vector3(23, 0, 205)).gameObject;
+            booth.playerInSeat = new GameObject("PlayerInSeat") { isPlaceholder = true };
+            booth.playerInSeat.SetActive(false);
+            booth.fovZoom = Seat("BoothSeatView", "BoothCamera", booth.playerInSeat.transform);
+            booth.fovZoom.transform.position = new Vector3(24, 1.3f, 205.6f);
+            booth.camera = booth.fovZoom.thisCam;
+            booth.camera.gameObject.tag = "MainCamera";
             booth.movingCam = booth.fovZoom.GetComponent<DrivingCam>();
-            booth.fovZoom.thisCam.enabled = false;
-            diner.dinerNPCs = new[] { Make<DinerNPC>("Guest1"), Make<DinerNPC>("Guest2") };
-            diner.badGuy = Make<BadGuyDiner>("Stranger");
-            diner.peeTrigger = Make<PeeTrigger>("DinerPeeTrigger");
-            Make<DinerSink>("DinerSink");
-            Make<JukeBox>("JukeBox");
+            booth.fovFood = booth.gameObject.AddComponent<FovFood>();
+            booth.fovFood.fovZoom = booth.fovZoom;
+            var tray = booth.foodTray = booth.gameObject.AddComponent<FoodTray>();
+            tray.orderTray = new GameObject("OrderTray");
+            tray.orderTray.SetActive(false);
+            // Each meal's and drink's colliders sit on its model, which shows only when ordered.
+            foreach (var (model, colliders) in new[] { ("burger", new[] { ("burgerCollider", -0.3f), ("friesCollider", 0f) }),
+                ("sandwich", new[] { ("sandwichCollider", -0.3f), ("onionringsCollider", 0f) }), ("meatball", new[] { ("meatballSubCollider", -0.3f), ("nuggetsSubCollider", 0f) }),
+                ("soda", new[] { ("sodaCollider", 0.3f) }), ("coffee", new[] { ("coffeeCollider", 0.3f) }), ("slush", new[] { ("slushCollider", 0.3f) }) })
+            {
+                var food = new GameObject(model + "Model");
+                food.transform.SetParent(tray.orderTray.transform, false);
+                food.SetActive(false);
+                Set(tray, model, food);
+                foreach (var (collider, x) in colliders)
+                    Set(tray, collider, Box(collider.Replace("SubCollider", "").Replace("Collider", ""), new Vector3(24 + x, 0.9f, 206.4f), 0.15f, food.transform));
+            }
+            tray.eatMainAudioSource = Sound("eatMain", 4);
+            tray.eatSideAudioSource = Sound("eatSide", 3);
+            tray.drinkAudioSource = Sound("drink", 3);
+
+            var waitress = diner.waitress = Make<Waitress>("Waitress");
+            waitress.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1.8f, 0.6f);
+            waitress.transform.position = new Vector3(18, 0, 212);
+            waitress.animator = waitress.GetComponent<Animator>();
+            waitress.footsteps = Sound("WaitressFootsteps", 1, true);
+            waitress.beforeIntroWaypoints = new[] { Marker("Counter1", new Vector3(18, 0, 212)), Marker("Counter2", new Vector3(17, 0, 213)), Marker("Counter3", new Vector3(19, 0, 213)) };
+            waitress.waypoints = new[] { Marker("Floor1", new Vector3(18, 0, 210)), Marker("Floor2", new Vector3(20, 0, 211)), Marker("Floor3", new Vector3(22, 0, 211)) };
+            waitress.kitchenWaypoint = Marker("Kitchen", new Vector3(16, 0, 216));
+            waitress.checkWaypoint = Marker("Register", new Vector3(19, 0, 214));
+            waitress.lookHere = Marker("WaitressFace", new Vector3(0, 1.6f, 0), waitress.transform);
+            waitress.lookHereSeat = waitress.lookHere;
+            waitress.headSittingTarget = Marker("WaitressHeadTarget", Vector3.zero, waitress.transform);
+
+            diner.dinerNPCs = new[] { Guest("Guest1", new Vector3(26, 1, 210)), Guest("Guest2", new Vector3(26, 1, 212)) };
+            var stranger = diner.badGuy = Make<BadGuyDiner>("Stranger");
+            stranger.transform.position = new Vector3(22, 1, 212);
+            stranger.GetComponent<BoxCollider>().size = new Vector3(0.6f, 1.6f, 0.6f);
+            stranger.washroomWaypoint = Marker("StrangerInWashroom", new Vector3(13, 1, 205));
+            stranger.footstepsAS = Sound("StrangerFootsteps", 1, true);
+
+            var jukebox = Make<JukeBox>("JukeBox");
+            jukebox.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.8f, 1.6f, 0.6f);
+            jukebox.transform.position = new Vector3(28, 0.8f, 204);
+            jukebox.songs = Clips("song", 3, 180);
             Make<DinerTrafficManager>("DinerTrafficManager");
-            Make<ItemPickUpDiner>("ItemPickUpDiner");
+            var pickUp = Make<ItemPickUpDiner>("ItemPickUpDiner", true, gm.playerFP.transform);
+            pickUp.cam = gm.fpCamera;
+            pickUp.playerCam = gm.fpCamera.transform;
+            pickUp.itemHere = Marker("Hand", new Vector3(0.3f, 1.3f, 0.5f), gm.fpCamera.transform);
+            foreach (var (item, tag, x) in new[] { ("Napkin", "Napkin", 25.5f), ("Ketchup", "Ketchup", 25.8f), ("Salt", "Salt", 26.1f), ("Pepper", "Pepper", 26.4f) })
+                Box(item, new Vector3(x, 0.9f, 203), 0.15f).tag = tag;
+        }
+
+        static AudioSource Sound(string name, float seconds, bool loop = false)
+        {
+            var a = Make<AudioSource>(name);
+            a.clip = new AudioClip { name = name, length = seconds };
+            a.loop = loop;
+            return a;
+        }
+
+        static DinerNPC Guest(string name, Vector3 position)
+        {
+            var guest = Make<DinerNPC>(name);
+            guest.transform.position = position;
+            guest.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1.6f, 0.6f);
+            guest.dialogueNode = name;
+            guest.lookHere = Marker(name + "Face", position + new Vector3(0, 0.6f, 0), guest.transform);
+            return guest;
         }
 
         static void TrailStart()
@@ -137,7 +307,6 @@ namespace Host
             tower.towerSunBlinds = new[] { Make<TowerSunBlind>("Blind1"), Make<TowerSunBlind>("Blind2") };
             tower.peeTri = Make<PeeTrigger>("TowerPeeTrigger");
             gm.uIManager.interactableObjectUI = Make<InteractableObjectUI>("InteractableObjectUI");
-            gm.uIManager.consumeSlider = Make<ConsumeSlider>("ConsumeSlider");
             gm.cameraShake = Make<CameraShake>("CameraShake", false, gm.fpCamera.transform);
             gm.uIManager.introText = Text("IntroText", "Seq1_Intro").gameObject.AddComponent<SceneIntroText>();
         }

@@ -7,6 +7,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Yarn.Unity;
 
 namespace Host
 {
@@ -114,20 +115,18 @@ namespace Host
                 case "scroll": Input.mouseScrollDelta = new Vector2(0, Num(rest)); Frame(); break;
                 case "click": Click(rest); break;
                 case "look": Look(Find(rest)); Frame(); break;
-                case "move":
-                    {
-                        var target = Find(rest);
-                        var p = GameObject.FindWithTag("Player") ?? throw new InvalidOperationException("no object tagged Player");
-                        p.transform.position = target.transform.position;
-                        Frame();
-                        break;
-                    }
+                case "move": Move(Find(rest)); break;
                 case "type":
                     if (TMP_InputField.focused != null && TMP_InputField.focused) TMP_InputField.focused.Type(rest);
                     else Input.Type(rest);
                     Frame();
                     break;
                 case "call": Call(rest); break;
+                case "option":
+                    (DialogueRunner.Waiting ?? throw new InvalidOperationException("no dialogue options shown")).SelectOption((int)Num(rest));
+                    Frame();
+                    break;
+                case "mic": Microphone.level = Num(rest); Frame(); break;
                 case "quit": Ended = true; break;
                 default: throw new ArgumentException($"unknown input \"{verb}\"");
             }
@@ -148,6 +147,18 @@ namespace Host
             Engine.objects.FirstOrDefault(g => g && g.name == name && g.activeInHierarchy)
             ?? throw new ArgumentException($"no active object \"{name}\"");
 
+        /// <summary>The player walks up to the object: on the ground, a metre short of it, facing it.</summary>
+        void Move(GameObject target)
+        {
+            var player = GameObject.FindWithTag("Player") ?? throw new InvalidOperationException("no active object tagged Player");
+            Vector3 at = target.transform.position, from = player.transform.position;
+            Vector3 away = new Vector3(from.x - at.x, 0, from.z - at.z);
+            away = away.magnitude > 0.01f ? away.normalized : -target.transform.forward;
+            player.transform.position = new Vector3(at.x + away.x, from.y, at.z + away.z);
+            player.transform.rotation = Quaternion.LookRotation(-away);
+            Frame();
+        }
+
         static void Look(GameObject target)
         {
             var cam = Camera.main ?? throw new InvalidOperationException("no main camera");
@@ -160,7 +171,7 @@ namespace Host
         void Click(string name)
         {
             var target = Find(name);
-            var button = target.GetComponent<Button>();
+            var button = target.GetComponents<Button>().FirstOrDefault();
             if (button != null) { button.Press(); Frame(); return; }
             Look(target);
             Tap(KeyCode.Mouse0);

@@ -249,6 +249,7 @@ public class DinerManager : MonoBehaviour
     public void DisableWashroomCollider()
     {
         BoxCollider bc = washroomDoorCollider.GetComponent<BoxCollider>();
+        bc.enabled = false;
     }
 
     public void OpenBathroomDoor()

@@ -22,7 +22,8 @@ public class TestingFirstScene : MonoBehaviour
     {
         if (inTestMode && testingState == TestingState.StartInFPOutsideDiner)
         {
-            GameManager.instance.rVController.ignoreControls = true;
+            GameManager.instance.rVController.rvState = RVController.RVState.GotUp;
+            GameManager.instance.rVController.playerInsideRV = false;
             GameManager.instance.playerDrive.SetActive(false);
             GameManager.instance.playerFP.SetActive(true);
             GameManager.instance.playerFP.transform.position = playerOutsideDiner.transform.position;

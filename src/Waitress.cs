@@ -123,7 +123,7 @@ public class Waitress : MonoBehaviour
                 // move. Reaching 1.5 units switches the state through StartTalkToPlayer, so this
                 // branch stops running.
                 SetDestination(ap1);
-                footsteps.Play();
+                if (!footsteps.isPlaying) footsteps.Play();
 
                 distance = Vector3.Distance(navTarget, this.transform.position);
 
@@ -197,7 +197,7 @@ public class Waitress : MonoBehaviour
 
             case State.ComeFromKitchen:
                 SetDestination(GameManager.instance.dinerManager.activeBooth.waitressHere.transform);
-                footsteps.Play();
+                if (!footsteps.isPlaying) footsteps.Play();
 
                 distance = Vector3.Distance(navTarget, this.transform.position);
 
@@ -232,7 +232,7 @@ public class Waitress : MonoBehaviour
                 // StartGoFinishEating sets no destination, so this per-frame call is what actually
                 // sends her to the booth.
                 SetDestination(GameManager.instance.dinerManager.activeBooth.waitressHere.transform);
-                footsteps.Play();
+                if (!footsteps.isPlaying) footsteps.Play();
 
                 distance = Vector3.Distance(navTarget, this.transform.position);
 
@@ -247,7 +247,7 @@ public class Waitress : MonoBehaviour
 
             case State.GetCheck:
                 SetDestination(checkWaypoint);
-                footsteps.Play();
+                if (!footsteps.isPlaying) footsteps.Play();
 
                 // Switching to Waiting at once means GetCheckWait starts only once. About 3
                 // seconds later it sends her back to the booth with gettingCheck set.
@@ -424,7 +424,7 @@ public class Waitress : MonoBehaviour
 
     void SetDestination(Transform target)
     {
-        footsteps.Play();
+        if (!footsteps.isPlaying) footsteps.Play();
         // This is a point one unit ahead of the target, used by the arrival branches to face along
         // the target's forward.
         lookPos = target.position + target.forward;

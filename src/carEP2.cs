@@ -485,7 +485,7 @@ public class carEP2 : MonoBehaviour
                
 
         // Reverse
-        if (currentMotorForce > (reverseMotorForce * -1))
+        if (verticalInput < 0 && currentMotorForce > (reverseMotorForce * -1))
         {
             currentMotorForce -= (accelerateValue * 2) * Time.fixedDeltaTime;
             

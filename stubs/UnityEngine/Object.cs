@@ -147,14 +147,17 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type t) => components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c)) ?? Stand(t);
         /// <summary>
-        /// A placeholder stands for a scene object nobody described: it has whatever engine part
-        /// (collider, renderer, audio...) the code asks it for, blank.
+        /// A placeholder stands for a scene object nobody described: it has whatever physical part
+        /// (collider, renderer, audio, animator, agent...) the code asks it for, blank.
         /// </summary>
         Component Stand(Type t)
         {
-            if (!isPlaceholder || destroyed || t.Assembly != typeof(GameObject).Assembly || !typeof(Component).IsAssignableFrom(t)) return null;
+            if (!isPlaceholder || destroyed || !SceneManagement.Placeholders.parts.Any(p => p.IsAssignableFrom(t))) return null;
             t = SceneManagement.Placeholders.Concrete(t);
-            return t == null || t.IsAbstract || t == typeof(Component) ? null : AddComponent(t);
+            if (t == null || t.IsAbstract || t == typeof(Component)) return null;
+            var part = AddComponent(t);
+            if (part is AudioSource source) source.clip = new AudioClip { name = name };
+            return part;
         }
         public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null && !(c is Object o && o == null); }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
@@ -179,8 +182,8 @@ namespace UnityEngine
         {
             for (Transform t = transform; t != null; t = t.parent)
             {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null && !(c is Object o && o == null)) return c;
+                var c = t.gameObject.components.FirstOrDefault(x => !x.destroyed && x is T);
+                if (c != null) return (T)(object)c;
             }
             return default;
         }

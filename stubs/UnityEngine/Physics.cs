@@ -84,7 +84,10 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
+        /// <summary>A body at rest sleeps, as Unity's do, until a force or a velocity wakes it.</summary>
+        internal bool sleeping = true;
+        Vector3 v;
+        public Vector3 velocity { get => v; set { v = value; if (value != Vector3.zero) sleeping = false; } }
         public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
@@ -110,8 +113,9 @@ namespace UnityEngine
         public void AddRelativeForce(Vector3 f, ForceMode mode) => AddForce(transform.TransformDirection(f), mode);
         public void MovePosition(Vector3 p) => transform.position = p;
         public void MoveRotation(Quaternion q) => transform.rotation = q;
-        public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
+        public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; sleeping = true; }
+        public void WakeUp() => sleeping = false;
+        public bool IsSleeping() => sleeping;
     }
 
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
@@ -210,23 +214,64 @@ namespace UnityEngine
             foreach (var rb in Engine.FindAll<Rigidbody>(false).ToList())
             {
                 if (rb.isKinematic) continue;
+                var wheels = rb.GetComponentsInChildren<WheelCollider>().Where(w => w.enabled).ToArray();
+                if (wheels.Length > 0) Drive(rb, wheels);
+                else if (rb.sleeping) continue;
                 if (rb.useGravity) rb.velocity += gravity * Time.fixedDeltaTime;
                 var p = rb.transform.position + rb.velocity * Time.fixedDeltaTime;
                 // The ground is the plane y = 0 unless the body started below it.
-                if (p.y < 0 && rb.transform.position.y >= 0) { p.y = 0; rb.velocity = new Vector3(rb.velocity.x * 0.8f, 0, rb.velocity.z * 0.8f); }
+                if (p.y < 0 && rb.transform.position.y >= 0)
+                {
+                    p.y = 0;
+                    // The ground's friction slows what lands or slides on it; wheels roll.
+                    float grip = wheels.Length > 0 ? 1f : 0.8f;
+                    rb.velocity = new Vector3(rb.velocity.x * grip, 0, rb.velocity.z * grip);
+                    if (rb.velocity.magnitude < 0.05f && wheels.Length == 0) rb.Sleep();
+                }
                 rb.transform.position = p;
             }
-            var movers = Live().Where(c => !c.isTrigger && (c is CharacterController || c.attachedRigidbody != null)).ToList();
-            var triggers = Live().Where(c => c.isTrigger).ToList();
+            // A trigger meets another collider when either side moves as a body (a rigidbody or a
+            // character controller) and they are not parts of the same body.
+            var live = Live().ToList();
+            var triggers = live.Where(c => c.isTrigger).ToList();
             var now = new HashSet<(Collider, Collider)>();
-            foreach (var m in movers)
-                foreach (var t in triggers)
-                    if (m.gameObject != t.gameObject && Overlap(m.bounds, t.bounds)) now.Add((m, t));
+            foreach (var t in triggers)
+            {
+                Component tb = Body(t);
+                foreach (var c in live)
+                {
+                    if (c.isTrigger || c.gameObject == t.gameObject) continue;
+                    Component cb = Body(c);
+                    if ((tb != null || cb != null) && tb != cb && Overlap(c.bounds, t.bounds)) now.Add((c, t));
+                }
+            }
             foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Send(pair, "OnTriggerEnter");
             foreach (var pair in touching.Where(p => !now.Contains(p) || !p.Item1 || !p.Item2).ToList()) Send(pair, "OnTriggerExit");
             touching.Clear();
             touching.UnionWith(now);
         }
+
+        /// <summary>
+        /// A body on wheels, as a car without slip: the motor torque of the wheels that are not
+        /// braked pushes it along its forward axis, the brakes and the rolling resistance hold it
+        /// back, and the steered wheels turn it.
+        /// </summary>
+        static void Drive(Rigidbody rb, WheelCollider[] wheels)
+        {
+            const float wheelbase = 4f, rolling = 0.3f;
+            float dt = Time.fixedDeltaTime, mass = Math.Max(rb.mass, 1f), radius = wheels[0].radius;
+            Transform t = rb.transform;
+            float v = Vector3.Dot(rb.velocity, t.forward);
+            // A braked wheel holds: its motor torque does not turn it.
+            v += wheels.Where(w => w.brakeTorque <= 0).Sum(w => w.motorTorque) / (mass * radius) * dt;
+            float slow = (wheels.Sum(w => w.brakeTorque) / (mass * radius) + rolling) * dt;
+            v = Math.Abs(v) <= slow ? 0 : v - Math.Sign(v) * slow;
+            float steer = wheels.Where(w => w.steerAngle != 0).Select(w => w.steerAngle).DefaultIfEmpty(0).Average();
+            t.rotation = Quaternion.AngleAxis(v * (float)Math.Tan(steer * Mathf.Deg2Rad) / wheelbase * Mathf.Rad2Deg * dt, Vector3.up) * t.rotation;
+            rb.velocity = t.forward * v + Vector3.up * rb.velocity.y;
+        }
+
+        static Component Body(Collider c) => c is CharacterController ? c : (Component)c.attachedRigidbody;
 
         static void Send((Collider mover, Collider trigger) p, string message)
         {

@@ -128,6 +128,13 @@ namespace UnityEngine.SceneManagement
             { typeof(Collider), typeof(BoxCollider) }, { typeof(Renderer), typeof(MeshRenderer) },
             { typeof(Behaviour), typeof(MonoBehaviour) }, { typeof(Component), typeof(Transform) },
         };
+        /// <summary>The parts a described or placeholder object has when its scripts ask for them.</summary>
+        public static readonly List<Type> parts = new List<Type>
+        {
+            typeof(Collider), typeof(Rigidbody), typeof(Renderer), typeof(MeshFilter), typeof(AudioSource), typeof(Animator),
+            typeof(Animation), typeof(ParticleSystem), typeof(Light), typeof(LensFlare), typeof(AI.NavMeshAgent),
+        };
+
         internal static Type Concrete(Type t) => concrete.TryGetValue(t, out var c) ? c : t;
 
         static readonly HashSet<(object, string)> empty = new HashSet<(object, string)>();
@@ -161,18 +168,18 @@ namespace UnityEngine.SceneManagement
                     if (typeof(Object).IsAssignableFrom(ft))
                     {
                         if (f.GetValue(c) is Object o && o != null) continue;
-                        f.SetValue(c, Make(ft, f.Name));
+                        f.SetValue(c, Make(ft, f.Name, c));
                     }
                     else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(c) == null)
                     {
                         var arr = Array.CreateInstance(ft.GetElementType(), ArrayCount);
-                        for (int i = 0; i < ArrayCount; i++) arr.SetValue(Make(ft.GetElementType(), f.Name + i), i);
+                        for (int i = 0; i < ArrayCount; i++) arr.SetValue(Make(ft.GetElementType(), f.Name + i, c), i);
                         f.SetValue(c, arr);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]) && f.GetValue(c) == null)
                     {
                         var list = (IList)Activator.CreateInstance(ft);
-                        for (int i = 0; i < ArrayCount; i++) list.Add(Make(ft.GetGenericArguments()[0], f.Name + i));
+                        for (int i = 0; i < ArrayCount; i++) list.Add(Make(ft.GetGenericArguments()[0], f.Name + i, c));
                         f.SetValue(c, list);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(c) == null)
@@ -182,20 +189,26 @@ namespace UnityEngine.SceneManagement
             empty.Clear();
         }
 
-        static object Make(Type t, string name)
+        /// <summary>
+        /// A blank object of the field's type. What a script of the game's that the scene does not
+        /// hold refers to is kept under that script's inactive object, so it runs and collides with nothing.
+        /// </summary>
+        static object Make(Type t, string name, Component owner)
         {
             if (t == typeof(Object)) t = typeof(GameObject);
             if (concrete.TryGetValue(t, out var ct)) t = ct;
-            if (t == typeof(GameObject)) return new GameObject(name) { scene = scene, isPlaceholder = true };
-            if (typeof(Component).IsAssignableFrom(t))
+            Transform under = owner.gameObject.isPlaceholder && !owner.gameObject.activeSelf ? owner.transform : null;
+            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
             {
-                if (t.IsAbstract) return null;
-                bool own = t.Assembly != stubs;
+                bool own = t.Assembly != stubs && t != typeof(GameObject);
                 if (own && shared.TryGetValue(t, out var existing)) return existing;
                 var g = new GameObject(name) { scene = scene, isPlaceholder = true };
+                if (under != null) g.transform.SetParent(under, false);
+                if (t == typeof(GameObject)) return g;
                 // A script of the game's that the scene does not hold stays inactive: it exists, but runs nothing.
                 if (own) g.activeSelfValue = false;
                 var c = g.AddComponent(t);
+                if (c is AudioSource source) source.clip = new AudioClip { name = name };
                 if (own) shared[t] = c;
                 foreach (var x in g.components) queue.Enqueue(x);
                 return c;
