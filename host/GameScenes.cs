@@ -274,14 +274,33 @@ namespace Host
             return guest;
         }
 
+        /// <summary>
+        /// The trail's car park north of the RV: the guard house with its door, window and the
+        /// ranger's chair and computer, the gate across the trail, and the stranger's car.
+        /// </summary>
         static void TrailStart()
         {
             var gm = Core();
-            RV(gm);
+            gm.playerFP.SetActive(false);
+            // The RV rolls in from the south while the intro is typed and parks by the guard house.
+            RV(gm).transform.position = new Vector3(0, 0, -50);
             Make<TestingStartTrail>("TestingStartTrail");
             var trail = gm.trailStartManager = Make<TrailStartManager>("TrailStartManager");
-            trail.parkRanger = Make<ParkRangerTrailStart>("ParkRanger");
-            trail.badGuy = Make<BagGuyTrailStart>("Stranger");
+            trail.guardHouseDoor = Box("GuardHouseDoor", new Vector3(6, 1.2f, 48), 0.6f).transform;
+            var ranger = trail.parkRanger = Make<ParkRangerTrailStart>("ParkRanger");
+            ranger.transform.position = new Vector3(10, 0, 52);
+            ranger.targetPos1 = Marker("RangerCorner", new Vector3(7, 0, 46));
+            ranger.targetPos2 = Marker("RangerInFront", new Vector3(4, 0, 44));
+            ranger.chairWaypoint = Marker("RangerChairSpot", new Vector3(8.5f, 0, 50.5f));
+            ranger.chairTransform = Marker("RangerChair", new Vector3(9, 0, 51));
+            ranger.gateWaypoint = Marker("RangerAtGate", new Vector3(1.5f, 0, 58));
+            ranger.gate = Marker("Gate", new Vector3(0, 1, 60));
+            ranger.lookHere = Marker("RangerFace", new Vector3(10, 1.7f, 52), ranger.transform);
+            ranger.footsteps = Sound("RangerFootsteps", 1, true);
+            var stranger = trail.badGuy = Make<BagGuyTrailStart>("Stranger");
+            stranger.transform.position = new Vector3(-15, 0, 55);
+            stranger.WindowWaypoint = Marker("GuardHouseWindow", new Vector3(6.5f, 0, 51));
+            stranger.WindowWaypoint2 = Marker("StrangerGone", new Vector3(-20, 0, 70));
             var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
             items.initialFlashLightInHand = Make<FlashLight>("FlashlightInHand", false, items.transform).gameObject;
             gm.uIManager.trailIntroText = Text("TrailIntroText", "Trail_Intro").gameObject.AddComponent<SceneIntroText>();

@@ -238,7 +238,6 @@ public class ParkRangerTrailStart : MonoBehaviour
 
         state = State.TalkToPlayer;
 
-        GameManager.instance.uIManager.controlsText.text = "";
 
         // The jumpscare path has already set isConversing through TalkToPlayer. This guard avoids
         // repeating the player lock and phone close in that case.

@@ -43,6 +43,8 @@ namespace UnityEngine
             foreach (var g in objects.ToList()) g.destroyed = true;
             objects.Clear(); coroutines.Clear(); invokes.Clear(); scheduled.Clear(); errors.Clear();
             Time.Reset(); Input.Reset(); SceneManager.Reset();
+            fixedAccumulator = 0;
+            Random.InitState(1);
             resetHooks.ForEach(a => a());
         }
         public static readonly List<Action> resetHooks = new List<Action>();

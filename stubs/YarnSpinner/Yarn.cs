@@ -1,7 +1,8 @@
 // Stand-in for Yarn Spinner: the DialogueRunner runs the nodes of the .yarn files shipped in
 // Dialogue/ (lines "Name: text", options "-> text" with indented bodies, <<set $x to n>>,
 // <<jump Node>>, <<stop>>, <<wait s>> and commands). Commands go through the handlers that the
-// game's generated ActionRegistration registers.
+// game's generated ActionRegistration registers. <<if $x == n>> / <<else>> / <<endif>> branch on
+// a variable.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -148,6 +149,9 @@ namespace Yarn.Unity
                         pending = null;
                         yield return Exec(picked.body);
                         break;
+                    case If branch:
+                        yield return Exec(Holds(branch.condition) ? branch.then : branch.otherwise);
+                        break;
                     case Command c:
                         var wait = RunCommand(c.text);
                         if (wait != null) yield return wait;
@@ -194,6 +198,17 @@ namespace Yarn.Unity
             return result as Coroutine;
         }
 
+        /// <summary>"$x" (set and not 0 or false), "$x == v" or "$x != v".</summary>
+        bool Holds(string condition)
+        {
+            var words = Split(condition);
+            variableStorage.TryGetValue(words[0], out object value);
+            string have = value is float f ? f.ToString(CultureInfo.InvariantCulture) : value?.ToString();
+            if (words.Count == 1) return have != null && have != "0" && have != "False";
+            bool same = have == words[2] || value is float x && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var y) && x == y;
+            return words[1] == "==" ? same : !same;
+        }
+
         static object Convert(string s, Type t)
         {
             if (t == typeof(string)) return s;
@@ -216,6 +231,7 @@ namespace Yarn.Unity
         class Command : Statement { public string text; }
         class Option { public string text; public List<Statement> body = new List<Statement>(); }
         class Options : Statement { public List<Option> options = new List<Option>(); }
+        class If : Statement { public string condition; public List<Statement> then, otherwise = new List<Statement>(); }
 
         static Dictionary<string, List<Statement>> nodes;
         /// <summary>The folder of .yarn files; Dialogue/ beside the program unless set.</summary>
@@ -252,9 +268,19 @@ namespace Yarn.Unity
         {
             var list = new List<Statement>();
             Options group = null;
-            while (pos < lines.Count && lines[pos].indent >= indent)
+            while (pos < lines.Count && lines[pos].indent >= indent && lines[pos].text != "<<else>>" && lines[pos].text != "<<endif>>")
             {
                 var (ind, text) = lines[pos++];
+                if (text.StartsWith("<<if ") && text.EndsWith(">>"))
+                {
+                    group = null;
+                    var branch = new If { condition = text.Substring(5, text.Length - 7).Trim() };
+                    branch.then = Parse(lines, ref pos, ind);
+                    if (pos < lines.Count && lines[pos].text == "<<else>>") { pos++; branch.otherwise = Parse(lines, ref pos, ind); }
+                    if (pos < lines.Count && lines[pos].text == "<<endif>>") pos++;
+                    list.Add(branch);
+                    continue;
+                }
                 if (!text.StartsWith("->"))
                 {
                     group = null;

@@ -1,0 +1,90 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Jobs 18 to 20: the trail start, its ranger, and on to the watchtower.</summary>
+    public class TrailStartTests
+    {
+        static ParkRangerTrailStart Ranger => Game.One<ParkRangerTrailStart>();
+        static TrailStartManager Trail => Game.One<TrailStartManager>();
+
+        /// <summary>Parked at the guard house and out of the RV.</summary>
+        static Game Parked() => new Game("Trail Start").Do("wait 8", "hold W 3", "wait 9", "key Space", "wait 2.5", "move GuardHouseDoor");
+
+        /// <summary>The ranger's jumpscare and his first talk, as the scene's trigger and animation fire them.</summary>
+        static Game Met(Game game) => game.Do("call ParkRangerTrailStart.StartJumpScare", "wait 3", "call ParkRangerTrailStart.TalkToPlayer",
+            "call ParkRangerTrailStart.StartTalkToPlayer", "wait 6");
+
+        /// <summary>Back from the computer with the keys, the gate opened, the flashlight handed over.</summary>
+        static Game Equipped(Game game) => Met(game).Do("wait 32", "wait 20");
+
+        [Fact]
+        public void Intro_types_over_black_with_the_RV_held_and_saves_the_chapter()
+        {
+            using var game = new Game("Trail Start");
+            game.Do("wait 0.2");
+            Assert.True(GameManager.instance.rVController.ignoreControls);
+            Assert.Equal(1, PlayerPrefs.GetInt("Billy"));
+            game.Do("wait 7.5");
+            Assert.True(game.Printed("[text] TrailIntroText: Trail_Intro"));
+            Assert.False(GameManager.instance.rVController.ignoreControls);
+            Assert.False(GameManager.instance.uIManager.inTransition);
+        }
+
+        [Fact]
+        public void Ranger_checks_the_computer_then_gives_keys_gate_and_flashlight()
+        {
+            using var game = Met(Parked());
+            Assert.True(game.Printed("[line] Ranger: Let me look you up on the computer. Wait here."));
+            Assert.Contains(Ranger.state, new[] { ParkRangerTrailStart.State.GoToChair, ParkRangerTrailStart.State.OnChair });
+            game.Do("wait 32");
+            Assert.True(game.Printed("[audio] keysAS: keysAS"));
+            game.Do("wait 20");
+            Assert.Equal(90f, Ranger.gate.localEulerAngles.y, 1);
+            Assert.True(GameManager.instance.itemPickUp.inHandFlashlight);
+            Assert.True(Trail.flashLightRecieved);
+            Assert.Equal(ParkRangerTrailStart.State.Standing, Ranger.state);
+            // The stranger has been to the guard-house window and is walking away from it.
+            Assert.Equal(Trail.badGuy.WindowWaypoint2.position, Trail.badGuy.GetComponent<UnityEngine.AI.NavMeshAgent>().destination);
+        }
+
+        [Fact]
+        public void Looking_away_brings_his_last_word_and_the_flashlight_hint_back()
+        {
+            using var game = Equipped(Parked());
+            Assert.Equal("FlashlightUse", GameManager.instance.uIManager.controlsText.text);
+            // The player turns around, away from him.
+            game.Do("wait 2.5", "axis Mouse X 3", "wait 1", "axis Mouse X 0", "wait 3");
+            Assert.True(game.Printed("[line] Ranger: Go on, before it gets dark."));
+            Assert.Contains(Ranger.state, new[] { ParkRangerTrailStart.State.GoToChairFinal, ParkRangerTrailStart.State.OnChair });
+            Assert.Equal("FlashlightUse", GameManager.instance.uIManager.controlsText.text);
+        }
+
+        [Fact]
+        public void The_trail_leads_to_the_first_night_only_with_the_flashlight()
+        {
+            using var game = Met(Parked());
+            game.Do("call TrailStartManager.EnterTrail", "wait 1.5");
+            Assert.Equal("Trail Start", game.Scene);
+            game.Do("wait 52", "call TrailStartManager.EnterTrail", "wait 1.5");
+            Assert.Equal("Watchtower", game.Scene);
+            Assert.Equal(WatchTowerManager.Seq.Seq1, Game.One<WatchTowerManager>().seq);
+        }
+
+        [Fact]
+        public void Guard_house_door_opens_for_the_walking_ranger_only_with_the_player_outside()
+        {
+            using var game = Parked().Do("call ParkRangerTrailStart.StartJumpScare", "wait 3", "call ParkRangerTrailStart.TalkToPlayer",
+                "call ParkRangerTrailStart.StartTalkToPlayer", "wait 3.3");
+            Assert.Equal(ParkRangerTrailStart.State.GoToChair, Ranger.state);
+            Trail.isPlayerInside = true;
+            game.Do("call ParkRangerTrailStart.CheckOpenDoor");
+            Assert.False(Trail.guardHouseDoorOpen);
+            game.Do("call TrailStartManager.PlayerLeftGuardHouse", "call ParkRangerTrailStart.CheckOpenDoor", "wait 1");
+            Assert.True(Trail.guardHouseDoorOpen);
+            Assert.True(game.Printed("[audio] doorOpenAS: doorOpenAS"));
+        }
+    }
+}
