@@ -306,28 +306,105 @@ namespace Host
             gm.uIManager.trailIntroText = Text("TrailIntroText", "Trail_Intro").gameObject.AddComponent<SceneIntroText>();
         }
 
+        /// <summary>
+        /// The fire tower north of the trail, its base at (100, 0, 100): the generator, shed and
+        /// wood store below, and up the stairs (y = 10) the balcony with its window boards and the
+        /// locked door, and inside the table, chair and computer, radio, bed, stove and switch. The
+        /// computer's screen holds the login, the desktop, the report form, the terminal, the video
+        /// player and the game window.
+        /// </summary>
         static void Watchtower()
         {
             var gm = Core();
+            gm.playerFP.transform.position = new Vector3(100, 0, 92);
             Make<TestingWatchTower>("TestingWatchTower");
             var tower = gm.watchTowerManager = Make<WatchTowerManager>("WatchTowerManager");
+            var ui = gm.uIManager;
+            ui.escText = Text("EscText", "EscToRead", false);
+
+            Vector3 up = new Vector3(100, 10, 100);
+            tower.generator = Box("Generator", new Vector3(95, 0.6f, 100), 0.8f);
+            tower.lightSwitchShedCollider = tower.lightSwitchShed = Box("ShedSwitch", new Vector3(95, 1.4f, 103), 0.2f);
+            tower.woodStorage = Box("WoodStore", new Vector3(97, 0.6f, 96), 0.8f);
+            tower.door = Box("TowerDoor", up + new Vector3(0, 1.2f, -3), 0.6f);
+            tower.lightSwitchCollider = tower.lightSwitch = Box("LightSwitch", up + new Vector3(-1, 1.4f, -2.7f), 0.2f);
+            tower.table = Box("Table", up + new Vector3(2, 0.8f, 1), 0.8f);
+            tower.chair = Box("Chair", up + new Vector3(1.2f, 0.5f, 0.6f), 0.5f);
+            tower.computer = Box("Computer", up + new Vector3(2.3f, 1.1f, 1.3f), 0.4f);
+            tower.radioCollider = Box("RadioSet", up + new Vector3(-2, 1, 2), 0.4f);
+            tower.bed = Box("Bed", up + new Vector3(-2.5f, 0.5f, -1), 1f);
+            tower.stoveDoor = Box("StoveDoor", up + new Vector3(-1, 0.8f, 3), 0.4f);
+            tower.towerSunBlinds = new[] { Make<TowerSunBlind>("WindowBoardEast"), Make<TowerSunBlind>("WindowBoardWest") };
+            tower.towerSunBlinds[0].transform.position = up + new Vector3(3.3f, 1.5f, 0);
+            tower.towerSunBlinds[1].transform.position = up + new Vector3(-3.3f, 1.5f, 0);
+            tower.peeTri = Make<PeeTrigger>("BalconyEdge");
+            tower.peeTri.transform.position = up + new Vector3(0, 0.5f, -4.5f);
+            var seat = Seat("PlayerOnComputer", "ComputerCamera", null);
+            seat.transform.position = up + new Vector3(1.2f, 1.3f, 0.6f);
+            seat.thisCam.gameObject.tag = "MainCamera";
+            tower.playerOnComputer = seat.gameObject;
+            tower.movingCam = seat.GetComponent<DrivingCam>();
+            tower.fovZoom = seat;
+            seat.gameObject.SetActive(false);
+
             var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
-            foreach (var type in new[] { typeof(FlashLight), typeof(Binoculars), typeof(Compass), typeof(BearSpray), typeof(Gas), typeof(Matchbox),
-                typeof(Anemometer), typeof(Mug), typeof(Casserole) })
-                Make<Component>(type.Name).gameObject.AddComponent(type);
-            Make<ComputerManager>("ComputerManager");
-            Make<ConsoleManager>("ConsoleManager");
+            items.itemHere = Marker("Hand", new Vector3(0.3f, 1.3f, 0.5f), gm.fpCamera.transform);
+            var flashlight = Make<FlashLight>("Flashlight");
+            flashlight.gameObject.tag = "Flashlight";
+            flashlight.transform.position = up + new Vector3(1.5f, 0.9f, -1.5f);
+            flashlight.lightComp = new GameObject("FlashlightBeam");
+            items.initialFlashLightInHand = flashlight.gameObject;
+            GameObject Item(string name, string tag, float x)
+            {
+                var item = Box(name, up + new Vector3(x, 0.9f, 2.5f), 0.2f);
+                item.tag = tag;
+                return item;
+            }
+            Item("Binoculars", "Binoculars", -1f).AddComponent<Binoculars>();
+            Item("Compass", "Compass", -0.5f).AddComponent<Compass>();
+            Item("BearSpray", "Spray", 0f).AddComponent<BearSpray>();
+            Item("GasCan", "Gas", 0.5f).AddComponent<Gas>();
+            Item("Matchbox", "Matchbox", 1f).AddComponent<Matchbox>();
+            items.anemometer = Item("Anemometer", "Anemometer", 1.5f).AddComponent<Anemometer>();
+            // The mug held on the balcony is shown, and sipped from, only in the third night.
+            tower.mug = Make<Mug>("MugInHand", false, gm.fpCamera.transform);
+            tower.mugInHand = tower.mug.transform;
+            tower.casserole = Make<Casserole>("Casserole");
+
+            var pc = ui.computerManager = Make<ComputerManager>("ComputerManager");
+            ui.computerUI = new GameObject("ComputerUI");
+            ui.computerUI.SetActive(false);
+            Transform screen = ui.computerUI.transform;
+            pc.inputPassword = Make<TMPro.TMP_InputField>("PasswordField", true, screen);
+            pc.wrongPassword = Text("WrongPassword", "WrongPassword", false, screen).gameObject;
+            pc.weatherCondition = Make<TMPro.TMP_Dropdown>("WeatherCondition", true, screen);
+            foreach (var field in new[] { "formDate", "formTime", "temperatureInput", "windSpeedInput", "campersAssisted", "reportedBy", "time" })
+                Set(pc, field, Make<TMPro.TMP_InputField>(field, true, screen));
+            pc.videoPlayer = Make<UnityEngine.Video.VideoPlayer>("VideoPlayer", true, screen);
+            pc.videoPlayer.clip = new UnityEngine.Video.VideoClip { name = "TowerVideo", frameCount = 300, frameRate = 30 };
+            pc.videoSlider = Make<UnityEngine.UI.Slider>("VideoSlider", true, screen);
+
+            var console = pc.consoleManager = Make<ConsoleManager>("ConsoleManager", true, screen);
+            console.contentParent = new GameObject("ConsoleLines");
+            console.contentParent.transform.SetParent(screen, false);
+            console.currentCursor = Make<TMPro.TMP_InputField>("ConsoleLine", true, console.contentParent.transform);
+            var line = new GameObject("ConsoleLinePrefab") { isPlaceholder = true };
+            line.SetActive(false);
+            Make<TMPro.TMP_InputField>("ConsoleInput", true, line.transform);
+            console.currentCursorPrefab = line;
+            foreach (var field in typeof(ConsoleManager).GetFields())
+                if (field.Name.EndsWith("Prefab") && field.FieldType == typeof(GameObject) && field.Name != "currentCursorPrefab")
+                    field.SetValue(console, Text(field.Name.Replace("Prefab", ""), "Console_" + field.Name.Replace("Prefab", ""), false).gameObject);
+
             Make<VideoController>("VideoController");
-            Make<Radio>("Radio");
+            Make<Radio>("TowerRadio");
             Make<RadioVoiceOver>("RadioVoiceOver");
             Make<dialogueSFX>("dialogueSFX");
             Make<PictureMode>("PictureMode");
             Make<PortaPotty>("PortaPotty");
-            tower.towerSunBlinds = new[] { Make<TowerSunBlind>("Blind1"), Make<TowerSunBlind>("Blind2") };
-            tower.peeTri = Make<PeeTrigger>("TowerPeeTrigger");
-            gm.uIManager.interactableObjectUI = Make<InteractableObjectUI>("InteractableObjectUI");
+            ui.interactableObjectUI = Make<InteractableObjectUI>("InteractableObjectUI");
             gm.cameraShake = Make<CameraShake>("CameraShake", false, gm.fpCamera.transform);
-            gm.uIManager.introText = Text("IntroText", "Seq1_Intro").gameObject.AddComponent<SceneIntroText>();
+            ui.introText = Text("IntroText", "Seq1_Intro").gameObject.AddComponent<SceneIntroText>();
         }
 
         static void Camping()
@@ -359,16 +436,29 @@ namespace Host
             Make<EndCreditsManager>("EndCreditsManager");
         }
 
+        /// <summary>
+        /// The computer's zombie game, loaded beside the tower: its player with the gun at the
+        /// origin, the zombie that waves are cloned from (body and head), and where they rise.
+        /// </summary>
         static void ZombieGame()
         {
             var game = Make<MinigameManager>("MinigameManager");
             var player = game.firstPersonController = Make<FirstPersonController>("ZombiePlayer");
             player.playerCamera = Make<Camera>("ZombieCamera", true, player.transform);
+            player.playerCamera.transform.localPosition = new Vector3(0, 1.6f, 0);
             var gun = Make<Gun>("Gun", true, player.transform);
             gun.fpsCam = player.playerCamera;
+            gun.range = 40;
             Make<GunParent>("GunModel", true, gun.transform).gun = gun;
-            game.zombiePrefab = Make<Zombie>("Zombie");
-            game.zombiePrefab.transform.position = new Vector3(0, 0, 20);
+            var zombie = game.zombiePrefab = Make<Zombie>("Zombie");
+            zombie.gameObject.tag = "Zombie";
+            var body = zombie.gameObject.AddComponent<BoxCollider>();
+            body.size = new Vector3(0.6f, 1.5f, 0.6f);
+            body.center = new Vector3(0, 0.75f, 0);
+            var head = Box("Head", new Vector3(0, 1.75f, 0), 0.3f, zombie.transform);
+            head.tag = "Zombie";
+            game.spawnPoints = new[] { Marker("Grave1", new Vector3(0, 0, 18)), Marker("Grave2", new Vector3(6, 0, 18)), Marker("Grave3", new Vector3(-6, 0, 18)) };
+            game.scoreText = Text("ScoreText", "0");
         }
     }
 }

@@ -147,32 +147,40 @@ namespace Host
             Engine.objects.FirstOrDefault(g => g && g.name == name && g.activeInHierarchy)
             ?? throw new ArgumentException($"no active object \"{name}\"");
 
-        /// <summary>The player walks up to the object: on the ground, a metre short of it, facing it.</summary>
+        /// <summary>The player walks up to the object: a metre short of it, facing it.</summary>
         void Move(GameObject target)
         {
             var player = GameObject.FindWithTag("Player") ?? throw new InvalidOperationException("no active object tagged Player");
             Vector3 at = target.transform.position, from = player.transform.position;
             Vector3 away = new Vector3(from.x - at.x, 0, from.z - at.z);
             away = away.magnitude > 0.01f ? away.normalized : -target.transform.forward;
-            player.transform.position = new Vector3(at.x + away.x, from.y, at.z + away.z);
+            // On the floor the object stands on: objects are set within reach above it.
+            player.transform.position = new Vector3(at.x + away.x, Mathf.Max(0, at.y - 1.2f), at.z + away.z);
             player.transform.rotation = Quaternion.LookRotation(-away);
             Frame();
         }
 
         static void Look(GameObject target)
         {
-            var cam = Camera.main ?? throw new InvalidOperationException("no main camera");
+            // The main camera, unless the scene that has the focus (a game on the tower's computer) has its own view.
+            var active = SceneManager.GetActiveScene();
+            var cam = Camera.main;
+            if (cam == null || cam.gameObject.sceneOf != active)
+                cam = Engine.FindAll<Camera>(false).FirstOrDefault(c => c.enabled && c.gameObject.sceneOf == active) ?? cam;
+            if (cam == null) throw new InvalidOperationException("no main camera");
             var c = target.GetComponent<Collider>();
             cam.transform.LookAt(c != null ? c.bounds.center : target.transform.position);
             Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         }
 
-        /// <summary>A UI button is pressed; anything else is looked at and left-clicked.</summary>
+        /// <summary>A UI button is pressed, an input field takes the keyboard; anything else is looked at and left-clicked.</summary>
         void Click(string name)
         {
             var target = Find(name);
             var button = target.GetComponents<Button>().FirstOrDefault();
             if (button != null) { button.Press(); Frame(); return; }
+            var field = target.GetComponents<TMP_InputField>().FirstOrDefault();
+            if (field != null) { field.ActivateInputField(); Frame(); return; }
             Look(target);
             Tap(KeyCode.Mouse0);
         }

@@ -411,7 +411,7 @@ public class ComputerManager : MonoBehaviour
         smileTextBox.transform.DOScale(new Vector3(1, 1, 1), .5f).SetEase(Ease.OutQuad).SetDelay(.3f);
         smileAnimator.SetTrigger("Rotate");
         smileClicked = false;
-        smileAS.clip = smileClips[Random.Range(0, smileClips.Length - 1)];
+        smileAS.clip = smileClips[Random.Range(0, smileClips.Length)];
         smileAS.Play();
         
    
@@ -469,7 +469,7 @@ public class ComputerManager : MonoBehaviour
         smileTextBox.transform.DOScale(new Vector3(1, 1, 1), .5f).SetEase(Ease.OutQuad).SetDelay(.3f);
         smileAnimator.SetTrigger("Rotate");
         smileClicked = true;
-        smileAS.clip = smileClips[Random.Range(0, smileClips.Length - 1)];
+        smileAS.clip = smileClips[Random.Range(0, smileClips.Length)];
         smileAS.Play();
     }
 
@@ -501,7 +501,7 @@ public class ComputerManager : MonoBehaviour
         // Blocks overlapping click sounds for 0.05 s. The pitch varies ±5% so repeated clicks do
         // not sound identical.
         clickSound = false;
-        clickAS.clip = clicks[Random.Range(0, clicks.Length - 1)];
+        clickAS.clip = clicks[Random.Range(0, clicks.Length)];
         clickAS.pitch = Random.Range(.95f, 1.05f);
         clickAS.Play();
         yield return new WaitForSeconds(.05f);
@@ -513,7 +513,7 @@ public class ComputerManager : MonoBehaviour
     {
 
         defaultScreen.SetActive(false);
-        if(TestingWatchTower.instance.skipBootUp == false && TestingWatchTower.instance.inTestMode == true)
+        if(TestingWatchTower.instance.skipBootUp == true && TestingWatchTower.instance.inTestMode == true)
         {
 
         }
@@ -1766,8 +1766,21 @@ public class ComputerManager : MonoBehaviour
 
         videoWindowOpen = false;
 
-        // Clearing atLogin makes the next BootUp play the full boot animation again.
+        videoWindowPlantOpen = false;
+
+        videoWindowRossOpen = false;
+
+        videoWindowCatOpen = false;
+
+        driveOpen = false;
+
+        // Clearing atLogin makes the next BootUp play the full boot animation again, and clearing
+        // bootUpDone and passwordEntered makes the next sit-down boot and ask for the password.
         atLogin = false;
+
+        bootUpDone = false;
+
+        passwordEntered = false;
     }
 
 

@@ -1667,8 +1667,8 @@ public class ItemPickUp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Marks the binoculars as held for a scripted scene. Only binocularsModel is set, and
-	/// currentItem keeps its previous value.
+	/// Marks the binoculars as held for a scripted scene: they become the current item, so a throw
+	/// or a drop acts on them.
 	/// </summary>
 	public void BinoInHand()
 	{
@@ -1679,6 +1679,8 @@ public class ItemPickUp : MonoBehaviour
 		inHandBinoculars = true;
 		
 		binocularsModel = GameManager.instance.watchTowerManager.seq6Binoculars;
+
+		currentItem = binocularsModel;
 	}
 	
 	/// <summary>
@@ -1722,7 +1724,7 @@ public class ItemPickUp : MonoBehaviour
 	/// <summary>
 	/// Drops everything: the flashlight first, then the one item chosen by currentItemType. The
 	/// same conditions apply as for G: a spray that cannot be thrown and a filled bucket stay in
-	/// hand. The branch is chosen by type alone, without checking inHand.
+	/// hand. The item branch runs only while an item is in hand.
 	/// </summary>
 	public void DropAllItems()
 	{
@@ -1757,6 +1759,12 @@ public class ItemPickUp : MonoBehaviour
 			inHandFlashlight = false;
 		}
 		
+		// An item already thrown is not thrown again.
+		if(!inHand)
+		{
+			return;
+		}
+
 		if(currentItemType == CurrentItemType.Bag)
 		{
 			currentItem.transform.parent = null;

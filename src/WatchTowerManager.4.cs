@@ -82,7 +82,7 @@ public partial class WatchTowerManager : MonoBehaviour
                                                     // These local rotations are the on and off poses of
                                                     // the switch. The interior switch uses the same two
                                                     // angles.
-                                                    lightSwitchShed.transform.DOLocalRotate(new Vector3(0f, -41.087f, 0f), 0.3f);
+                                                    lightSwitchShed.transform.DOLocalRotate(new Vector3(0f, 6.825f, 0f), 0.3f);
 
                                                     isShedLightOn = true;
                                                 }
@@ -91,7 +91,7 @@ public partial class WatchTowerManager : MonoBehaviour
                                                 {
                                                     shedLight.SetActive(false);
                                                     shedLightMaterial.DisableKeyword("_EMISSION");
-                                                    lightSwitchShed.transform.DOLocalRotate(new Vector3(0f, 6.825f, 0f), 0.3f);
+                                                    lightSwitchShed.transform.DOLocalRotate(new Vector3(0f, -41.087f, 0f), 0.3f);
                                                     isShedLightOn = false;
                                                 }
 

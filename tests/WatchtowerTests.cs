@@ -1,0 +1,194 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Jobs 21 to 30: what the watchtower always offers, whatever the night.</summary>
+    public class WatchtowerTests
+    {
+        static WatchTowerManager Tower => Game.One<WatchTowerManager>();
+        static ComputerManager Pc => Game.One<ComputerManager>();
+        static ItemPickUp Hands => Game.One<ItemPickUp>();
+
+        /// <summary>The first night from the menu: the generator started, up the stairs, the door unlocked and open, inside.</summary>
+        static Game Inside(Game game = null) => (game ?? new Game("Watchtower", ("FromMenu", 1))).Do("wait 10", "move Generator", "click Generator", "wait 4",
+            "move TowerDoor", "call WatchTowerManager.PlayerOutside", "click TowerDoor", "wait 0.5", "click TowerDoor", "wait 1.5", "call WatchTowerManager.PlayerInside");
+
+        /// <summary>At the computer, booted and logged in.</summary>
+        static Game LoggedIn() => Inside().Do("move Computer", "click Computer", "wait 16", "click PasswordField", "type ironbark11", "key Return", "wait 12");
+
+        [Fact]
+        public void Items_are_picked_up_held_and_thrown_and_the_flashlight_switches()
+        {
+            using var game = Inside();
+            game.Do("move Flashlight", "click Flashlight");
+            Assert.True(Hands.inHandFlashlight);
+            game.Do("key F");
+            Assert.True(Hands.flashLight.isOn && Hands.flashLight.lightComp.activeSelf);
+            game.Do("key F");
+            Assert.False(Hands.flashLight.isOn);
+            game.Do("move Compass", "click Compass");
+            Assert.True(Hands.inHand && Hands.inHandCompass);
+            game.Do("click GasCan");
+            Assert.False(Hands.inHandGas);
+            game.Do("key G", "wait 1");
+            Assert.False(Hands.inHandCompass);
+            Assert.Null(Game.Named("Compass").transform.parent);
+            game.Do("key G", "wait 1");
+            Assert.False(Hands.inHandFlashlight);
+        }
+
+        [Fact]
+        public void Tower_generator_key_door_switches_and_window_boards_work()
+        {
+            using var game = new Game("Watchtower", ("FromMenu", 1));
+            game.Do("wait 10", "move ShedSwitch", "click ShedSwitch");
+            Assert.False(Tower.isShedLightOn);
+            game.Do("move Generator", "click Generator", "wait 4");
+            Assert.True(Tower.isGeneratorOn);
+            game.Do("move ShedSwitch", "click ShedSwitch", "wait 0.5");
+            Assert.Equal(Tower.isShedLightOn ? 6.825f : 318.913f, Tower.lightSwitchShed.transform.localEulerAngles.y, 1);
+            game.Do("click ShedSwitch", "wait 0.5");
+            Assert.Equal(Tower.isShedLightOn ? 6.825f : 318.913f, Tower.lightSwitchShed.transform.localEulerAngles.y, 1);
+            game.Do("move TowerDoor", "call WatchTowerManager.PlayerOutside", "click TowerDoor");
+            Assert.True(game.Printed("[audio] keyAS: keyAS"));
+            Assert.False(Tower.isDoorOpen);
+            game.Do("move WindowBoardEast", "click WindowBoardEast", "wait 1");
+            Assert.True(Tower.towerSunBlinds[0].isOpen);
+            game.Do("click WindowBoardEast", "wait 1");
+            Assert.False(Tower.towerSunBlinds[0].isOpen);
+            game.Do("move TowerDoor", "click TowerDoor", "wait 1.5");
+            Assert.True(Tower.isDoorOpen);
+        }
+
+        [Fact]
+        public void Computer_boots_and_takes_only_the_right_password()
+        {
+            using var game = Inside().Do("move Computer", "click Computer", "wait 16");
+            Assert.Equal(WatchTowerManager.State.InComputer, Tower.state);
+            Assert.True(game.Printed("[text] azcText: initializing AZC..."));
+            game.Do("click PasswordField", "type hunter2", "key Return");
+            Assert.True(Pc.wrongPassword.activeSelf);
+            Assert.False(Pc.passwordEntered);
+            Pc.inputPassword.text = "";
+            game.Do("type ironbark11", "key Return", "wait 12");
+            Assert.True(Pc.bootUpDone);
+            Assert.True(Pc.desktopParent.activeSelf);
+            Assert.True(game.Printed("[text] smileText: Startup"));
+        }
+
+        [Fact]
+        public void Report_form_refuses_empty_or_wrong_entries_and_files_the_right_one()
+        {
+            using var game = LoggedIn();
+            game.Do("call ComputerManager.OpenFormWindow", "wait 0.5", "call ComputerManager.CheckSubmit", "wait 1");
+            Assert.True(game.Printed("[audio] errorAS: errorAS"));
+            Assert.True(Pc.tempEmpty.activeSelf);
+            game.Do("click temperatureInput", "type " + Tower.seq1Temp, "click windSpeedInput", "type " + Tower.seq1Wind,
+                "click campersAssisted", "type 0", "click reportedBy", "type Lookout", "call WeatherCondition.value 1", "call ComputerManager.CheckSubmit", "wait 1");
+            Assert.True(game.Printed("[text] SubtitleText: RightWeatherCondition"));
+            Assert.False(Tower.reportDone);
+            game.Do("call WeatherCondition.value 2", "call ComputerManager.CheckSubmit", "wait 1");
+            Assert.True(Tower.reportDone);
+            Assert.Equal("Lookout", Pc.inputname.text);
+        }
+
+        [Fact]
+        public void Terminal_answers_its_commands_and_refuses_unknown_ones()
+        {
+            using var game = LoggedIn();
+            game.Do("call ComputerManager.OpenTerminalWindow", "wait 0.5");
+            foreach (var command in new[] { "HELP", "chkupd", "CHKVER", "FOO" }) game.Do("type " + command, "key Return", "wait 0.5");
+            Assert.True(game.Printed("[text] available(Clone): Console_available"));
+            Assert.True(game.Printed("[text] noUpdate(Clone): Console_noUpdate"));
+            Assert.True(game.Printed("[text] packageBeforeupdate(Clone): Console_packageBeforeupdate"));
+            Assert.True(game.Printed("[text] commandNotRecognised(Clone): Console_commandNotRecognised"));
+            game.Do("type EXIT", "key Return", "wait 1");
+            Assert.False(Pc.terminalWindow.activeSelf);
+        }
+
+        [Fact]
+        public void Video_played_to_the_end_unlocks_its_achievement()
+        {
+            using var game = LoggedIn();
+            game.Do("call ComputerManager.OpenVideoWindow", "wait 5", "call ComputerManager.PauseVideo", "wait 3");
+            Assert.False(game.Printed("[achievement] TOPOFTHEMORNIN"));
+            Assert.InRange(Pc.videoSlider.value, 0.4f, 0.6f);
+            game.Do("call ComputerManager.PlayVideo", "wait 6");
+            Assert.True(game.Printed("[achievement] TOPOFTHEMORNIN"));
+        }
+
+        [Fact]
+        public void Zombie_game_plays_scores_ends_and_restarts()
+        {
+            using var game = LoggedIn();
+            game.Do("call ComputerManager.OpenZombieGameWindow", "wait 1");
+            Assert.Equal("Zombie Game", game.Scene);
+            var minigame = MinigameManager.instance;
+            Assert.True(minigame.inMenu);
+            game.Do("call ComputerManager.Play", "wait 0.2");
+            Assert.False(minigame.inMenu);
+            game.Do("click Head", "wait 0.5");
+            Assert.Equal(15, minigame.score);
+            Assert.True(game.Printed("[text] ScoreText: 15"));
+            game.Do("wait 12");
+            Assert.True(minigame.gameOverPanel.activeSelf);
+            Assert.False(minigame.isPlaying);
+            game.Do("call ComputerManager.Restart", "wait 0.2");
+            Assert.True(minigame.isPlaying);
+            Assert.Equal(0, minigame.score);
+            game.Do("call ComputerManager.ZombieFullScreen");
+            Assert.True(minigame.isFullScreen);
+            game.Do("key Escape");
+            Assert.False(minigame.isFullScreen);
+        }
+
+        [Fact]
+        public void Escape_opens_the_phone_pausing_the_game_and_clears_the_badge()
+        {
+            using var game = Inside();
+            GameManager.instance.notifSystem.CreateNotif(1, null);
+            Assert.True(GameManager.instance.notifSystem.badge.activeSelf);
+            game.Do("key Escape");
+            Assert.True(GameManager.instance.isPaused);
+            Assert.True(GameManager.instance.phone.phoneCanvas.activeSelf);
+            Assert.False(GameManager.instance.notifSystem.badge.activeSelf);
+            game.Do("key Escape");
+            Assert.False(GameManager.instance.isPaused);
+        }
+
+        [Fact]
+        public void Anemometer_spins_outside_and_shows_the_nights_wind()
+        {
+            using var game = new Game("Watchtower", ("FromMenu", 1));
+            game.Do("wait 10", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "move Anemometer", "click Anemometer", "wait 3");
+            Assert.True(Hands.inHandAnemometer);
+            Assert.False(Hands.anemometer.isStopped);
+            Assert.Equal(Tower.seq1Wind.ToString(), Hands.anemometer.windText.text);
+            game.Do("call WatchTowerManager.PlayerInside", "wait 3");
+            Assert.True(Hands.anemometer.isStopped);
+        }
+
+        [Fact]
+        public void Developer_mode_starts_in_the_room_only_in_test_mode()
+        {
+            using (var game = new Game("Watchtower", ("FromMenu", 1)))
+            {
+                Game.One<TestingWatchTower>().testingState = TestingWatchTower.TestingState.StartInRoom;
+                game.Do("wait 0.5");
+                Assert.False(Tower.isDoorOpen);
+            }
+            using (var game = new Game("Watchtower"))
+            {
+                var testing = Game.One<TestingWatchTower>();
+                testing.testingState = TestingWatchTower.TestingState.StartInRoom;
+                testing.playerInRoom.transform.position = new Vector3(100, 10, 100);
+                game.Do("wait 0.5");
+                Assert.True(Tower.isDoorOpen);
+                Assert.True(Tower.isGeneratorOn);
+                Assert.Equal(new Vector3(100, 10, 100), GameManager.instance.playerFP.transform.position);
+            }
+        }
+    }
+}
