@@ -333,7 +333,7 @@ namespace Host
             tower.computer = Box("Computer", up + new Vector3(2.3f, 1.1f, 1.3f), 0.4f);
             tower.radioCollider = Box("RadioSet", up + new Vector3(-2, 1, 2), 0.4f);
             tower.bed = Box("Bed", up + new Vector3(-2.5f, 0.5f, -1), 1f);
-            tower.stoveDoor = Box("StoveDoor", up + new Vector3(-1, 0.8f, 3), 0.4f);
+            tower.stoveDoor = Box("StoveDoor", up + new Vector3(-1, 1.1f, 2.9f), 0.3f);
             tower.towerSunBlinds = new[] { Make<TowerSunBlind>("WindowBoardEast"), Make<TowerSunBlind>("WindowBoardWest") };
             tower.towerSunBlinds[0].transform.position = up + new Vector3(3.3f, 1.5f, 0);
             tower.towerSunBlinds[1].transform.position = up + new Vector3(-3.3f, 1.5f, 0);
@@ -348,7 +348,8 @@ namespace Host
             seat.gameObject.SetActive(false);
 
             var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
-            items.itemHere = Marker("Hand", new Vector3(0.3f, 1.3f, 0.5f), gm.fpCamera.transform);
+            items.itemHere = Marker("Hand", new Vector3(0.25f, -0.3f, 0.5f), gm.fpCamera.transform);
+            items.itemHere.localPosition = new Vector3(0.25f, -0.3f, 0.5f);
             var flashlight = Make<FlashLight>("Flashlight");
             flashlight.gameObject.tag = "Flashlight";
             flashlight.transform.position = up + new Vector3(1.5f, 0.9f, -1.5f);
@@ -363,8 +364,24 @@ namespace Host
             Item("Binoculars", "Binoculars", -1f).AddComponent<Binoculars>();
             Item("Compass", "Compass", -0.5f).AddComponent<Compass>();
             Item("BearSpray", "Spray", 0f).AddComponent<BearSpray>();
-            Item("GasCan", "Gas", 0.5f).AddComponent<Gas>();
-            Item("Matchbox", "Matchbox", 1f).AddComponent<Matchbox>();
+            var gas = Item("GasCan", "Gas", 0.5f).AddComponent<Gas>();
+            gas.gasPs = Make<ParticleSystem>("GasPour", true, gas.transform);
+            gas.gasPs.gameObject.AddComponent<ParticleCollisionChecker>();
+            var matches = Item("Matchbox", "Matchbox", 1f).AddComponent<Matchbox>();
+            matches.spawnPosition = Marker("MatchSpawn", matches.transform.position, matches.transform);
+            // Prefabs the scripts clone wait below the world.
+            var match = Make<MatchStick>("MatchStick");
+            match.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.05f;
+            match.transform.position = new Vector3(0, -100, 0);
+            matches.matchStickPrefab = match.gameObject;
+            // The stove's fire box, where wood is put and lit.
+            tower.woodStovePosition = Marker("StoveInside", up + new Vector3(-1, 0.6f, 3.2f));
+            tower.woodCheck = Make<BoxCollider>("StoveWoodSpot");
+            tower.woodCheck.transform.position = up + new Vector3(-1, 0.6f, 3.2f);
+            tower.woodCheck.size = Vector3.one * 0.4f;
+            var pile = Box("WoodPile", new Vector3(0, -100, 0), 0.6f);
+            pile.tag = "Wood";
+            items.woodPilePrefab = pile;
             items.anemometer = Item("Anemometer", "Anemometer", 1.5f).AddComponent<Anemometer>();
             // The mug held on the balcony is shown, and sipped from, only in the third night.
             tower.mug = Make<Mug>("MugInHand", false, gm.fpCamera.transform);

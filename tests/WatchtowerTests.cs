@@ -63,6 +63,25 @@ namespace Tests
         }
 
         [Fact]
+        public void Stove_lights_only_once_gas_is_poured_on_its_wood()
+        {
+            using var game = Inside(new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 4)).Do("wait 12", "move WoodStore", "click WoodStore", "wait 1"));
+            game.Do("move StoveDoor", "click StoveDoor", "wait 1", "click StoveWoodSpot", "wait 1");
+            Assert.True(Tower.woodInStove);
+            // Items dropped in the room fall to the ground below; the stove is then reached from the room's door side.
+            string[] strike = { "key G", "wait 1", "move Matchbox", "click Matchbox", "move LightSwitch", "move StoveDoor", "look StoveWoodSpot", "mouse 1", "wait 1", "mouse 0", "wait 2" };
+            game.Do(strike);
+            Assert.True(game.Printed("[text] SubtitleText: NeedGas"));
+            Assert.False(Tower.fireLit);
+            game.Do("key G", "wait 1", "move GasCan", "click GasCan", "move LightSwitch", "move StoveDoor", "look StoveWoodSpot", "hold Mouse0 1.5");
+            Assert.True(Tower.gasOnWood);
+            // The box was left open, so picking it up strikes a match at once; the next needs a second.
+            game.Do(strike.Where(line => line != "mouse 1").ToArray());
+            Assert.True(Tower.fireLit);
+            Assert.True(game.Printed("[audio] fireAS: fireAS"));
+        }
+
+        [Fact]
         public void Computer_boots_and_takes_only_the_right_password()
         {
             using var game = Inside().Do("move Computer", "click Computer", "wait 16");

@@ -208,7 +208,7 @@ namespace UnityEngine
 
         static GameObject CopyObject(GameObject s, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(s.name) { tag = s.tag, layer = s.layer };
+            var g = new GameObject(s.name) { tag = s.tag, layer = s.layer, isPlaceholder = s.isPlaceholder };
             g.activeSelfValue = s.activeSelfValue;
             map[s] = g;
             if (s.transform is RectTransform) g.AddComponent<RectTransform>();

@@ -206,9 +206,9 @@ namespace UnityEngine
             return true;
         }
 
-        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>(), colliding = new HashSet<(Collider, Collider)>();
 
-        /// <summary>Moves the free rigidbodies and sends trigger enter/exit to both sides.</summary>
+        /// <summary>Moves the free rigidbodies and sends trigger enter/exit, collisions and particle collisions.</summary>
         internal static void Step()
         {
             foreach (var rb in Engine.FindAll<Rigidbody>(false).ToList())
@@ -247,6 +247,40 @@ namespace UnityEngine
             }
             foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Send(pair, "OnTriggerEnter");
             foreach (var pair in touching.Where(p => !now.Contains(p) || !p.Item1 || !p.Item2).ToList()) Send(pair, "OnTriggerExit");
+
+            // A moving body that comes to touch another solid collider collides with it.
+            var hitting = new HashSet<(Collider, Collider)>();
+            foreach (var rb in Engine.FindAll<Rigidbody>(false).Where(r => !r.isKinematic && !r.sleeping).ToList())
+                foreach (var mine in rb.GetComponentsInChildren<Collider>().Where(c => c.enabled && !c.isTrigger && !(c is WheelCollider)))
+                    foreach (var c in live)
+                        if (!c.isTrigger && !(c is WheelCollider) && Body(c) != rb && Overlap(mine.bounds, c.bounds)) hitting.Add((mine, c));
+            foreach (var (mine, other) in hitting.Where(p => !colliding.Contains(p)).ToList())
+            {
+                var rb = mine.attachedRigidbody;
+                foreach (var mb in mine.GetComponentsInParent<MonoBehaviour>()) if (mb.isActiveAndEnabled) Engine.Call(mb, "OnCollisionEnter", new Collision { collider = other, relativeVelocity = rb.velocity });
+                foreach (var mb in other.GetComponents<MonoBehaviour>()) if (mb.isActiveAndEnabled) Engine.Call(mb, "OnCollisionEnter", new Collision { collider = mine, relativeVelocity = -rb.velocity });
+            }
+            colliding.Clear();
+            colliding.UnionWith(hitting);
+
+            // Playing particles leave their system in a stream that falls in an arc toward where the
+            // view that holds it aims; they collide with the first solid thing under that arc.
+            foreach (var ps in Engine.FindAll<ParticleSystem>(false).Where(p => p.isPlaying).ToList())
+            {
+                var receivers = ps.GetComponents<MonoBehaviour>().Where(m => m.isActiveAndEnabled && Engine.FindMethod(m.GetType(), "OnParticleCollision", 1) != null).ToList();
+                if (receivers.Count == 0) continue;
+                // The stream goes toward what the view aims at, or straight ahead of it.
+                var view = ps.GetComponentInParent<Camera>()?.transform ?? ps.transform.root;
+                var aim = Raycast(view.position, view.forward, out var aimed, 3f, AllLayers) ? aimed.point - ps.transform.position : view.forward;
+                var ahead = new Vector3(aim.x, 0, aim.z).normalized;
+                for (int angle = 0; angle <= 90; angle += 10)
+                {
+                    var dir = Quaternion.AngleAxis(angle, Vector3.Cross(Vector3.up, ahead)) * ahead;
+                    if (!Raycast(ps.transform.position, dir, out var drop, 1.5f, AllLayers) || drop.collider.isTrigger) continue;
+                    foreach (var mb in receivers) Engine.Call(mb, "OnParticleCollision", drop.collider.gameObject);
+                    break;
+                }
+            }
             touching.Clear();
             touching.UnionWith(now);
         }
