@@ -339,13 +339,24 @@ namespace Host
             tower.towerSunBlinds[1].transform.position = up + new Vector3(-3.3f, 1.5f, 0);
             tower.peeTri = Make<PeeTrigger>("BalconyEdge");
             tower.peeTri.transform.position = up + new Vector3(0, 0.5f, -4.5f);
-            var seat = Seat("PlayerOnComputer", "ComputerCamera", null);
-            seat.transform.position = up + new Vector3(1.2f, 1.3f, 0.6f);
-            seat.thisCam.gameObject.tag = "MainCamera";
+            // The views the player takes on the chair and in bed, each a rig shown only while used.
+            FovZoom View(string name, Vector3 at)
+            {
+                var view = Seat(name, name + "Camera", null);
+                view.transform.position = at;
+                view.thisCam.gameObject.tag = "MainCamera";
+                view.gameObject.SetActive(false);
+                return view;
+            }
+            var seat = tower.fovZoom = View("PlayerOnComputer", up + new Vector3(1.2f, 1.3f, 0.6f));
             tower.playerOnComputer = seat.gameObject;
             tower.movingCam = seat.GetComponent<DrivingCam>();
-            tower.fovZoom = seat;
-            seat.gameObject.SetActive(false);
+            tower.sittingCam = seat.thisCam;
+            var inBed = tower.bedFovZoom = View("PlayerInBed", up + new Vector3(-2.5f, 1f, -1));
+            tower.playerInBed = inBed.gameObject;
+            tower.bedMovingCam = inBed.GetComponent<DrivingCam>();
+            tower.bedCam = inBed.thisCam;
+            tower.radioLookAt = Marker("RadioLookAt", up + new Vector3(-2, 1.1f, 2));
 
             var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
             items.itemHere = Marker("Hand", new Vector3(0.25f, -0.3f, 0.5f), gm.fpCamera.transform);
