@@ -372,7 +372,9 @@ namespace Host
                 item.tag = tag;
                 return item;
             }
-            Item("Binoculars", "Binoculars", -1f).AddComponent<Binoculars>();
+            // The binoculars' view works on the walking player's camera.
+            Item("Binoculars", "Binoculars", -1f);
+            gm.fpCamera.gameObject.AddComponent<Binoculars>();
             Item("Compass", "Compass", -0.5f).AddComponent<Compass>();
             Item("BearSpray", "Spray", 0f).AddComponent<BearSpray>();
             var gas = Item("GasCan", "Gas", 0.5f).AddComponent<Gas>();

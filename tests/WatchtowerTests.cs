@@ -178,6 +178,28 @@ namespace Tests
         }
 
         [Fact]
+        public void Binoculars_zoom_while_raised_the_compass_opens_and_the_spray_sprays()
+        {
+            using var game = new Game("Watchtower", ("FromMenu", 1));
+            game.Do("wait 10", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "move Binoculars", "click Binoculars");
+            var binoculars = GameManager.instance.fpCamera.GetComponent<Binoculars>();
+            Input.Press(KeyCode.Mouse1);
+            game.Do("wait 1.5");
+            Assert.True(binoculars.binocularsActive);
+            Assert.False(GameManager.instance.firstPersonController.canZoomIn);
+            game.Do("scroll 1", "scroll 1", "scroll 1");
+            Assert.True(GameManager.instance.fpCamera.fieldOfView < 60);
+            Input.Release(KeyCode.Mouse1);
+            game.Do("wait 2");
+            Assert.False(binoculars.binocularsActive);
+            game.Do("key G", "wait 1", "move Compass", "click Compass", "mouse 1", "wait 0.5");
+            Assert.True(Game.One<Compass>().lidOpen);
+            game.Do("key G", "wait 1", "move BearSpray", "click BearSpray", "hold Mouse0 1");
+            Assert.True(Hands.inHandSpray);
+            Assert.True(game.Printed("[audio] sprayAS: sprayAS"));
+        }
+
+        [Fact]
         public void Anemometer_spins_outside_and_shows_the_nights_wind()
         {
             using var game = new Game("Watchtower", ("FromMenu", 1));
