@@ -331,7 +331,7 @@ namespace Host
             tower.table = Box("Table", up + new Vector3(2, 0.8f, 1), 0.8f);
             tower.chair = Box("Chair", up + new Vector3(1.2f, 0.5f, 0.6f), 0.5f);
             tower.computer = Box("Computer", up + new Vector3(2.3f, 1.1f, 1.3f), 0.4f);
-            tower.radioCollider = Box("RadioSet", up + new Vector3(-2, 1, 2), 0.4f);
+            tower.radioCollider = Box("RadioSet", up + new Vector3(0.4f, 1, 1.4f), 0.3f);
             tower.bed = Box("Bed", up + new Vector3(-2.5f, 0.5f, -1), 1f);
             tower.stoveDoor = Box("StoveDoor", up + new Vector3(-1, 1.1f, 2.9f), 0.3f);
             tower.towerSunBlinds = new[] { Make<TowerSunBlind>("WindowBoardEast"), Make<TowerSunBlind>("WindowBoardWest") };
@@ -356,7 +356,7 @@ namespace Host
             tower.playerInBed = inBed.gameObject;
             tower.bedMovingCam = inBed.GetComponent<DrivingCam>();
             tower.bedCam = inBed.thisCam;
-            tower.radioLookAt = Marker("RadioLookAt", up + new Vector3(-2, 1.1f, 2));
+            tower.radioLookAt = Marker("RadioLookAt", up + new Vector3(0.4f, 1.1f, 1.4f));
 
             var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
             items.itemHere = Marker("Hand", new Vector3(0.25f, -0.3f, 0.5f), gm.fpCamera.transform);

@@ -1,0 +1,51 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Jobs 31 to 34: the watchtower's first four nights, each started as the game starts it.</summary>
+    public class NightsTests
+    {
+        static WatchTowerManager Tower => Game.One<WatchTowerManager>();
+
+        static Game Inside(Game game) => game.Do("wait 10", "move Generator", "click Generator", "wait 4", "move TowerDoor", "call WatchTowerManager.PlayerOutside",
+            "click TowerDoor", "wait 0.5", "click TowerDoor", "wait 1.5", "call WatchTowerManager.PlayerInside");
+
+        static readonly string[] LightStove = { "move GasCan", "click GasCan", "move LightSwitch", "move StoveDoor", "look StoveWoodSpot", "hold Mouse0 1.5", "key G", "wait 1",
+            "move Matchbox", "click Matchbox", "move LightSwitch", "move StoveDoor", "look StoveWoodSpot", "mouse 1", "wait 1", "mouse 0", "wait 2", "key G", "wait 1" };
+
+        static string[] Report(float temperature, int wind, int weather) => new[] { "move LightSwitch", "move Computer", "click Computer", "wait 3",
+            "call ComputerManager.OpenFormWindow", "wait 0.5", "click temperatureInput", "type " + temperature, "click windSpeedInput", "type " + wind,
+            "click campersAssisted", "type 0", "click reportedBy", "type Lookout", "call WeatherCondition.value " + weather, "call ComputerManager.CheckSubmit", "wait 11", "key Space", "wait 2" };
+
+        [Fact]
+        public void First_night_runs_from_arrival_through_radio_fire_and_report_to_sleep()
+        {
+            using var game = Inside(new Game("Watchtower", ("FromMenu", 1)));
+            Assert.Equal(1, PlayerPrefs.GetInt("FirstNight"));
+            game.Do("move Computer", "click Computer", "wait 16", "click PasswordField", "type ironbark11", "key Return", "wait 12", "call ComputerManager.OpenFormWindow", "wait 9", "option 1", "wait 4");
+            Assert.True(game.Printed("[line] Connor: Tower two, this is tower one. You made it up there?"));
+            Assert.Equal(WatchTowerManager.State.OnChair, Tower.state);
+            game.Do("key Space", "wait 2", "move StoveDoor", "click StoveDoor", "wait 7");
+            Assert.True(game.Printed("[line] Connor: Find the stove? You'll need wood from the store below. Call me if you need help."));
+            // In bed before the report, the night does not end.
+            game.Do("move Bed", "click Bed");
+            Assert.True(game.Printed("[text] SubtitleText: ReportTonight"));
+            game.Do("move Chair", "click Chair", "wait 2", "click RadioSet", "wait 4", "key Space", "wait 2");
+            Assert.True(Tower.canPickUpWood);
+            game.Do("move TowerDoor", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.PlayerDownstairs", "move WoodStore", "click WoodStore", "wait 1",
+                "move TowerDoor", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.PlayerInside", "move StoveDoor", "click StoveWoodSpot", "wait 1");
+            game.Do(LightStove);
+            Assert.True(Tower.fireLit);
+            game.Do("wait 8");
+            Assert.True(game.Printed("[line] Connor: I see smoke from your chimney. Good. Don't forget tonight's report."));
+            game.Do(Report(Tower.seq1Temp, Tower.seq1Wind, 2));
+            Assert.True(Tower.reportDone);
+            Assert.True(game.Printed("[line] Connor: Report received. Close the boards and get some sleep. Over."));
+            game.Do("move TowerDoor", "click TowerDoor", "wait 1.5", "move Bed", "click Bed", "wait 12");
+            Assert.Equal(WatchTowerManager.Seq.Seq2, Tower.seq);
+            Assert.Equal(WatchTowerManager.State.InBed, Tower.state);
+        }
+    }
+}
