@@ -357,6 +357,19 @@ namespace Host
             tower.bedMovingCam = inBed.GetComponent<DrivingCam>();
             tower.bedCam = inBed.thisCam;
             tower.radioLookAt = Marker("RadioLookAt", up + new Vector3(0.4f, 1.1f, 1.4f));
+            tower.playerPee = View("PlayerPee", up + new Vector3(0, 1.6f, -3.8f)).gameObject;
+            var coffee = View("PlayerCoffee", up + new Vector3(1, 1.6f, -3.8f));
+            tower.playerCoffee = coffee.gameObject;
+            tower.playerCoffeeMovingCam = coffee.GetComponent<DrivingCam>();
+            // The mug held on the balcony is shown, and sipped from, only in the third night.
+            tower.mug = Make<Mug>("MugInHand", false, coffee.thisCam.transform);
+            tower.mugInHand = tower.mug.transform;
+            var stranger = tower.badGuy = Make<BadGuyWatchtower>("StrangerBelow", false);
+            stranger.transform.position = new Vector3(90, 0, 80);
+            stranger.duringPeeWaypoint = Marker("UnderTheBalcony", new Vector3(98, 0, 88));
+            stranger.runOffWaypoint = Marker("TreeLine", new Vector3(85, 0, 75));
+            stranger.runOffWaypoint2 = Marker("Forest", new Vector3(70, 0, 60));
+            stranger.towerLookAt = Marker("TowerTop", up);
 
             var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
             items.itemHere = Marker("Hand", new Vector3(0.25f, -0.3f, 0.5f), gm.fpCamera.transform);
@@ -396,9 +409,7 @@ namespace Host
             pile.tag = "Wood";
             items.woodPilePrefab = pile;
             items.anemometer = Item("Anemometer", "Anemometer", 1.5f).AddComponent<Anemometer>();
-            // The mug held on the balcony is shown, and sipped from, only in the third night.
-            tower.mug = Make<Mug>("MugInHand", false, gm.fpCamera.transform);
-            tower.mugInHand = tower.mug.transform;
+
             tower.casserole = Make<Casserole>("Casserole");
 
             var pc = ui.computerManager = Make<ComputerManager>("ComputerManager");

@@ -19,10 +19,10 @@ namespace Tests
             "call ComputerManager.OpenFormWindow", "wait 0.5", "click temperatureInput", "type " + temperature, "click windSpeedInput", "type " + wind,
             "click campersAssisted", "type 0", "click reportedBy", "type Lookout", "call WeatherCondition.value " + weather, "call ComputerManager.CheckSubmit", "wait 11", "key Space", "wait 2" };
 
-        [Fact]
-        public void First_night_runs_from_arrival_through_radio_fire_and_report_to_sleep()
+        /// <summary>The first night from the menu's chapter, played from arrival to its sleep.</summary>
+        static Game FirstNight()
         {
-            using var game = Inside(new Game("Watchtower", ("FromMenu", 1)));
+            var game = Inside(new Game("Watchtower", ("FromMenu", 1)));
             Assert.Equal(1, PlayerPrefs.GetInt("FirstNight"));
             game.Do("move Computer", "click Computer", "wait 16", "click PasswordField", "type ironbark11", "key Return", "wait 12", "call ComputerManager.OpenFormWindow", "wait 9", "option 1", "wait 4");
             Assert.True(game.Printed("[line] Connor: Tower two, this is tower one. You made it up there?"));
@@ -43,9 +43,37 @@ namespace Tests
             game.Do(Report(Tower.seq1Temp, Tower.seq1Wind, 2));
             Assert.True(Tower.reportDone);
             Assert.True(game.Printed("[line] Connor: Report received. Close the boards and get some sleep. Over."));
-            game.Do("move TowerDoor", "click TowerDoor", "wait 1.5", "move Bed", "click Bed", "wait 12");
+            return game.Do("move TowerDoor", "click TowerDoor", "wait 1.5", "move Bed", "click Bed", "wait 12");
+        }
+
+        [Fact]
+        public void First_night_runs_from_arrival_through_radio_fire_and_report_to_sleep()
+        {
+            using var game = FirstNight();
             Assert.Equal(WatchTowerManager.Seq.Seq2, Tower.seq);
             Assert.Equal(WatchTowerManager.State.InBed, Tower.state);
+        }
+
+        [Fact]
+        public void Second_night_wakes_to_the_radio_and_needs_the_pee_before_sleep()
+        {
+            using var game = FirstNight();
+            game.Do("wait 6");
+            Assert.True(game.Printed("[line] Voice: ... tower ..."));
+            game.Do("key Space", "wait 3");
+            Assert.Equal(WatchTowerManager.State.Inside, Tower.state);
+            game.Do("move Bed", "click Bed");
+            Assert.True(game.Printed("[text] SubtitleText: StillPee"));
+            game.Do("move Chair", "click Chair", "wait 2", "click RadioSet", "wait 2", "option 2", "wait 3", "key Space", "wait 2");
+            Assert.True(game.Printed("[line] Connor: Probably a hiker. Keep an eye out."));
+            game.Do("move TowerDoor", "click TowerDoor", "wait 1.5", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.PeeTriggerEnter", "key Space", "wait 3",
+                "click BalconyEdge", "wait 6");
+            Assert.True(Tower.peed);
+            game.Do("key Space", "wait 3", "call WatchTowerManager.PeeTriggerExit", "call WatchTowerManager.PlayerOutside");
+            Assert.True(Tower.badGuy.gameObject.activeSelf);
+            game.Do("call WatchTowerManager.PlayerInside", "move TowerDoor", "click TowerDoor", "wait 1.5", "move Bed", "click Bed", "wait 12");
+            Assert.Equal(WatchTowerManager.Seq.Seq3, Tower.seq);
+            Assert.Equal(1, PlayerPrefs.GetInt("SmokeWoods"));
         }
     }
 }
