@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
@@ -18,6 +19,8 @@ namespace Host
             Table["Credits Scene"] = Credits;
             Table["Zombie Game"] = ZombieGame;
         }
+
+        static GameObject Named(string name) => Engine.objects.First(g => g.name == name);
 
         /// <summary>The story scenes' layer masks that the table leaves unset see every layer.</summary>
         static System.Action Story(System.Action build) => () =>
@@ -379,36 +382,62 @@ namespace Host
             flashlight.transform.position = up + new Vector3(1.5f, 0.9f, -1.5f);
             flashlight.lightComp = new GameObject("FlashlightBeam");
             items.initialFlashLightInHand = flashlight.gameObject;
-            GameObject Item(string name, string tag, float x)
+            // Each item lies on the table upstairs, a second of it in the shed below; both are put
+            // back on their places at a night's start.
+            GameObject Item(string name, string tag, Vector3 at, string place)
             {
-                var item = Box(name, up + new Vector3(x, 0.9f, 2.5f), 0.2f);
+                var item = Box(name, at, 0.2f);
                 item.tag = tag;
+                Set(tower, place, Marker(name + "Place", at).gameObject);
                 return item;
             }
+            var itemKinds = new (string name, string tag, System.Type type, string field)[]
+            {
+                ("Binoculars", "Binoculars", null, "bino"), ("Compass", "Compass", typeof(Compass), "compass"), ("BearSpray", "Spray", typeof(BearSpray), "bearSpray"),
+                ("GasCan", "Gas", typeof(Gas), "gas"), ("Matchbox", "Matchbox", typeof(Matchbox), "matchBox"), ("Anemometer", "Anemometer", typeof(Anemometer), "anemometer"),
+            };
+            for (int i = 0; i < itemKinds.Length; i++)
+            {
+                var (name, tag, type, field) = itemKinds[i];
+                var item = Item(name, tag, up + new Vector3(-1 + i * 0.5f, 0.9f, 2.5f), field + "Position");
+                var spare = Item(name + "Shed", tag, new Vector3(94, 0.9f, 101 + i * 0.5f), field + "PositionShack");
+                Set(tower, field + "Shack", spare);
+                if (type == null) continue;
+                item.AddComponent(type);
+                spare.AddComponent(type);
+            }
+            Set(tower, "flashLightPosition", Marker("FlashlightPlace", flashlight.transform.position).gameObject);
+            var shedLight = Item("FlashlightShed", "Flashlight", new Vector3(94, 0.9f, 104), "flashLightPositionShack");
+            shedLight.AddComponent<FlashLight>().lightComp = new GameObject("ShedFlashlightBeam");
+            tower.flashLightShack = shedLight;
             // The binoculars' view works on the walking player's camera.
-            Item("Binoculars", "Binoculars", -1f);
+            tower.binoculars = items.binocularsModel = Named("Binoculars");
             gm.fpCamera.gameObject.AddComponent<Binoculars>();
-            Item("Compass", "Compass", -0.5f).AddComponent<Compass>();
-            Item("BearSpray", "Spray", 0f).AddComponent<BearSpray>();
-            var gas = Item("GasCan", "Gas", 0.5f).AddComponent<Gas>();
+            items.compass = Named("Compass").GetComponent<Compass>();
+            items.spray = Named("BearSpray").GetComponent<BearSpray>();
+            items.matchBox = Named("Matchbox").GetComponent<Matchbox>();
+            items.anemometer = Named("Anemometer").GetComponent<Anemometer>();
+            var gas = tower.gas = Named("GasCan").GetComponent<Gas>();
+            var matches = items.matchBox;
             gas.gasPs = Make<ParticleSystem>("GasPour", true, gas.transform);
             gas.gasPs.gameObject.AddComponent<ParticleCollisionChecker>();
-            var matches = Item("Matchbox", "Matchbox", 1f).AddComponent<Matchbox>();
             matches.spawnPosition = Marker("MatchSpawn", matches.transform.position, matches.transform);
             // Prefabs the scripts clone wait below the world.
             var match = Make<MatchStick>("MatchStick");
             match.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.05f;
             match.transform.position = new Vector3(0, -100, 0);
             matches.matchStickPrefab = match.gameObject;
+            var spareMatches = Named("MatchboxShed").GetComponent<Matchbox>();
+            spareMatches.matchStickPrefab = match.gameObject;
+            spareMatches.spawnPosition = Marker("ShedMatchSpawn", spareMatches.transform.position, spareMatches.transform);
+            var pile = Box("WoodPile", new Vector3(0, -100, 0), 0.6f);
+            pile.tag = "Wood";
+            items.woodPilePrefab = pile;
             // The stove's fire box, where wood is put and lit.
             tower.woodStovePosition = Marker("StoveInside", up + new Vector3(-1, 0.6f, 3.2f));
             tower.woodCheck = Make<BoxCollider>("StoveWoodSpot");
             tower.woodCheck.transform.position = up + new Vector3(-1, 0.6f, 3.2f);
             tower.woodCheck.size = Vector3.one * 0.4f;
-            var pile = Box("WoodPile", new Vector3(0, -100, 0), 0.6f);
-            pile.tag = "Wood";
-            items.woodPilePrefab = pile;
-            items.anemometer = Item("Anemometer", "Anemometer", 1.5f).AddComponent<Anemometer>();
 
             tower.casserole = Make<Casserole>("Casserole");
 
@@ -438,10 +467,15 @@ namespace Host
                     field.SetValue(console, Text(field.Name.Replace("Prefab", ""), "Console_" + field.Name.Replace("Prefab", ""), false).gameObject);
 
             Make<VideoController>("VideoController");
-            Make<Radio>("TowerRadio");
+            tower.radio = Make<Radio>("TowerRadio");
+            tower.radio.radioClips = Clips("radioSong", 3, 150);
             Make<RadioVoiceOver>("RadioVoiceOver");
             Make<dialogueSFX>("dialogueSFX");
-            Make<PictureMode>("PictureMode");
+            var picture = tower.pictureMode = Make<PictureMode>("PictureMode");
+            var viewfinder = View("PictureCamera", up + new Vector3(1, 1.6f, -3.8f));
+            picture.cameraParent = viewfinder.gameObject;
+            picture.cameraPicture = viewfinder.thisCam;
+            picture.movingCam = viewfinder.GetComponent<DrivingCam>();
             Make<PortaPotty>("PortaPotty");
             ui.interactableObjectUI = Make<InteractableObjectUI>("InteractableObjectUI");
             gm.cameraShake = Make<CameraShake>("CameraShake", false, gm.fpCamera.transform);

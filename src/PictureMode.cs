@@ -51,7 +51,7 @@ public class PictureMode: MonoBehaviour
         {
             if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl))
             {
-                TakeScreenshot();
+                TakeScreenshot(false);
             }
         }
         // The first click only enters picture mode and fades to the viewfinder; because this is an
@@ -66,7 +66,7 @@ public class PictureMode: MonoBehaviour
         else if (Input.GetMouseButtonDown(0) && GameManager.instance.watchTowerManager.seq3NextClick && inPictureMode == true && clickingPicture == false && !GameManager.instance.uIManager.inTransition)
         {
             //take the picture
-            TakeScreenshot();
+            TakeScreenshot(true);
         }
         // In Seq8 a click while mounted starts the scripted photo as well as the screenshot
         // started just above, so both coroutines run for that click.
@@ -252,9 +252,10 @@ public class PictureMode: MonoBehaviour
 
     /// <summary>
     /// Each call writes the next numbered file, screenshot1.png, screenshot2.png and so on.
-    /// ssNumber starts at 1 for every run, so files from an earlier run get overwritten.
+    /// ssNumber starts at 1 for every run, so files from an earlier run get overwritten. A photo
+    /// taken in picture mode advances the story; a plain Ctrl+L screenshot only saves.
     /// </summary>
-    private void TakeScreenshot()
+    private void TakeScreenshot(bool photo)
     {
         // This creates screenshotDirectory relative to the working directory, but the file itself
         // goes to persistentDataPath.
@@ -266,10 +267,10 @@ public class PictureMode: MonoBehaviour
         string filename = Application.persistentDataPath + "/screenshot" + ssNumber.ToString() + ".png";
         ssNumber++;
 
-        StartCoroutine(CaptureScreenAndSave(filename));
+        StartCoroutine(CaptureScreenAndSave(filename, photo));
     }
 
-    private IEnumerator CaptureScreenAndSave(string filename)
+    private IEnumerator CaptureScreenAndSave(string filename, bool photo)
     {
         clickingPicture = true;
         movingCam.enabled = false;
@@ -295,6 +296,13 @@ public class PictureMode: MonoBehaviour
         Destroy(screenshotTexture);
 
         Debug.Log("Screenshot saved to: " + filename);
+        if (!photo)
+        {
+            GameManager.instance.uIManager.viewFinderParent.SetActive(inPictureMode);
+            clickingPicture = false;
+            movingCam.enabled = true;
+            yield break;
+        }
         GameManager.instance.uIManager.viewFinderParent.SetActive(true);
         GameManager.instance.uIManager.flashImage.gameObject.SetActive(true);
         cameraShutterAS.Play();

@@ -75,5 +75,35 @@ namespace Tests
             Assert.Equal(WatchTowerManager.Seq.Seq3, Tower.seq);
             Assert.Equal(1, PlayerPrefs.GetInt("SmokeWoods"));
         }
+    
+        [Fact]
+        public void Third_night_is_coffee_and_photos_then_the_campers_smoke_and_on_to_the_camp()
+        {
+            using var game = new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 3));
+            game.Do("wait 14", "mouse 0", "wait 3");
+            Assert.True(Tower.seq3NextClick);
+            // A plain Ctrl+L screenshot saves a picture but does not count as the night's photo.
+            Input.Press(KeyCode.LeftControl);
+            game.Do("key L", "wait 1");
+            Input.Release(KeyCode.LeftControl);
+            Assert.Equal(0, Tower.clicks);
+            Assert.True(Tower.seq3NextClick);
+            game.Do("mouse 0", "wait 3", "mouse 0", "wait 4", "mouse 0", "wait 3", "mouse 0", "wait 3", "mouse 0", "wait 4", "mouse 0", "wait 3");
+            Assert.Equal(2, Tower.clicks);
+            Assert.True(game.Printed("[audio] cameraShutterAS: cameraShutterAS"));
+            game.Do("key Space", "wait 3", "move TowerDoor", "click TowerDoor", "wait 1.5", "call WatchTowerManager.PlayerInside", "wait 9");
+            Assert.True(game.Printed("[line] Connor: Morning. Enjoy the coffee while it's quiet. Over."));
+            game.Do("move Chair", "click Chair", "wait 2", "click RadioSet", "wait 5", "key Space", "wait 2");
+            Assert.True(game.Printed("[line] Connor: There's smoke by the lake. Campers, probably. Keep watch. Over."));
+            game.Do("call WatchTowerManager.PlayerOutside", "call WatchTowerManager.PlayerInside", "wait 10", "move Chair", "click Chair", "wait 2", "click RadioSet", "wait 5", "key Space", "wait 2");
+            Assert.True(game.Printed("[line] Connor: Head down and check on them. Take the bear spray. Over."));
+            // Leaving without the bear spray is refused.
+            game.Do("call WatchTowerManager.FadeToNextScene", "wait 2");
+            Assert.True(game.Printed("[text] SubtitleText: BearSpray"));
+            Assert.Equal("Watchtower", game.Scene);
+            game.Do("key G", "wait 1", "move BearSpray", "click BearSpray", "call WatchTowerManager.FadeToNextScene", "wait 2");
+            Assert.Equal("Camping", game.Scene);
+            Assert.Equal(1, PlayerPrefs.GetInt("SmokeWoods"));
+        }
     }
 }
