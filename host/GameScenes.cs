@@ -482,33 +482,96 @@ namespace Host
             ui.introText = Text("IntroText", "Seq1_Intro").gameObject.AddComponent<SceneIntroText>();
         }
 
+        /// <summary>
+        /// The campers' camp by the lake, north of the trail's end: the burning fire, the lake's
+        /// shore to fill the bucket at, the bucket, and the camper by his tent.
+        /// </summary>
         static void Camping()
         {
             var gm = Core();
+            gm.playerFP.transform.position = new Vector3(50, 0, 40);
             Make<TestingCampfire>("TestingCampfire");
             var camp = gm.campfireManager = Make<CampfireManager>("CampfireManager");
-            gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
-            camp.waterPot = Make<WaterPot>("Bucket");
-            camp.bearSpray = Make<BearSpray>("BearSpray");
-            Make<CultistCamp>("Camper");
+            var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
+            items.itemHere = Marker("Hand", Vector3.zero, gm.fpCamera.transform);
+            items.itemHere.localPosition = new Vector3(0.25f, -0.3f, 0.5f);
+            camp.bearSpray = Make<BearSpray>("BearSpray", true, items.itemHere);
+            camp.bearSpray.gameObject.tag = "Spray";
+            camp.fireCollider = Box("Campfire", new Vector3(50, 0.4f, 50), 0.8f).GetComponent<BoxCollider>();
+            camp.fireLight = new GameObject("CampfireLight");
+            camp.fire = Make<ParticleSystem>("Flames", true, camp.fireCollider.transform);
+            camp.smoke = Make<ParticleSystem>("Smoke", true, camp.fireCollider.transform);
+            camp.smokeFireOut = Make<ParticleSystem>("SmokeFireOut", true, camp.fireCollider.transform);
+            camp.waterColliderParent = new GameObject("LakeShore");
+            Box("LakeWater", new Vector3(44, 0.2f, 50), 1f, camp.waterColliderParent.transform);
+            var bucket = camp.waterPot = Make<WaterPot>("Bucket");
+            bucket.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.3f;
+            bucket.tag = "Bucket";
+            bucket.transform.position = new Vector3(48, 0.3f, 46);
+            bucket.water = new GameObject("BucketWater");
+            bucket.water.transform.SetParent(bucket.transform, false);
+            bucket.water.SetActive(false);
+            var camper = Make<CultistCamp>("Camper");
+            camper.transform.position = new Vector3(54, 0, 54);
+            camper.waypoint1 = Marker("BehindTheTree", new Vector3(58, 0, 58));
+            camper.lookAt = gm.playerFP.transform;
             gm.uIManager.campIntroText = Text("CampIntroText", "Camp_Intro").gameObject.AddComponent<SceneIntroText>();
         }
 
+        /// <summary>
+        /// A watchtower-style intro or outro: a title typed out, then story texts in a chain, the
+        /// last of which marks the manager done.
+        /// </summary>
+        static IntroManagerWatchtower WatchtowerIntro(string name, string key, bool active)
+        {
+            var intro = Make<IntroManagerWatchtower>(name, active);
+            intro.anyKeyText = Text(name + "AnyKey", key + "_AnyKey", false, intro.transform).gameObject;
+            var title = Text(name + "Title", key + "_Title", true, intro.transform);
+            title.maxVisibleCharacters = 0;
+            intro.titleText = title.gameObject.AddComponent<TypewriterEffectWatchtower>();
+            IntroSubChainWatchtower next = null;
+            for (int i = 2; i >= 1; i--)
+            {
+                var text = Text(name + "Story" + i, key + "_Story" + i, true, intro.transform);
+                text.enabled = false;
+                var sub = text.gameObject.AddComponent<IntroSubChainWatchtower>();
+                sub.introParent = intro;
+                sub.storySubTexts = new GameObject[0];
+                if (next != null) Set(sub, "nextText", next.gameObject);
+                else UnityEngine.SceneManagement.Placeholders.LeaveEmpty(sub, "nextText");
+                next = sub;
+            }
+            intro.firstSubText = next;
+            return intro;
+        }
+
+        /// <summary>
+        /// The trail's end at dawn: the player on the trail, the RV parked 40 m ahead, and the
+        /// cultist behind; driving off shows the outro.
+        /// </summary>
         static void TrailEnd()
         {
             var gm = Core();
             var rv = RV(gm);
+            gm.playerDrive.SetActive(false);
             rv.transform.position = new Vector3(0, 0, 40);
             var end = gm.trailEndManager = Make<TrailEndManager>("TrailEndManager");
             var cultist = end.cultist = Make<CultistTrailEnd>("Cultist");
             cultist.trailEndManager = end;
             cultist.transform.position = new Vector3(0, 0, -30);
+            gm.uIManager.seq8OutroManager = WatchtowerIntro("Outro", "Outro", false);
         }
 
+        /// <summary>The credits: the RV along its road, and the credit panels.</summary>
         static void Credits()
         {
             MainCamera();
-            Make<EndCreditsManager>("EndCreditsManager");
+            var credits = Make<EndCreditsManager>("EndCreditsManager");
+            credits.speed = 10;
+            credits.holdTime = 3;
+            credits.pathCreator = Make<PathCreation.PathCreator>("Road");
+            for (int i = 0; i < 3; i++) Marker("RoadPoint" + i, new Vector3(0, 0, i * 40), credits.pathCreator.transform);
+            credits.creditPanels = new[] { Text("CreditsPanel1", "Credits_1").gameObject, Text("CreditsPanel2", "Credits_2").gameObject };
         }
 
         /// <summary>

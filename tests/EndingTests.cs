@@ -1,0 +1,66 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Jobs 39 to 43: the camp, the trail's end, the credits and the scenes' helpers.</summary>
+    public class EndingTests
+    {
+        [Fact]
+        public void Camp_fire_is_put_out_with_lake_water_and_the_talk_leads_to_the_fourth_night()
+        {
+            using var game = new Game("Camping", ("InHandFlashlight", 1));
+            var camp = Game.One<CampfireManager>();
+            var hands = Game.One<ItemPickUp>();
+            game.Do("wait 8");
+            Assert.True(game.Printed("[text] SubtitleText: LeadToSmoke"));
+            Assert.True(hands.inHandSpray);
+            // Without water the fire stays lit.
+            game.Do("move Campfire", "click Campfire", "wait 1");
+            Assert.True(game.Printed("[text] SubtitleText: NeedWater"));
+            Assert.True(camp.campfireOn);
+            game.Do("key G", "wait 1", "move Bucket", "click Bucket", "move LakeWater", "click LakeWater", "wait 3");
+            Assert.True(camp.waterPot.isfilled && camp.fixBucket);
+            game.Do("move Campfire", "click Campfire", "wait 6");
+            Assert.False(camp.campfireOn);
+            Assert.True(game.Printed("[audio] fireSizzleAS: fireSizzleAS"));
+            game.Do("wait 2", "option 1", "wait 1.5");
+            Assert.True(game.Printed("[audio] scaryVoilin: scaryVoilin"));
+            Assert.True(Game.One<CultistCamp>().navMeshAgent.hasPath);
+            game.Do("wait 3.5");
+            Assert.Equal("Seq 4 Intro", game.Scene);
+            Assert.Equal(4, PlayerPrefs.GetInt("StartSeq"));
+            Assert.Equal(1, PlayerPrefs.GetInt("InHandFlashlight"));
+        }
+
+        [Fact]
+        public void Trail_end_escape_drives_off_through_the_outro_and_credits_to_the_menu()
+        {
+            using var game = new Game("Trail End");
+            var end = Game.One<TrailEndManager>();
+            game.Do("wait 3", "move RVDoor", "click RVDoor", "wait 1");
+            Assert.True(end.cultistHaunting);
+            game.Do("move RVInside", "click RVDoor", "wait 1.5");
+            Assert.False(end.cultistHaunting || end.cultistChasing);
+            game.Do("move DriverSeat", "click DriverSeat", "wait 3", "hold W 9", "wait 3");
+            Assert.True(game.Printed("[text] OutroTitle: Outro_Title"));
+            game.Do("wait 3", "key Space", "key Space", "wait 3");
+            Assert.Equal("Credits Scene", game.Scene);
+            game.Do("wait 4");
+            Assert.True(game.Printed("[achievement] SURVIVOR"));
+            game.Do("wait 16");
+            Assert.True(game.Printed("[text] CreditsPanel2: Credits_2"));
+            Assert.Equal("Main Menu", game.Scene);
+        }
+
+        [Fact]
+        public void Caught_at_the_trail_end_the_player_dies_back_to_the_menu()
+        {
+            using var game = new Game("Trail End");
+            game.Do("call TrailEndManager.StartChase", "wait 12");
+            Assert.True(GameManager.instance == null || GameManager.instance.isDead || game.Scene == "Main Menu");
+            Assert.Equal("Main Menu", game.Scene);
+        }
+    }
+}
