@@ -257,6 +257,46 @@ namespace Host
             pickUp.itemHere = Marker("Hand", new Vector3(0.3f, 1.3f, 0.5f), gm.fpCamera.transform);
             foreach (var (item, tag, x) in new[] { ("Napkin", "Napkin", 25.5f), ("Ketchup", "Ketchup", 25.8f), ("Salt", "Salt", 26.1f), ("Pepper", "Pepper", 26.4f) })
                 Box(item, new Vector3(x, 0.9f, 203), 0.15f).tag = tag;
+            // The salt shaker goes back to its table when carried off.
+            Named("Salt").AddComponent<ResetPosition>();
+
+            // The edges of the map, the road back, and a window's blind by the booth.
+            var edge = Make<fellOffTheMap>("MapEdge");
+            edge.transform.position = new Vector3(-40, 0, 100);
+            var edgeZone = edge.gameObject.AddComponent<BoxCollider>();
+            edgeZone.isTrigger = true;
+            edgeZone.size = new Vector3(10, 4, 200);
+            var window = Make<openBlinds>("DinerWindow");
+            window.transform.position = new Vector3(25.5f, 1, 206);
+            var windowZone = window.gameObject.AddComponent<BoxCollider>();
+            windowZone.isTrigger = true;
+            windowZone.size = new Vector3(1, 2, 1);
+            window.blind = Make<SkinnedMeshRenderer>("DinerBlind", true, window.transform);
+
+            // An older car in the diner's car park, its driver's view, and the helpers a scene can hold.
+            gm.uIManager.controlsText.gameObject.tag = "ControlsText";
+            Make<UnityEngine.UI.Image>("BlackPanel").gameObject.tag = "BlackPanel";
+            var car = Make<carEP2>("OldCar");
+            car.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            car.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 1.5f, 4);
+            car.transform.position = new Vector3(30, 0.75f, 195);
+            car.mainPlayer = gm.playerFP;
+            var driver = Seat("OldCarDriver", "OldCarCamera", car.transform);
+            driver.transform.localPosition = new Vector3(-0.4f, 0.6f, 0.3f);
+            driver.thisCam.gameObject.tag = "MainCamera";
+            driver.gameObject.SetActive(false);
+            car.carPlayer = driver.gameObject;
+            car.getOutHere = Marker("OldCarSide", new Vector3(28, 0, 195));
+            car.motorForce = 6;
+            car.accelerateValue = 3;
+            var typing = Make<Typing>("DinerSign");
+            typing.text = "Diner_Sign";
+            typing.speed = 4;
+            typing.tm1 = Make<TextMesh>("DinerSignFront", true, typing.transform);
+            typing.tm2 = Make<TextMesh>("DinerSignBack", true, typing.transform);
+            Make<DialogueManager>("DialogueManager");
+            var gamma = gm.fpCamera.gameObject.AddComponent<GammaCorrection>();
+            gamma.gammaValue = 1.2f;
         }
 
         static AudioSource Sound(string name, float seconds, bool loop = false)

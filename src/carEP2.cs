@@ -491,14 +491,14 @@ public class carEP2 : MonoBehaviour
             
         }
 
-        // Slowdown acceleration & reverse
-        if (currentMotorForce > 0)
+        // Slowdown acceleration & reverse, only while no throttle is held
+        if (verticalInput == 0 && currentMotorForce > 0)
         {
             currentMotorForce -= accelerateValue * Time.fixedDeltaTime;
         }
         else
         {
-            if (currentMotorForce < 0) 
+            if (verticalInput == 0 && currentMotorForce < 0) 
             {
                 currentMotorForce += accelerateValue * Time.fixedDeltaTime;
             }

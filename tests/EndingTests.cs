@@ -62,5 +62,55 @@ namespace Tests
             Assert.True(GameManager.instance == null || GameManager.instance.isDead || game.Scene == "Main Menu");
             Assert.Equal("Main Menu", game.Scene);
         }
+    
+        /// <summary>The first scene's developer start outside the diner.</summary>
+        static Game AtDiner()
+        {
+            var game = new Game("First Scene");
+            Game.One<TestingFirstScene>().inTestMode = true;
+            return game.Do("wait 2.5");
+        }
+
+        [Fact]
+        public void Turning_back_falling_off_window_blinds_and_reset_items()
+        {
+            using var game = AtDiner();
+            game.Do("call GameManager.WentBack2");
+            Assert.True(game.Printed("[text] SubtitleText: SecondGuess"));
+            game.Do("move MapEdge", "wait 0.5");
+            Assert.True(game.Printed("[text] SubtitleText: FellOffMap"));
+            game.Do("move DinerDoor", "click DinerDoor", "wait 11", "move DinerWindow", "wait 0.5");
+            Assert.True(game.Printed("[text] ControlsText: Crouch"));
+            Assert.True(Game.Named("DinerBlind").GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0) > 0);
+            var salt = Game.Named("Salt");
+            var home = salt.transform.position;
+            game.Do("move Salt", "click Salt", "move DinerDoor", "wait 0.2");
+            Assert.Equal(home, salt.transform.position);
+            game.Do("call GameManager.WentBack", "wait 8");
+            Assert.True(game.Printed("[text] SubtitleText: WentBack"));
+            Assert.Equal("Main Menu", game.Scene);
+        }
+
+        [Fact]
+        public void Old_car_is_entered_driven_and_left_and_the_helpers_run()
+        {
+            using var game = AtDiner();
+            var car = Game.One<carEP2>();
+            var start = car.transform.position;
+            game.Do("move OldCar", "click OldCar", "wait 2");
+            Assert.True(car.inCar);
+            Assert.False(GameManager.instance.playerFP.activeSelf);
+            game.Do("hold W 3");
+            Assert.True(Vector3.Distance(start, car.transform.position) > 1);
+            game.Do("wait 6", "key Space", "wait 2");
+            Assert.False(car.inCar);
+            Assert.True(GameManager.instance.playerFP.activeSelf);
+            Assert.True(game.Printed("[text] DinerSignFront: Diner_Sign"));
+            bool heard = false;
+            Game.One<DialogueManager>().onDialogue2 += () => heard = true;
+            game.Do("call DialogueManager.Dialogue2");
+            Assert.True(heard);
+            Assert.Equal(1.2f, Game.One<GammaCorrection>().gammaCorrectionMaterial.GetFloat("_Gamma"));
+        }
     }
 }

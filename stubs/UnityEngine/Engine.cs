@@ -314,6 +314,11 @@ namespace UnityEngine
             foreach (var h in frameHooks.ToList())
                 try { h(); } catch (Exception e) { Report(e); }
             foreach (var mb in LiveBehaviours()) if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Call(mb, "LateUpdate");
+            // Each enabled camera renders: its image effects get the frame (blank textures, nothing is drawn).
+            foreach (var cam in FindAll<Camera>(false).ToList())
+                foreach (var mb in cam.GetComponents<MonoBehaviour>())
+                    if (mb.started && mb.isActiveAndEnabled && FindMethod(mb.GetType(), "OnRenderImage", 2) != null)
+                        Call(mb, "OnRenderImage", new RenderTexture { name = "source" }, new RenderTexture { name = "destination" });
             Input.EndFrame();
             SceneManager.ProcessPending();
         }
