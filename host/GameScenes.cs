@@ -361,6 +361,10 @@ namespace Host
             var gm = Core();
             gm.playerFP.transform.position = new Vector3(100, 0, 92);
             Make<TestingWatchTower>("TestingWatchTower");
+            // Picking up runs before the tower's clicks, so an item the tower has just taken from the hand is not picked up again that frame.
+            var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
+            items.itemHere = Marker("Hand", new Vector3(0.25f, -0.3f, 0.5f), gm.fpCamera.transform);
+            items.itemHere.localPosition = new Vector3(0.25f, -0.3f, 0.5f);
             var tower = gm.watchTowerManager = Make<WatchTowerManager>("WatchTowerManager");
             var ui = gm.uIManager;
             ui.escText = Text("EscText", "EscToRead", false);
@@ -371,15 +375,16 @@ namespace Host
             tower.woodStorage = Box("WoodStore", new Vector3(97, 0.6f, 96), 0.8f);
             tower.door = Box("TowerDoor", up + new Vector3(0, 1.2f, -3), 0.6f);
             tower.lightSwitchCollider = tower.lightSwitch = Box("LightSwitch", up + new Vector3(-1, 1.4f, -2.7f), 0.2f);
-            tower.table = Box("Table", up + new Vector3(2, 0.8f, 1), 0.8f);
+            tower.table = Box("Table", up + new Vector3(2, 0.45f, 1), 0.6f);
             tower.chair = Box("Chair", up + new Vector3(1.2f, 0.5f, 0.6f), 0.5f);
             tower.computer = Box("Computer", up + new Vector3(2.3f, 1.1f, 1.3f), 0.4f);
             tower.radioCollider = Box("RadioSet", up + new Vector3(0.4f, 1, 1.4f), 0.3f);
             tower.bed = Box("Bed", up + new Vector3(-2.5f, 0.5f, -1), 1f);
             tower.stoveDoor = Box("StoveDoor", up + new Vector3(-1, 1.1f, 2.9f), 0.3f);
             tower.towerSunBlinds = new[] { Make<TowerSunBlind>("WindowBoardEast"), Make<TowerSunBlind>("WindowBoardWest") };
-            tower.towerSunBlinds[0].transform.position = up + new Vector3(3.3f, 1.5f, 0);
-            tower.towerSunBlinds[1].transform.position = up + new Vector3(-3.3f, 1.5f, 0);
+            tower.towerSunBlinds[0].transform.position = up + new Vector3(3.7f, 1.5f, 0);
+            tower.towerSunBlinds[1].transform.position = up + new Vector3(-3.7f, 1.5f, 0);
+            foreach (var board in tower.towerSunBlinds) board.GetComponent<BoxCollider>().size = new Vector3(0.1f, 1, 1.2f);
             tower.peeTri = Make<PeeTrigger>("BalconyEdge");
             tower.peeTri.transform.position = up + new Vector3(0, 0.5f, -4.5f);
             // The views the player takes on the chair and in bed, each a rig shown only while used.
@@ -399,6 +404,10 @@ namespace Host
             tower.playerInBed = inBed.gameObject;
             tower.bedMovingCam = inBed.GetComponent<DrivingCam>();
             tower.bedCam = inBed.thisCam;
+            var inBedSeq5 = tower.bedFovZoomSeq5 = View("PlayerInBedSeq5", inBed.transform.position);
+            tower.playerInBedSeq5 = inBedSeq5.gameObject;
+            tower.bedMovingCamSeq5 = inBedSeq5.GetComponent<DrivingCam>();
+            tower.bedCamSeq5 = tower.playerInBedSeq5Camera = inBedSeq5.thisCam;
             tower.radioLookAt = Marker("RadioLookAt", up + new Vector3(0.4f, 1.1f, 1.4f));
             tower.playerPee = View("PlayerPee", up + new Vector3(0, 1.6f, -3.8f)).gameObject;
             var coffee = View("PlayerCoffee", up + new Vector3(1, 1.6f, -3.8f));
@@ -414,9 +423,6 @@ namespace Host
             stranger.runOffWaypoint2 = Marker("Forest", new Vector3(70, 0, 60));
             stranger.towerLookAt = Marker("TowerTop", up);
 
-            var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
-            items.itemHere = Marker("Hand", new Vector3(0.25f, -0.3f, 0.5f), gm.fpCamera.transform);
-            items.itemHere.localPosition = new Vector3(0.25f, -0.3f, 0.5f);
             var flashlight = Make<FlashLight>("Flashlight");
             flashlight.gameObject.tag = "Flashlight";
             flashlight.transform.position = up + new Vector3(1.5f, 0.9f, -1.5f);
@@ -479,9 +485,34 @@ namespace Host
             tower.woodCheck.transform.position = up + new Vector3(-1, 0.6f, 3.2f);
             tower.woodCheck.size = Vector3.one * 0.4f;
 
-            tower.casserole = Make<Casserole>("Casserole");
+            // The kitchen corner: fridge with its food, oven, and the casserole dish on the counter.
+            tower.fpsPositionSeq3 = tower.fpsPositionSeq4 = Marker("TrailHead", new Vector3(100, 0, 92));
+            tower.fridgeDoor = Box("FridgeDoor", up + new Vector3(3, 1.7f, -1.5f), 0.3f);
+            foreach (var (food, z) in new[] { ("Cheese", -2.5f), ("Pasta", -2.2f), ("Pepproni", -1.9f), ("Sauce", -1.6f), ("Tomatoes", -1.3f), ("Milk", -1f) })
+                Box(food, up + new Vector3(3.2f, 0.9f, z), 0.15f).tag = "FridgeFood";
+            tower.ovenDoor = Box("OvenDoor", up + new Vector3(3, 0.9f, 1.2f), 0.3f);
+            tower.stoveInsideCollider = Box("OvenInside", up + new Vector3(3.3f, 0.35f, 1.2f), 0.3f);
+            tower.insideStovePosition = tower.stoveInsideCollider;
+            tower.ovenDoneAS = Sound("ovenDoneAS", 2);
+            tower.casseroleColliderInsideFridge = Box("FridgeShelf", up + new Vector3(3.3f, 1.4f, -2.4f), 0.3f).GetComponent<BoxCollider>();
+            tower.casseroleParentInsideFridge = tower.casseroleColliderInsideFridge.transform;
+            var dish = tower.casserole = Make<Casserole>("Casserole");
+            dish.tag = "Casserole";
+            dish.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.35f, 0.15f, 0.25f);
+            dish.transform.position = up + new Vector3(2.6f, 0.9f, -0.6f);
+            dish.finishedGameobjects = new GameObject[9];
+            for (int i = 0; i < 9; i++)
+            {
+                dish.finishedGameobjects[i] = new GameObject("CasseroleLeft" + i);
+                dish.finishedGameobjects[i].SetActive(false);
+            }
+            var eating = View("PlayerInBedEating", up + new Vector3(-2.5f, 1f, -1));
+            tower.playerInBedEating = eating.gameObject;
+            tower.casseroleParent = Marker("BedTray", up + new Vector3(-2.3f, 0.9f, -0.6f));
 
             var pc = ui.computerManager = Make<ComputerManager>("ComputerManager");
+            // Saved unfocused: the minigame takes the focus only once its window opens.
+            pc.zombieFocused = false;
             ui.computerUI = new GameObject("ComputerUI");
             ui.computerUI.SetActive(false);
             Transform screen = ui.computerUI.transform;

@@ -105,5 +105,36 @@ namespace Tests
             Assert.Equal("Camping", game.Scene);
             Assert.Equal(1, PlayerPrefs.GetInt("SmokeWoods"));
         }
+
+        [Fact]
+        public void Fourth_night_cooks_the_casserole_eats_it_in_bed_and_sleeps_into_the_fifth()
+        {
+            using var game = new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 4));
+            game.Do("wait 12", "move WoodStore", "click WoodStore", "wait 1", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "click TowerDoor", "wait 1.5",
+                "call WatchTowerManager.PlayerInside", "wait 3", "move Chair", "click Chair", "wait 2", "click RadioSet", "wait 3", "option 2", "wait 2", "key Space", "wait 2");
+            Assert.True(game.Printed("[line] Connor: Evening. Anything to report?"));
+            game.Do("move StoveDoor", "click StoveDoor", "wait 1", "click StoveWoodSpot", "wait 1");
+            game.Do(LightStove);
+            Assert.True(Tower.fireLit);
+            // Milk is not in the recipe: the dish refuses it.
+            game.Do("move LightSwitch", "move FridgeDoor", "click FridgeDoor", "wait 1", "move Milk", "click Milk", "move Casserole", "click Casserole", "key G", "wait 1");
+            Assert.Contains(game.Player.Lines, l => l.StartsWith("[text] SubtitleText: WrongIngredient"));
+            foreach (var food in new[] { "Cheese", "Pasta", "Pepproni", "Sauce", "Tomatoes" }) game.Do("move " + food, "click " + food, "move Casserole", "click Casserole", "wait 0.5");
+            Assert.True(Tower.casserole.allIngredientsIn);
+            game.Do("click Casserole", "move OvenDoor", "click OvenDoor", "wait 1", "look OvenInside", "click OvenInside", "wait 0.5", "click OvenDoor", "wait 1");
+            Assert.True(Tower.seq4CasseroleInsideStove);
+            game.Do(Report(Tower.seq4Temp, Tower.seq4Wind, 0));
+            Assert.True(Tower.seq4ReportDone);
+            game.Do("key Escape", "wait 2", "key Space", "wait 10");
+            Assert.True(game.Printed("[line] Connor: Make yourself some dinner. There's food in the fridge."));
+            game.Do("wait 25", "move OvenDoor", "click OvenDoor", "wait 1", "move Casserole", "click Casserole", "wait 0.5", "move Bed", "click Bed", "wait 3", "look Casserole");
+            for (int bite = 0; bite < 4; bite++) game.Do("mouse 0", "wait 5.5");
+            Assert.True(Tower.seq4FoodEaten);
+            game.Do("key Space", "wait 2", "move FridgeDoor", "click FridgeDoor", "wait 1", "move FridgeShelf", "click FridgeShelf", "wait 1",
+                "move TowerDoor", "call WatchTowerManager.PlayerOutside", "move WindowBoardEast", "click WindowBoardEast", "move WindowBoardWest", "click WindowBoardWest", "wait 1",
+                "move TowerDoor", "call WatchTowerManager.PlayerInside", "click TowerDoor", "wait 1.5", "move Bed", "click Bed", "wait 12");
+            Assert.Equal(WatchTowerManager.Seq.Seq5, Tower.seq);
+            Assert.Equal(1, PlayerPrefs.GetInt("SomethingStrange"));
+        }
     }
 }
