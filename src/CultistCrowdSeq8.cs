@@ -70,6 +70,10 @@ public class CultistCrowdSeq8 : MonoBehaviour
         {
             LookAtPlayer();
         }
+        if (followPlayer)
+        {
+            FollowPlayer();
+        }
 
         // While the jumpscare haunting flag is set, arrival is never checked, so the figure keeps
         // its moving state until the flag clears.

@@ -396,6 +396,7 @@ public class PictureMode: MonoBehaviour
             GameManager.instance.uIManager.flashImage.gameObject.SetActive(false);
             clickingPicture = false;
             inPictureMode = false;
+            lookAtCult = false;
             yield return new WaitForSeconds(1f);
 
             GameManager.instance.watchTowerManager.seq8FlashWentOff = true;

@@ -219,13 +219,13 @@ public class PortaPotty : MonoBehaviour
         }
         yield return new WaitForSeconds(0.2f);
         wait = false;
-        if (closing == true && isPlayerInside == true)
+        if (closing == true && isPlayerInside == true && opened == false)
         {
             FadeMats();
             
         }
         yield return new WaitForSeconds(0.2f);
-        if (closing == true && isPlayerInside == true)
+        if (closing == true && isPlayerInside == true && opened == false)
         {
             GameManager.instance.audioMixer.SetFloat("Ambience", watchtowerManager.ambienceLevelInside);
             FadeMats();

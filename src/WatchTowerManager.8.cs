@@ -240,6 +240,7 @@ public partial class WatchTowerManager : MonoBehaviour
     public void PowerOut()
     {
         StartCoroutine(PowerOutSequence());
+        seq7UpdateDone = true;
 
     }
 
@@ -518,7 +519,7 @@ public partial class WatchTowerManager : MonoBehaviour
         seq8JumpscareHaunting = true;
 
         cultistSeq8.StopWalking();
-        seq8FarJumpscare = true;
+        seq8CloseJumpscare = true;
         seq8WaitForFarScare = true;
         cultistSeq8.navMeshAgent.speed = 0;
         pissedOffAS.Stop();
@@ -553,7 +554,7 @@ public partial class WatchTowerManager : MonoBehaviour
         seq8WaitForFarScare = false;
         cultistSeq8.UpdateHeadRig(cultistSeq8.head, 1f, 0.25f);
         sickleOnBeltSeq8.SetActive(false);
-        sickleInHand.SetActive(true);
+        sickleInHandSeq8.SetActive(true);
         if (!GameManager.instance.isDead)
         {
             // Both shake routines are started; each one only enables its own shake component if
@@ -602,7 +603,7 @@ public partial class WatchTowerManager : MonoBehaviour
         seq8WaitForFarScare = false;
         cultistSeq8.UpdateHeadRig(cultistSeq8.head, 1f, 0.25f);
         sickleOnBeltSeq8.SetActive(false);
-        sickleInHand.SetActive(true);
+        sickleInHandSeq8.SetActive(true);
         if (!GameManager.instance.isDead)
         {
             StartCoroutine(EnableCameraShake());
