@@ -23,13 +23,7 @@ public class SceneIntroText : MonoBehaviour
 
     IEnumerator Type()
     {
-        TMP_Text text = GetComponent<TMP_Text>();
-        text.maxVisibleCharacters = 0;
-        for (int i = 1; i <= text.text.Length; i++)
-        {
-            text.maxVisibleCharacters = i;
-            yield return new WaitForSeconds(timeBetweenChars);
-        }
+        yield return TypewriterEffect.TypeOut(GetComponent<TMP_Text>(), timeBetweenChars);
 
         yield return new WaitForSeconds(holdTime);
 

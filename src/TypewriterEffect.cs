@@ -11,8 +11,6 @@ public class TypewriterEffect : MonoBehaviour
 {
     public float timeBetweenChars = 0.08f;
 
-    TMP_Text textComp;
-
     public void StartTyping()
     {
         StartCoroutine(Type());
@@ -20,15 +18,18 @@ public class TypewriterEffect : MonoBehaviour
 
     IEnumerator Type()
     {
-        textComp = GetComponent<TMP_Text>();
-        textComp.maxVisibleCharacters = 0;
+        yield return TypeOut(GetComponent<TMP_Text>(), timeBetweenChars);
+        IntroManager.instance.IntroTextEnded();
+    }
 
-        for (int i = 1; i <= textComp.text.Length; i++)
+    /// <summary>Shows the text's characters one by one, timeBetweenChars apart.</summary>
+    public static IEnumerator TypeOut(TMP_Text text, float timeBetweenChars)
+    {
+        text.maxVisibleCharacters = 0;
+        for (int i = 1; i <= text.text.Length; i++)
         {
-            textComp.maxVisibleCharacters = i;
+            text.maxVisibleCharacters = i;
             yield return new WaitForSeconds(timeBetweenChars);
         }
-
-        IntroManager.instance.IntroTextEnded();
     }
 }
