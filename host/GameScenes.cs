@@ -408,6 +408,40 @@ namespace Host
             tower.playerInBedSeq5 = inBedSeq5.gameObject;
             tower.bedMovingCamSeq5 = inBedSeq5.GetComponent<DrivingCam>();
             tower.bedCamSeq5 = tower.playerInBedSeq5Camera = inBedSeq5.thisCam;
+            // The fifth night's visitor walks the balcony: to the east window, round to the door for
+            // the ritual where the skull is left, and off down the stairs at the west corner.
+            var cultist = tower.cultist = Make<Cultist>("Cultist", false);
+            cultist.transform.position = up + new Vector3(6, 0, 6);
+            cultist.viewPoint = Marker("CultistHead", up + new Vector3(6, 1.6f, 6), cultist.transform);
+            cultist.flashLightViewPoint = Marker("CultistFlashlight", up + new Vector3(6, 1.2f, 6.3f), cultist.transform);
+            cultist.waypointEarly = Marker("EastWindowOutside", up + new Vector3(4.5f, 0, 1));
+            cultist.lookIn1 = Marker("EastWindow", up + new Vector3(3.7f, 1.5f, 1));
+            cultist.waypoint1 = Marker("BalconyByTheDoor", up + new Vector3(1.5f, 0, -4.5f));
+            cultist.lookIn2 = Marker("RitualSpot", up + new Vector3(0, 0.3f, -4.2f));
+            cultist.waypoint1_5 = Marker("BalconyCorner", up + new Vector3(4.5f, 0, -4.5f));
+            cultist.lookIn1_5 = Marker("DoorFromCorner", up + new Vector3(0, 1.2f, -3));
+            cultist.waypoint2 = Marker("StairsTop", up + new Vector3(-4.5f, 0, -4.5f));
+            cultist.footsteps = Sound("CultistFootsteps", 1, true);
+            tower.skullParent = Box("Skull", up + new Vector3(0, 0.3f, -4.2f), 0.4f);
+            tower.skullParent.SetActive(false);
+            // The sixth night's callers: the ranger at the door with supplies, and the stranger below by the wood store.
+            var ranger = tower.parkRanger = Make<ParkRangerTower>("Billy", false);
+            ranger.transform.position = up + new Vector3(0, 0, -4.2f);
+            ranger.waypointDownstairs = Marker("StairsTopForBilly", up + new Vector3(-4.5f, 0, -4.5f));
+            ranger.lookHere = Marker("BillyFace", up + new Vector3(0, 1.7f, -4.2f), ranger.transform);
+            var strangerSeq6 = tower.badGuySeq6 = Make<BadGuyWatchTowerSeq6>("StrangerAtTheStore", false);
+            strangerSeq6.transform.position = new Vector3(99, 0, 93);
+            strangerSeq6.viewPoint = Marker("StrangerFace", new Vector3(99, 1.7f, 93), strangerSeq6.transform);
+            strangerSeq6.lookHere = strangerSeq6.viewPoint;
+            strangerSeq6.targetPos1 = Marker("StrangerByTheStore", new Vector3(98, 0, 94.5f));
+            strangerSeq6.waypoint = Marker("StrangerGoesOff", new Vector3(80, 0, 80));
+            tower.microwaveDoor = Box("MicrowaveDoor", up + new Vector3(3, 1.2f, 2.2f), 0.3f);
+            tower.casseroleColliderInsideMicrowave = Box("MicrowaveInside", up + new Vector3(3.3f, 1.2f, 2.2f), 0.25f).GetComponent<BoxCollider>();
+            // The sixth night opens on the binoculars' stand at the balcony rail.
+            var binoStand = View("PlayerBino", up + new Vector3(0, 1.6f, -4.2f));
+            tower.playerBino = binoStand.gameObject;
+            tower.playerBinoMovingCam = binoStand.GetComponent<DrivingCam>();
+            tower.playerBinoCam = binoStand.thisCam;
             tower.radioLookAt = Marker("RadioLookAt", up + new Vector3(0.4f, 1.1f, 1.4f));
             tower.playerPee = View("PlayerPee", up + new Vector3(0, 1.6f, -3.8f)).gameObject;
             var coffee = View("PlayerCoffee", up + new Vector3(1, 1.6f, -3.8f));
@@ -551,6 +585,9 @@ namespace Host
             ui.interactableObjectUI = Make<InteractableObjectUI>("InteractableObjectUI");
             gm.cameraShake = Make<CameraShake>("CameraShake", false, gm.fpCamera.transform);
             ui.introText = Text("IntroText", "Seq1_Intro").gameObject.AddComponent<SceneIntroText>();
+            ui.seq6IntroManager = WatchtowerIntro("Seq6Intro", "Seq6", false);
+            ui.seq7IntroManager = WatchtowerIntro("Seq7Intro", "Seq7", false);
+            ui.seq8IntroManager = WatchtowerIntro("Seq8Intro", "Seq8", false);
         }
 
         /// <summary>

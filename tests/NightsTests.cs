@@ -12,10 +12,10 @@ namespace Tests
         static Game Inside(Game game) => game.Do("wait 10", "move Generator", "click Generator", "wait 4", "move TowerDoor", "call WatchTowerManager.PlayerOutside",
             "click TowerDoor", "wait 0.5", "click TowerDoor", "wait 1.5", "call WatchTowerManager.PlayerInside");
 
-        static readonly string[] LightStove = { "move GasCan", "click GasCan", "move LightSwitch", "move StoveDoor", "look StoveWoodSpot", "hold Mouse0 1.5", "key G", "wait 1",
+        internal static readonly string[] LightStove = { "move GasCan", "click GasCan", "move LightSwitch", "move StoveDoor", "look StoveWoodSpot", "hold Mouse0 1.5", "key G", "wait 1",
             "move Matchbox", "click Matchbox", "move LightSwitch", "move StoveDoor", "look StoveWoodSpot", "mouse 1", "wait 1", "mouse 0", "wait 2", "key G", "wait 1" };
 
-        static string[] Report(float temperature, int wind, int weather) => new[] { "move LightSwitch", "move Computer", "click Computer", "wait 3",
+        internal static string[] Report(float temperature, int wind, int weather) => new[] { "move LightSwitch", "move Computer", "click Computer", "wait 3",
             "call ComputerManager.OpenFormWindow", "wait 0.5", "click temperatureInput", "type " + temperature, "click windSpeedInput", "type " + wind,
             "click campersAssisted", "type 0", "click reportedBy", "type Lookout", "call WeatherCondition.value " + weather, "call ComputerManager.CheckSubmit", "wait 11", "key Space", "wait 2" };
 
