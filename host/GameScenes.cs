@@ -581,7 +581,65 @@ namespace Host
             picture.cameraParent = viewfinder.gameObject;
             picture.cameraPicture = viewfinder.thisCam;
             picture.movingCam = viewfinder.GetComponent<DrivingCam>();
-            Make<PortaPotty>("PortaPotty");
+            // The porta-potty by the shed: its door and lid to click, the seat, and the microphone
+            // meter shown while hidden inside.
+            var potty = tower.portaPotty = Make<PortaPotty>("PortaPotty");
+            potty.transform.position = new Vector3(92, 0, 94);
+            potty.watchtowerManager = tower;
+            potty.pottyDoorCol = Box("PottyDoor", new Vector3(92, 1.1f, 93.2f), 0.5f);
+            potty.doorRend = potty.pottyDoorCol.AddComponent<MeshRenderer>();
+            potty.doorRend.materials = new[] { new Material { name = "PottyDoorOut" }, new Material { name = "PottyDoorIn" } };
+            potty.lid = Box("PottyLid", new Vector3(92.3f, 0.5f, 94.4f), 0.3f);
+            tower.seq7peeTrigger = Box("PottySeat", new Vector3(91.7f, 0.4f, 94.4f), 0.3f).AddComponent<PeeTrigger>();
+            potty.micUI = new GameObject("MicMeter");
+            potty.micUI.SetActive(false);
+            Make<micInput>("Microphone");
+            potty.micProcess = Make<micProcess>("MicLevel");
+            potty.micProcess.fill = Make<UnityEngine.UI.Image>("MicFill", true, potty.micUI.transform);
+            potty.micProcess.rr = 5;
+            // The eighth night: the cult's camp across the lake, seen from the balcony; the photo's
+            // filters on the viewfinder; the cultist who comes up the stairs and through the door to
+            // the stove, and back down past the shed; the space under the bed; the crowd on the trail.
+            picture.cultViewpoint = tower.cultViewpoint = Marker("CultCamp", new Vector3(130, 2, 60));
+            foreach (var _ in new[] { 0, 1 }) viewfinder.thisCam.gameObject.AddComponent<CameraFilterPack_Color_BrightContrastSaturation>();
+            viewfinder.thisCam.gameObject.AddComponent<CameraFilterPack_Blur_Movie>();
+            viewfinder.thisCam.gameObject.AddComponent<Lean.Gui.LeanShake>();
+            var intruder = tower.cultistSeq8 = Make<CultistSeq8>("CultistSeq8", false);
+            intruder.transform.position = new Vector3(85, 0, 70);
+            (string name, Vector3 at)[] route = { ("outsideDoor", up + new Vector3(0, 0, -4.3f)), ("i1", up + new Vector3(0, 0, -2)), ("i2", up + new Vector3(-1.5f, 0, 0)),
+                ("i3", up + new Vector3(1, 0, 1.5f)), ("x", up + new Vector3(-0.5f, 0, 2.2f)), ("j1", up + new Vector3(-4.5f, 0, -4.5f)), ("j2", new Vector3(96, 0, 92)),
+                ("j3", new Vector3(94, 0, 96)), ("y", new Vector3(94, 0, 101)) };
+            foreach (var (name, at) in route)
+            {
+                Set(intruder, name + "Waypoint", Marker("Cultist8_" + name, at));
+                string look = name == "outsideDoor" ? "lookInDoor" : "lookIn" + name.ToUpper();
+                Set(intruder, look, Marker("Cultist8_" + look, at + new Vector3(0, 1.5f, 0.5f)));
+            }
+            // Under the bed the view turns on a rig, so the scare can swing the rig to its viewpoint.
+            tower.playerUnderBed = new GameObject("PlayerUnderBed");
+            tower.playerUnderBed.transform.position = up + new Vector3(-2.5f, 0.25f, -1);
+            tower.playerUnderBed.SetActive(false);
+            var underBed = View("UnderBedView", up + new Vector3(-2.5f, 0.25f, -1));
+            underBed.transform.SetParent(tower.playerUnderBed.transform, true);
+            underBed.gameObject.SetActive(true);
+            tower.movingCamUnderBed = underBed.GetComponent<DrivingCam>();
+            tower.fovZoomUnderBed = underBed;
+            tower.underBedJumpscarePostion = Marker("BesideTheBed", up + new Vector3(-1.2f, 0, -1));
+            tower.underBedJumpscareViewPoint = Marker("AboveTheBedSide", up + new Vector3(-1.2f, 1.5f, -1));
+            ui.microphoneUI = new GameObject("MicrophoneUI");
+            ui.microphoneUI.SetActive(false);
+            tower.micProcess = Make<micProcess>("BedMicLevel");
+            tower.micProcess.fill = Make<UnityEngine.UI.Image>("BedMicFill", true, ui.microphoneUI.transform);
+            tower.micProcess.rr = 5;
+            var crowd = tower.cultistCrowd = new CultistCrowdSeq8[3];
+            for (int i = 0; i < 3; i++)
+            {
+                crowd[i] = Make<CultistCrowdSeq8>("CrowdCultist" + i, false);
+                crowd[i].transform.position = new Vector3(60 + i * 3, 0, 20);
+                crowd[i].goToP = Marker("CrowdStop" + i, new Vector3(62 + i * 3, 0, 34));
+            }
+            tower.cultistCrowdAttacker = crowd[1];
+            crowd[1].mainAttacker = true;
             ui.interactableObjectUI = Make<InteractableObjectUI>("InteractableObjectUI");
             gm.cameraShake = Make<CameraShake>("CameraShake", false, gm.fpCamera.transform);
             ui.introText = Text("IntroText", "Seq1_Intro").gameObject.AddComponent<SceneIntroText>();

@@ -104,6 +104,8 @@ namespace Host
                         Input.Press(k); Frames(Num(rest.Substring(i + 1))); Input.Release(k); Frame();
                         break;
                     }
+                case "press": Input.Press(Input.Parse(rest)); Frame(); break;
+                case "release": Input.Release(Input.Parse(rest)); Frame(); break;
                 case "axis":
                     {
                         int i = rest.LastIndexOf(' ');

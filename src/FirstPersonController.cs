@@ -133,7 +133,9 @@ public class FirstPersonController : MonoBehaviour
 
     void Zoom()
     {
-        float target = canZoomIn && Input.GetMouseButton(1) ? zoomFOV : defaultFOV;
+        // With an item in hand the right button is the item's: the binoculars zoom the view themselves.
+        if (!canZoomIn && Input.GetMouseButton(1)) return;
+        float target = Input.GetMouseButton(1) ? zoomFOV : defaultFOV;
         playerCamera.fieldOfView = Mathf.Lerp(playerCamera.fieldOfView, target, Time.deltaTime * zoomSpeed);
     }
 

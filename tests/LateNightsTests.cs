@@ -29,10 +29,10 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("LostHiker"));
         }
 
-        [Fact]
-        public void Sixth_night_sees_the_flare_talks_to_the_hiker_lets_Billy_in_meets_the_stranger_and_sleeps_into_the_seventh()
+        /// <summary>The sixth night from its chapter, played to its sleep.</summary>
+        static Game SixthNight()
         {
-            using var game = new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 6));
+            var game = new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 6));
             game.Do("wait 8", "key Space", "wait 8", "key Space", "wait 8");
             Assert.True(game.Printed("[audio] flareAS: flareAS"));
             game.Do("key Space", "wait 3", "move TowerDoor", "click TowerDoor", "wait 1", "call WatchTowerManager.PlayerInside", "wait 8");
@@ -58,9 +58,116 @@ namespace Tests
             game.Do(NightsTests.LightStove);
             game.Do("wait 8");
             Assert.True(game.Printed("[line] Connor: Tower two, you there? Call me when you can. Over."));
-            game.Do("move Chair", "click Chair", "wait 2", "click RadioSet", "wait 4", "option 1", "wait 4", "key Space", "wait 3", "move Bed", "click Bed", "wait 14");
+            return game.Do("move Chair", "click Chair", "wait 2", "click RadioSet", "wait 4", "option 1", "wait 4", "key Space", "wait 3", "move Bed", "click Bed", "wait 14");
+        }
+
+        [Fact]
+        public void Sixth_night_sees_the_flare_talks_to_the_hiker_lets_Billy_in_meets_the_stranger_and_sleeps_into_the_seventh()
+        {
+            using var game = SixthNight();
             Assert.Equal(1, PlayerPrefs.GetInt("CamperDead"));
             Assert.Equal(WatchTowerManager.Seq.Seq7, Tower.seq);
+        }
+
+        [Fact]
+        public void Seventh_night_updates_the_terminal_into_a_power_cut_refuels_the_generator_and_goes_down_into_the_eighth()
+        {
+            using var game = SixthNight();
+            game.Do("wait 8", "key Space", "wait 8", "key Space", "wait 12");
+            Assert.True(game.Printed("[line] Connor: Morning. There's an update waiting on your terminal. Run it when you can. Over."));
+            game.Do("click RadioSet", "wait 5");
+            Assert.True(game.Printed("[line] Connor: Did you run that update yet? Over."));
+            game.Do("click Computer", "wait 3", "click PasswordField", "type ironbark11", "key Return", "wait 12", "call ComputerManager.OpenTerminalWindow", "wait 0.5",
+                "type UPDATE", "key Return", "wait 1", "type 4346084", "key Return", "wait 8", "type 5487", "key Return", "wait 15");
+            Assert.True(Tower.seq7PowerOut);
+            Assert.True(Tower.seq7UpdateDone);
+            Assert.False(Tower.isGeneratorOn);
+            // The generator wants gas in hand; in the potty the seat is only used with the door shut.
+            game.Do("wait 6", "key Space", "wait 3", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "click TowerDoor", "wait 1", "call WatchTowerManager.PlayerDownstairs",
+                "move Generator", "click Generator", "wait 1");
+            Assert.True(game.Printed("[text] SubtitleText: Seq7NeededGas"));
+            game.Do("move GasCanShed", "click GasCanShed", "wait 1", "move Generator", "click Generator", "wait 6");
+            Assert.True(Tower.isGeneratorOn);
+            game.Do("move PottyDoor", "click PottyDoor", "wait 1", "call PortaPotty.PlayerInsideEntered", "look PottySeat", "click PottySeat");
+            Assert.True(game.Printed("[text] SubtitleText: DoorWasOpen"));
+            game.Do("click PottyDoor", "wait 1", "look PottySeat", "click PottySeat", "wait 7", "click PottyDoor", "wait 1", "call PortaPotty.PlayerInsideExited");
+            Assert.True(Tower.seq7Peed);
+            game.Do("move TowerDoor", "call WatchTowerManager.Seq7FadeOut", "wait 20");
+            Assert.Equal(WatchTowerManager.Seq.Seq8, Tower.seq);
+            Assert.Equal(1, PlayerPrefs.GetInt("Abandoned"));
+        }
+
+        /// <summary>
+        /// The eighth night from its chapter: Connor on the radio, the camp seen through the binoculars
+        /// and photographed, then inside with the door shut and under the bed while the cultist
+        /// knocks, breaks in and walks to the stove.
+        /// </summary>
+        static Game EighthNightUnderTheBed()
+        {
+            var game = new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 8));
+            game.Do("wait 8", "key Space", "wait 8", "key Space", "wait 12", "key Space", "wait 3", "move Chair", "click Chair", "wait 2", "click RadioSet", "wait 6", "key Space", "wait 3",
+                "call WatchTowerManager.Seq8StandUpConvoConnor", "wait 8");
+            Assert.True(game.Printed("[line] Connor: Tower two. The campers never checked out. Look at their site with the binoculars. Over."));
+            game.Do("move Binoculars", "click Binoculars", "wait 1", "move TowerDoor", "click TowerDoor", "wait 1", "call WatchTowerManager.PlayerOutside", "look CultCamp", "press Mouse1", "wait 1");
+            for (int i = 0; i < 12; i++) game.Do("scroll 1");
+            game.Do("wait 4", "release Mouse1", "wait 10");
+            Assert.True(game.Printed("[text] SubtitleText: Seq8TakeEvidence"));
+            game.Do("call WatchTowerManager.Seq8Mount true", "key Space", "wait 3", "mouse 0", "wait 6");
+            Assert.True(Tower.seq8FlashWentOff);
+            game.Do("call WatchTowerManager.EnterArea 2", "call WatchTowerManager.Seq8CultistEnableAndLookAt", "call CultistSeq8.EnterArea 6", "wait 6",
+                "move TowerDoor", "call WatchTowerManager.PlayerInside", "click TowerDoor", "wait 1", "move Bed", "click Bed", "wait 3", "call CultistSeq8.EnterArea 3", "wait 20");
+            Assert.True(game.Printed("[audio] doorBreakOpenAS: doorBreakOpenAS"));
+            return game.Do("call CultistSeq8.EnterArea 5");
+        }
+
+        [Fact]
+        public void Eighth_night_photographs_the_camp_hides_from_the_break_in_and_escapes_the_chase_to_the_trail()
+        {
+            using var game = EighthNightUnderTheBed();
+            game.Do("wait 30");
+            Assert.True(Tower.cultistSeq8.isAtX);
+            game.Do("key Space", "wait 3", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.EnterArea 2", "wait 3");
+            Assert.True(Tower.seq8JumpscareChasing);
+            game.Do("call WatchTowerManager.PlayerDownstairs", "call WatchTowerManager.EnterArea 6", "wait 5", "call WatchTowerManager.CrowdJumpScare", "wait 1", "call WatchTowerManager.TriggerOutro", "wait 6");
+            Assert.Equal("Trail End", game.Scene);
+        }
+
+        [Fact]
+        public void Eighth_night_a_shout_under_the_bed_gives_the_player_away()
+        {
+            using var game = EighthNightUnderTheBed();
+            game.Do("wait 10", "mic 0.8", "wait 1");
+            Assert.True(Tower.seq8SeenUnderBed);
+            game.Do("wait 13");
+            Assert.True(game.Printed("[audio] guyScreamAS: guyScreamAS"));
+            Assert.Equal("Main Menu", game.Scene);
+        }
+
+        [Fact]
+        public void Eighth_night_the_shut_potty_ends_the_chase_but_a_shout_inside_it_betrays_the_player()
+        {
+            using var game = EighthNightUnderTheBed();
+            game.Do("wait 30", "key Space", "wait 3", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.EnterArea 2", "wait 3",
+                "call WatchTowerManager.PlayerDownstairs", "call WatchTowerManager.EnterArea 6", "move PottyDoor", "click PottyDoor", "wait 1", "call PortaPotty.PlayerInsideEntered",
+                "click PottyDoor", "wait 1");
+            Assert.True(Tower.portaPotty.playerHiddenInside);
+            Assert.False(Tower.seq8JumpscareChasing);
+            game.Do("call CultistSeq8.EnterArea 9", "wait 2");
+            Assert.False(Tower.seq8TriggerJumpScare);
+            game.Do("mic 0.8", "wait 1");
+            Assert.True(Tower.seq8TriggerJumpScare);
+            game.Do("wait 16");
+            Assert.Equal("Main Menu", game.Scene);
+        }
+
+        [Fact]
+        public void Eighth_night_caught_in_the_chase_is_death_and_the_menu()
+        {
+            using var game = EighthNightUnderTheBed();
+            game.Do("wait 30", "key Space", "wait 3", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.EnterArea 2", "wait 3",
+                "call CultistSeq8.EnterArea 2", "wait 14");
+            Assert.True(game.Printed("[audio] knifeStabAS: knifeStabAS"));
+            Assert.Equal("Main Menu", game.Scene);
         }
 
         [Fact]

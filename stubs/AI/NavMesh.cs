@@ -25,7 +25,7 @@ namespace UnityEngine.AI
         public float baseOffset { get; set; }
         public Vector3 velocity { get; set; }
         public Vector3 destination { get => target; set => SetDestination(value); }
-        public float remainingDistance => hasPath ? Flat(target - transform.position).magnitude : 0;
+        public float remainingDistance => hasPath ? (target - transform.position).magnitude : 0;
         public bool SetDestination(Vector3 p) { target = p; hasPath = true; return true; }
         public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
         public bool Warp(Vector3 p) { transform.position = p; hasPath = false; return true; }
@@ -36,13 +36,14 @@ namespace UnityEngine.AI
         void Move()
         {
             if (!hasPath || isStopped || !updatePosition) { velocity = Vector3.zero; return; }
-            Vector3 to = Flat(target - transform.position);
+            // Along the mesh, up and down stairs too: straight to the target, height included.
+            Vector3 to = target - transform.position;
             float step = speed * Time.deltaTime;
             if (to.magnitude <= stoppingDistance + 1e-3f) { velocity = Vector3.zero; return; }
             Vector3 move = to.magnitude - stoppingDistance <= step ? to - to.normalized * stoppingDistance : to.normalized * step;
             transform.position += move;
             velocity = Time.deltaTime > 0 ? move / Time.deltaTime : Vector3.zero;
-            if (updateRotation && move.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(move);
+            if (updateRotation && Flat(move).sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(Flat(move));
         }
     }
 

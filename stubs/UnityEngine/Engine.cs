@@ -42,7 +42,7 @@ namespace UnityEngine
         {
             foreach (var g in objects.ToList()) g.destroyed = true;
             objects.Clear(); coroutines.Clear(); invokes.Clear(); scheduled.Clear(); errors.Clear();
-            Time.Reset(); Input.Reset(); SceneManager.Reset();
+            Time.Reset(); Input.Reset(); SceneManager.Reset(); Microphone.level = 0;
             fixedAccumulator = 0;
             Random.InitState(1);
             resetHooks.ForEach(a => a());
