@@ -591,17 +591,23 @@ namespace Host
             potty.doorRend.materials = new[] { new Material { name = "PottyDoorOut" }, new Material { name = "PottyDoorIn" } };
             potty.lid = Box("PottyLid", new Vector3(92.3f, 0.5f, 94.4f), 0.3f);
             tower.seq7peeTrigger = Box("PottySeat", new Vector3(91.7f, 0.4f, 94.4f), 0.3f).AddComponent<PeeTrigger>();
-            potty.micUI = new GameObject("MicMeter");
-            potty.micUI.SetActive(false);
+            // A microphone level meter, its bar inside a hidden panel that the hiding place shows.
+            micProcess Meter(string name, out GameObject panel)
+            {
+                panel = new GameObject(name + "Panel");
+                panel.SetActive(false);
+                var meter = Make<micProcess>(name);
+                meter.fill = Make<UnityEngine.UI.Image>(name + "Fill", true, panel.transform);
+                meter.rr = 5;
+                return meter;
+            }
             Make<micInput>("Microphone");
-            potty.micProcess = Make<micProcess>("MicLevel");
-            potty.micProcess.fill = Make<UnityEngine.UI.Image>("MicFill", true, potty.micUI.transform);
-            potty.micProcess.rr = 5;
+            potty.micProcess = Meter("PottyMic", out potty.micUI);
             // The eighth night: the cult's camp across the lake, seen from the balcony; the photo's
             // filters on the viewfinder; the cultist who comes up the stairs and through the door to
             // the stove, and back down past the shed; the space under the bed; the crowd on the trail.
             picture.cultViewpoint = tower.cultViewpoint = Marker("CultCamp", new Vector3(130, 2, 60));
-            foreach (var _ in new[] { 0, 1 }) viewfinder.thisCam.gameObject.AddComponent<CameraFilterPack_Color_BrightContrastSaturation>();
+            for (int i = 0; i < 2; i++) viewfinder.thisCam.gameObject.AddComponent<CameraFilterPack_Color_BrightContrastSaturation>();
             viewfinder.thisCam.gameObject.AddComponent<CameraFilterPack_Blur_Movie>();
             viewfinder.thisCam.gameObject.AddComponent<Lean.Gui.LeanShake>();
             var intruder = tower.cultistSeq8 = Make<CultistSeq8>("CultistSeq8", false);
@@ -626,11 +632,7 @@ namespace Host
             tower.fovZoomUnderBed = underBed;
             tower.underBedJumpscarePostion = Marker("BesideTheBed", up + new Vector3(-1.2f, 0, -1));
             tower.underBedJumpscareViewPoint = Marker("AboveTheBedSide", up + new Vector3(-1.2f, 1.5f, -1));
-            ui.microphoneUI = new GameObject("MicrophoneUI");
-            ui.microphoneUI.SetActive(false);
-            tower.micProcess = Make<micProcess>("BedMicLevel");
-            tower.micProcess.fill = Make<UnityEngine.UI.Image>("BedMicFill", true, ui.microphoneUI.transform);
-            tower.micProcess.rr = 5;
+            tower.micProcess = Meter("BedMic", out ui.microphoneUI);
             var crowd = tower.cultistCrowd = new CultistCrowdSeq8[3];
             for (int i = 0; i < 3; i++)
             {

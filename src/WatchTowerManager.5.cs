@@ -330,14 +330,14 @@ public partial class WatchTowerManager : MonoBehaviour
 
 	public void Seq6Update()
 	{
-		// Leaving the binoculars needs both the cleaned state and a space press; the flag is
-		// cleared so the fade starts only once.
 		// Once the stand is in the player's hands the hiker's flare goes up, and the stand may be left.
 		if (!seq6BinoCleaned && !GameManager.instance.uIManager.inTransition)
 		{
 			seq6BinoCleaned = true;
 			StartCoroutine(ShootFlareGun());
 		}
+		// Leaving the binoculars needs both the cleaned state and a space press; the flag is
+		// cleared so the fade starts only once.
 		if (seq6CanGetOff && Input.GetKeyDown(KeyCode.Space) && seq6BinoCleaned)
 		{
 			StartCoroutine(GameManager.instance.uIManager.FadeToFPSFromBino());

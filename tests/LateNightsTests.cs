@@ -120,13 +120,16 @@ namespace Tests
             return game.Do("call CultistSeq8.EnterArea 5");
         }
 
+        /// <summary>With the cultist at the stove: out from under the bed and onto the balcony, which starts the chase.</summary>
+        static readonly string[] IntoTheChase = { "wait 30", "key Space", "wait 3", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.EnterArea 2", "wait 3" };
+
         [Fact]
         public void Eighth_night_photographs_the_camp_hides_from_the_break_in_and_escapes_the_chase_to_the_trail()
         {
             using var game = EighthNightUnderTheBed();
-            game.Do("wait 30");
+            game.Do(IntoTheChase[0]);
             Assert.True(Tower.cultistSeq8.isAtX);
-            game.Do("key Space", "wait 3", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.EnterArea 2", "wait 3");
+            game.Do(IntoTheChase[1..]);
             Assert.True(Tower.seq8JumpscareChasing);
             game.Do("call WatchTowerManager.PlayerDownstairs", "call WatchTowerManager.EnterArea 6", "wait 5", "call WatchTowerManager.CrowdJumpScare", "wait 1", "call WatchTowerManager.TriggerOutro", "wait 6");
             Assert.Equal("Trail End", game.Scene);
@@ -147,8 +150,8 @@ namespace Tests
         public void Eighth_night_the_shut_potty_ends_the_chase_but_a_shout_inside_it_betrays_the_player()
         {
             using var game = EighthNightUnderTheBed();
-            game.Do("wait 30", "key Space", "wait 3", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.EnterArea 2", "wait 3",
-                "call WatchTowerManager.PlayerDownstairs", "call WatchTowerManager.EnterArea 6", "move PottyDoor", "click PottyDoor", "wait 1", "call PortaPotty.PlayerInsideEntered",
+            game.Do(IntoTheChase);
+            game.Do("call WatchTowerManager.PlayerDownstairs", "call WatchTowerManager.EnterArea 6", "move PottyDoor", "click PottyDoor", "wait 1", "call PortaPotty.PlayerInsideEntered",
                 "click PottyDoor", "wait 1");
             Assert.True(Tower.portaPotty.playerHiddenInside);
             Assert.False(Tower.seq8JumpscareChasing);
@@ -164,8 +167,8 @@ namespace Tests
         public void Eighth_night_caught_in_the_chase_is_death_and_the_menu()
         {
             using var game = EighthNightUnderTheBed();
-            game.Do("wait 30", "key Space", "wait 3", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.EnterArea 2", "wait 3",
-                "call CultistSeq8.EnterArea 2", "wait 14");
+            game.Do(IntoTheChase);
+            game.Do("call CultistSeq8.EnterArea 2", "wait 14");
             Assert.True(game.Printed("[audio] knifeStabAS: knifeStabAS"));
             Assert.Equal("Main Menu", game.Scene);
         }
