@@ -1,6 +1,7 @@
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.Rendering.PostProcessing;
 using Yarn.Unity;
 
@@ -79,6 +80,27 @@ namespace Host
             return g.gameObject;
         }
 
+        /// <summary>
+        /// One of the scene's trigger zones (the game's OnTrigger): its events fire when `who` walks
+        /// or drives in and out.
+        /// </summary>
+        static OnTrigger Zone(string name, Vector3 at, Vector3 size, GameObject who, UnityAction enter, UnityAction exit = null, bool once = false)
+        {
+            var zone = Make<OnTrigger>(name);
+            zone.transform.position = at;
+            var box = zone.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = size;
+            zone.enterGameObject = who;
+            zone.onlyOnce = once;
+            zone.triggerEvent = new UnityEvent();
+            zone.triggerEventExit = new UnityEvent();
+            zone.triggerEventStay = new UnityEvent();
+            if (enter != null) zone.triggerEvent.AddListener(enter);
+            if (exit != null) zone.triggerEventExit.AddListener(exit);
+            return zone;
+        }
+
         static Transform Marker(string name, Vector3 position, Transform parent = null)
         {
             var t = Make<Transform>(name, true, parent);
@@ -106,7 +128,6 @@ namespace Host
             rv.boundsCollider = rv.gameObject.AddComponent<BoxCollider>();
             rv.boundsCollider.size = new Vector3(2.4f, 3f, 8f);
             rv.boundsCollider.center = new Vector3(0, 1.5f, 0);
-            rv.boundsCollider.enabled = false;
             foreach (var (field, x, z) in new[] { ("frontRight", 1f, 2.5f), ("frontLeft", -1f, 2.5f), ("backRight", 1f, -2.5f), ("backLeft", -1f, -2.5f) })
             {
                 var wheel = Make<WheelCollider>(field, true, rv.transform);
@@ -117,7 +138,7 @@ namespace Host
             seat.transform.localPosition = new Vector3(-0.5f, 1.8f, 2.5f);
             gm.playerDrive = seat.gameObject;
             rv.fov = seat;
-            rv.drivingCam = seat.GetComponent<DrivingCam>();
+            rv.drivingCam = seat.MouseLook();
             gm.driveCamera = seat.thisCam;
             gm.driveCamera.gameObject.tag = "MainCamera";
             rv.fPTransform = Marker("RVInside", rv.transform.position + new Vector3(0, 0.2f, 0), rv.transform);
@@ -131,6 +152,17 @@ namespace Host
             radio.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.3f;
             radio.transform.localPosition = new Vector3(0.4f, 1.4f, 3.3f);
             radio.radioClips = Clips("radioSong", 3, 150);
+            // The first song and the idle engine are already playing when the scene opens.
+            radio.audioSource = radio.gameObject.AddComponent<AudioSource>();
+            radio.audioSource.clip = radio.radioClips[0];
+            radio.audioSource.playOnAwake = true;
+            rv.rvIdleAudioSource = Sound("rvIdleAudioSource", 4, true);
+            rv.rvIdleAudioSource.playOnAwake = true;
+            // The needles sweep from the dial's left (0) to its right (full).
+            rv.rpmMinAngle = rv.speedMinAngle = 90;
+            rv.rpmMaxAngle = rv.speedMaxAngle = -90;
+            // The washroom at the back slides its door open along the RV.
+            rv.bathroomDoor = Box("RVWashroomDoor", new Vector3(0.6f, 1.2f, -1.442f), 0.6f, rv.transform).transform;
             var inside = Make<CheckPlayerInRV>("InsideRVTrigger", true, rv.transform);
             inside.inside = true;
             var insideBox = inside.gameObject.AddComponent<BoxCollider>();
@@ -149,14 +181,19 @@ namespace Host
             return rv;
         }
 
-        /// <summary>A seat's view: the mouse-look rig with its zoom, and the camera as its first child.</summary>
+        /// <summary>
+        /// A seat's view: the rig with its zoom that turns left and right, and as its first child the
+        /// camera that looks up and down.
+        /// </summary>
         static FovZoom Seat(string name, string cameraName, Transform parent)
         {
             var zoom = Make<FovZoom>(name, true, parent);
-            zoom.gameObject.AddComponent<DrivingCam>();
             zoom.thisCam = Make<Camera>(cameraName, true, zoom.transform);
+            zoom.thisCam.gameObject.AddComponent<DrivingCam>().playerBody = zoom.transform;
             return zoom;
         }
+
+        static DrivingCam MouseLook(this FovZoom seat) => seat.thisCam.GetComponent<DrivingCam>();
 
         /// <summary>
         /// The road from the RV's start north to the diner at z = 200: the diner's door, its
@@ -169,10 +206,10 @@ namespace Host
             gm.playerFP.SetActive(false);
             RV(gm);
             var horn = Make<HornTrigger>("HornTrigger");
-            horn.transform.position = new Vector3(4, 1, 100);
+            horn.transform.position = new Vector3(0, 1, 100);
             var hornZone = horn.gameObject.AddComponent<BoxCollider>();
             hornZone.isTrigger = true;
-            hornZone.size = new Vector3(4, 2, 4);
+            hornZone.size = new Vector3(8, 4, 4);
             var optimization = Make<OptimizationFirstScene>("OptimizationFirstScene");
             var testing = optimization.gameObject.AddComponent<TestingFirstScene>();
             var diner = gm.dinerManager = Make<DinerManager>("DinerManager");
@@ -204,7 +241,7 @@ namespace Host
             booth.fovZoom.transform.position = new Vector3(24, 1.3f, 205.6f);
             booth.camera = booth.fovZoom.thisCam;
             booth.camera.gameObject.tag = "MainCamera";
-            booth.movingCam = booth.fovZoom.GetComponent<DrivingCam>();
+            booth.movingCam = booth.fovZoom.MouseLook();
             booth.fovFood = booth.gameObject.AddComponent<FovFood>();
             booth.fovFood.fovZoom = booth.fovZoom;
             var tray = booth.foodTray = booth.gameObject.AddComponent<FoodTray>();
@@ -250,7 +287,7 @@ namespace Host
             jukebox.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.8f, 1.6f, 0.6f);
             jukebox.transform.position = new Vector3(28, 0.8f, 204);
             jukebox.songs = Clips("song", 3, 180);
-            Make<DinerTrafficManager>("DinerTrafficManager");
+            var traffic = Make<DinerTrafficManager>("DinerTrafficManager");
             var pickUp = Make<ItemPickUpDiner>("ItemPickUpDiner", true, gm.playerFP.transform);
             pickUp.cam = gm.fpCamera;
             pickUp.playerCam = gm.fpCamera.transform;
@@ -260,7 +297,7 @@ namespace Host
             // The salt shaker goes back to its table when carried off.
             Named("Salt").AddComponent<ResetPosition>();
 
-            // The edges of the map, the road back, and a window's blind by the booth.
+            // The edge of the map, and a window's blind by the booth.
             var edge = Make<fellOffTheMap>("MapEdge");
             edge.transform.position = new Vector3(-40, 0, 100);
             var edgeZone = edge.gameObject.AddComponent<BoxCollider>();
@@ -286,7 +323,7 @@ namespace Host
             driver.thisCam.gameObject.tag = "MainCamera";
             driver.gameObject.SetActive(false);
             car.carPlayer = driver.gameObject;
-            car.getOutHere = Marker("OldCarSide", new Vector3(28, 0, 195));
+            car.getOutHere = Marker("OldCarSide", new Vector3(28, 0, 195), car.transform);
             car.motorForce = 6;
             car.accelerateValue = 3;
             var typing = Make<Typing>("DinerSign");
@@ -297,6 +334,22 @@ namespace Host
             Make<DialogueManager>("DialogueManager");
             var gamma = gm.fpCamera.gameObject.AddComponent<GammaCorrection>();
             gamma.gammaValue = 1.2f;
+
+            // The scene's trigger zones: on the road north, the town coming into view, the diner's
+            // sign, the stretch past the diner where the RV slows, the road on beyond it; outside
+            // the diner, the street; inside, the washroom; and south, the road back.
+            var rv = gm.rVController;
+            GameObject driven = rv.gameObject, walker = gm.playerFP;
+            Zone("TownTrigger", new Vector3(0, 2, 60), new Vector3(60, 6, 4), driven, optimization.LoadRoseburg, once: true);
+            Zone("DinerSignTrigger", new Vector3(0, 2, 150), new Vector3(60, 6, 4), driven, rv.LookAtDiner, once: true);
+            Zone("DestinationTrigger", new Vector3(10, 2, 240), new Vector3(60, 6, 120), driven,
+                () => { rv.DecreaseMaxRPM(); rv.EnterDestination(); }, () => { rv.ResetMaxRPM(); rv.ExitDestination(); });
+            Zone("MissedDinerTrigger", new Vector3(0, 2, 235), new Vector3(60, 6, 4), driven, rv.MissedDiner);
+            Zone("OnToTheTrailTrigger", new Vector3(0, 2, 310), new Vector3(60, 6, 4), driven, rv.FadeOutIfDinerComplete);
+            Zone("StreetTrigger", new Vector3(20, 2, 195), new Vector3(30, 4, 12), walker, traffic.StartTraffic, once: true);
+            Zone("WashroomTrigger", new Vector3(11.8f, 1.5f, 204.5f), new Vector3(3.6f, 3, 6), walker, diner.PlayerEnterWashroom, diner.PlayerExitWashroom);
+            Zone("RoadBackTrigger", new Vector3(0, 2, -20), new Vector3(60, 6, 4), driven, gm.WentBack2, once: true);
+            Zone("RoadBackEndTrigger", new Vector3(0, 2, -45), new Vector3(60, 6, 4), driven, gm.WentBack, once: true);
         }
 
         static AudioSource Sound(string name, float seconds, bool loop = false)
@@ -326,19 +379,23 @@ namespace Host
             var gm = Core();
             gm.playerFP.SetActive(false);
             // The RV rolls in from the south while the intro is typed and parks by the guard house.
-            RV(gm).transform.position = new Vector3(0, 0, -50);
+            RV(gm).transform.position = new Vector3(0, 0, -80);
             Make<TestingStartTrail>("TestingStartTrail");
             var trail = gm.trailStartManager = Make<TrailStartManager>("TrailStartManager");
-            trail.guardHouseDoor = Box("GuardHouseDoor", new Vector3(6, 1.2f, 48), 0.6f).transform;
+            // The guard house stands at x 7..12, z 48.5..54, its door in the south wall.
+            trail.guardHouseDoor = Box("GuardHouseDoor", new Vector3(7.6f, 1.2f, 48.5f), 0.6f).transform;
             var ranger = trail.parkRanger = Make<ParkRangerTrailStart>("ParkRanger");
-            ranger.transform.position = new Vector3(10, 0, 52);
+            // He hides round the guard house's back corner; his body counts for its triggers.
+            ranger.transform.position = new Vector3(13.5f, 0, 46.5f);
+            ranger.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            ranger.GetComponent<BoxCollider>().size = new Vector3(0.6f, 1.8f, 0.6f);
             ranger.targetPos1 = Marker("RangerCorner", new Vector3(7, 0, 46));
             ranger.targetPos2 = Marker("RangerInFront", new Vector3(4, 0, 44));
             ranger.chairWaypoint = Marker("RangerChairSpot", new Vector3(8.5f, 0, 50.5f));
             ranger.chairTransform = Marker("RangerChair", new Vector3(9, 0, 51));
             ranger.gateWaypoint = Marker("RangerAtGate", new Vector3(1.5f, 0, 58));
             ranger.gate = Marker("Gate", new Vector3(0, 1, 60));
-            ranger.lookHere = Marker("RangerFace", new Vector3(10, 1.7f, 52), ranger.transform);
+            ranger.lookHere = Marker("RangerFace", new Vector3(13.5f, 1.7f, 46.5f), ranger.transform);
             ranger.footsteps = Sound("RangerFootsteps", 1, true);
             var stranger = trail.badGuy = Make<BagGuyTrailStart>("Stranger");
             stranger.transform.position = new Vector3(-15, 0, 55);
@@ -347,6 +404,13 @@ namespace Host
             var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
             items.initialFlashLightInHand = Make<FlashLight>("FlashlightInHand", false, items.transform).gameObject;
             gm.uIManager.trailIntroText = Text("TrailIntroText", "Trail_Intro").gameObject.AddComponent<SceneIntroText>();
+            // The scene's trigger zones: the trail past the gate; the guard house's inside; its door
+            // way, where the walking ranger coming in has the door opened; and his chair, back at
+            // which for good he has it shut.
+            Zone("TrailTrigger", new Vector3(0, 1.5f, 66), new Vector3(12, 3, 2), gm.playerFP, trail.EnterTrail);
+            Zone("GuardHouseTrigger", new Vector3(9.5f, 1.5f, 51.25f), new Vector3(5, 3, 5.5f), gm.playerFP, trail.PlayerEnteredGuardHouse, trail.PlayerLeftGuardHouse);
+            Zone("GuardHouseDoorway", new Vector3(9.5f, 1.5f, 51.25f), new Vector3(6, 3, 6.5f), ranger.gameObject, ranger.CheckOpenDoor);
+            Zone("RangerChairTrigger", new Vector3(8.5f, 1, 50.5f), new Vector3(1, 2, 1), ranger.gameObject, ranger.CheckCloseDoor);
         }
 
         /// <summary>
@@ -387,10 +451,17 @@ namespace Host
             foreach (var board in tower.towerSunBlinds) board.GetComponent<BoxCollider>().size = new Vector3(0.1f, 1, 1.2f);
             tower.peeTri = Make<PeeTrigger>("BalconyEdge");
             tower.peeTri.transform.position = up + new Vector3(0, 0.5f, -4.5f);
-            // The views the player takes on the chair and in bed, each a rig shown only while used.
-            FovZoom View(string name, Vector3 at)
+            // The views the player takes on the chair and in bed, each a rig shown only while used; one
+            // that faces away from +z (out from the balcony) turns within a rig set its way.
+            FovZoom View(string name, Vector3 at, float yaw = 0)
             {
-                var view = Seat(name, name + "Camera", null);
+                Transform facing = null;
+                if (yaw != 0)
+                {
+                    facing = Marker(name + "Facing", at);
+                    facing.rotation = Quaternion.Euler(0, yaw, 0);
+                }
+                var view = Seat(name, name + "Camera", facing);
                 view.transform.position = at;
                 view.thisCam.gameObject.tag = "MainCamera";
                 view.gameObject.SetActive(false);
@@ -398,15 +469,15 @@ namespace Host
             }
             var seat = tower.fovZoom = View("PlayerOnComputer", up + new Vector3(1.2f, 1.3f, 0.6f));
             tower.playerOnComputer = seat.gameObject;
-            tower.movingCam = seat.GetComponent<DrivingCam>();
+            tower.movingCam = seat.MouseLook();
             tower.sittingCam = seat.thisCam;
             var inBed = tower.bedFovZoom = View("PlayerInBed", up + new Vector3(-2.5f, 1f, -1));
             tower.playerInBed = inBed.gameObject;
-            tower.bedMovingCam = inBed.GetComponent<DrivingCam>();
+            tower.bedMovingCam = inBed.MouseLook();
             tower.bedCam = inBed.thisCam;
             var inBedSeq5 = tower.bedFovZoomSeq5 = View("PlayerInBedSeq5", inBed.transform.position);
             tower.playerInBedSeq5 = inBedSeq5.gameObject;
-            tower.bedMovingCamSeq5 = inBedSeq5.GetComponent<DrivingCam>();
+            tower.bedMovingCamSeq5 = inBedSeq5.MouseLook();
             tower.bedCamSeq5 = tower.playerInBedSeq5Camera = inBedSeq5.thisCam;
             // The fifth night's visitor walks the balcony: to the east window, round to the door for
             // the ritual where the skull is left, and off down the stairs at the west corner.
@@ -440,13 +511,13 @@ namespace Host
             // The sixth night opens on the binoculars' stand at the balcony rail.
             var binoStand = View("PlayerBino", up + new Vector3(0, 1.6f, -4.2f));
             tower.playerBino = binoStand.gameObject;
-            tower.playerBinoMovingCam = binoStand.GetComponent<DrivingCam>();
+            tower.playerBinoMovingCam = binoStand.MouseLook();
             tower.playerBinoCam = binoStand.thisCam;
             tower.radioLookAt = Marker("RadioLookAt", up + new Vector3(0.4f, 1.1f, 1.4f));
-            tower.playerPee = View("PlayerPee", up + new Vector3(0, 1.6f, -3.8f)).gameObject;
-            var coffee = View("PlayerCoffee", up + new Vector3(1, 1.6f, -3.8f));
+            tower.playerPee = View("PlayerPee", up + new Vector3(0, 1.6f, -3.8f), 180).gameObject;
+            var coffee = View("PlayerCoffee", up + new Vector3(1, 1.6f, -3.8f), 180);
             tower.playerCoffee = coffee.gameObject;
-            tower.playerCoffeeMovingCam = coffee.GetComponent<DrivingCam>();
+            tower.playerCoffeeMovingCam = coffee.MouseLook();
             // The mug held on the balcony is shown, and sipped from, only in the third night.
             tower.mug = Make<Mug>("MugInHand", false, coffee.thisCam.transform);
             tower.mugInHand = tower.mug.transform;
@@ -577,10 +648,10 @@ namespace Host
             Make<RadioVoiceOver>("RadioVoiceOver");
             Make<dialogueSFX>("dialogueSFX");
             var picture = tower.pictureMode = Make<PictureMode>("PictureMode");
-            var viewfinder = View("PictureCamera", up + new Vector3(1, 1.6f, -3.8f));
+            var viewfinder = View("PictureCamera", up + new Vector3(1, 1.6f, -3.8f), 180);
             picture.cameraParent = viewfinder.gameObject;
             picture.cameraPicture = viewfinder.thisCam;
-            picture.movingCam = viewfinder.GetComponent<DrivingCam>();
+            picture.movingCam = viewfinder.MouseLook();
             // The porta-potty by the shed: its door and lid to click, the seat, and the microphone
             // meter shown while hidden inside.
             var potty = tower.portaPotty = Make<PortaPotty>("PortaPotty");
@@ -628,7 +699,7 @@ namespace Host
             var underBed = View("UnderBedView", up + new Vector3(-2.5f, 0.25f, -1));
             underBed.transform.SetParent(tower.playerUnderBed.transform, true);
             underBed.gameObject.SetActive(true);
-            tower.movingCamUnderBed = underBed.GetComponent<DrivingCam>();
+            tower.movingCamUnderBed = underBed.MouseLook();
             tower.fovZoomUnderBed = underBed;
             tower.underBedJumpscarePostion = Marker("BesideTheBed", up + new Vector3(-1.2f, 0, -1));
             tower.underBedJumpscareViewPoint = Marker("AboveTheBedSide", up + new Vector3(-1.2f, 1.5f, -1));
@@ -683,6 +754,8 @@ namespace Host
             camper.transform.position = new Vector3(54, 0, 54);
             camper.waypoint1 = Marker("BehindTheTree", new Vector3(58, 0, 58));
             camper.lookAt = gm.playerFP.transform;
+            // Coming near the camp, the player hears the camper whistle.
+            Zone("CampTrigger", new Vector3(52, 1.5f, 52), new Vector3(16, 3, 16), gm.playerFP, camper.StartWhistling, once: true);
             gm.uIManager.campIntroText = Text("CampIntroText", "Camp_Intro").gameObject.AddComponent<SceneIntroText>();
         }
 
@@ -723,10 +796,14 @@ namespace Host
             var rv = RV(gm);
             gm.playerDrive.SetActive(false);
             rv.transform.position = new Vector3(0, 0, 40);
+            // At the trail's end the RV stands silent: its engine off, its radio quiet.
+            rv.rvIdleAudioSource.playOnAwake = rv.radio.audioSource.playOnAwake = false;
             var end = gm.trailEndManager = Make<TrailEndManager>("TrailEndManager");
             var cultist = end.cultist = Make<CultistTrailEnd>("Cultist");
             cultist.trailEndManager = end;
             cultist.transform.position = new Vector3(0, 0, -30);
+            // Halfway to the RV the cultist breaks into a run.
+            Zone("ChaseTrigger", new Vector3(0, 1.5f, 15), new Vector3(30, 3, 2), gm.playerFP, end.StartChase, once: true);
             gm.uIManager.seq8OutroManager = WatchtowerIntro("Outro", "Outro", false);
         }
 

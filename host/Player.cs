@@ -171,7 +171,20 @@ namespace Host
                 cam = Engine.FindAll<Camera>(false).FirstOrDefault(c => c.enabled && c.gameObject.sceneOf == active) ?? cam;
             if (cam == null) throw new InvalidOperationException("no main camera");
             var c = target.GetComponent<Collider>();
-            cam.transform.LookAt(c != null ? c.bounds.center : target.transform.position);
+            var at = c != null ? c.bounds.center : target.transform.position;
+            cam.transform.LookAt(at);
+            // A seat's mouse look turns as the mouse would: its rig left and right, the camera up and
+            // down, within the seat's limits.
+            var mouseLook = cam.GetComponent<DrivingCam>();
+            if (mouseLook != null && mouseLook.enabled && mouseLook.playerBody != null)
+            {
+                var body = mouseLook.playerBody;
+                var dir = body.parent != null ? body.parent.InverseTransformDirection(at - cam.transform.position) : at - cam.transform.position;
+                mouseLook.yRotation = Mathf.Clamp(Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg, mouseLook.yMin, mouseLook.yMax);
+                mouseLook.xRotation = Mathf.Clamp(-Mathf.Atan2(dir.y, new Vector2(dir.x, dir.z).magnitude) * Mathf.Rad2Deg, mouseLook.xMin, mouseLook.xMax);
+                body.localRotation = Quaternion.Euler(0, mouseLook.yRotation, 0);
+                cam.transform.localRotation = Quaternion.Euler(mouseLook.xRotation, 0, 0);
+            }
             Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         }
 

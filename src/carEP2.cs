@@ -491,14 +491,14 @@ public class carEP2 : MonoBehaviour
             
         }
 
-        // Slowdown acceleration & reverse, only while no throttle is held
+        // Slowdown acceleration (only while no throttle is held) & reverse
         if (verticalInput == 0 && currentMotorForce > 0)
         {
             currentMotorForce -= accelerateValue * Time.fixedDeltaTime;
         }
         else
         {
-            if (verticalInput == 0 && currentMotorForce < 0) 
+            if (currentMotorForce < 0) 
             {
                 currentMotorForce += accelerateValue * Time.fixedDeltaTime;
             }

@@ -16,7 +16,9 @@ namespace Tests
             game.Do("wait 8");
             Assert.True(game.Printed("[text] SubtitleText: LeadToSmoke"));
             Assert.True(hands.inHandSpray);
-            // Without water the fire stays lit.
+            // Walking up to the camp, the camper is heard whistling; without water the fire stays lit.
+            game.Do("hold W 3");
+            Assert.True(game.Printed("[audio] whistlingAS: whistlingAS"));
             game.Do("move Campfire", "click Campfire", "wait 1");
             Assert.True(game.Printed("[text] SubtitleText: NeedWater"));
             Assert.True(camp.campfireOn);
@@ -39,9 +41,10 @@ namespace Tests
         {
             using var game = new Game("Trail End");
             var end = Game.One<TrailEndManager>();
-            game.Do("wait 3", "move RVDoor", "click RVDoor", "wait 1");
-            Assert.True(end.cultistHaunting);
-            game.Do("move RVInside", "click RVDoor", "wait 1.5");
+            // Halfway to the RV the cultist breaks into a run; the player sprints on into the RV.
+            game.Do("wait 3", "press LeftShift", "hold W 9", "release LeftShift");
+            Assert.True(end.cultistChasing);
+            game.Do("move RVDoor", "click RVDoor", "wait 1", "move RVInside", "click RVDoor", "wait 1.5");
             Assert.False(end.cultistHaunting || end.cultistChasing);
             game.Do("move DriverSeat", "click DriverSeat", "wait 3", "hold W 9", "wait 3");
             Assert.True(game.Printed("[text] OutroTitle: Outro_Title"));
@@ -55,11 +58,16 @@ namespace Tests
         }
 
         [Fact]
-        public void Caught_at_the_trail_end_the_player_dies_back_to_the_menu()
+        public void Shutting_the_RV_door_from_outside_the_player_is_caught_in_the_jumpscare()
         {
             using var game = new Game("Trail End");
-            game.Do("call TrailEndManager.StartChase", "wait 12");
-            Assert.True(GameManager.instance == null || GameManager.instance.isDead || game.Scene == "Main Menu");
+            var end = Game.One<TrailEndManager>();
+            game.Do("wait 3", "press LeftShift", "hold W 9", "release LeftShift", "move OutsideRVTrigger", "click RVDoor", "wait 1", "click RVDoor", "wait 1.5");
+            Assert.True(end.cultistChasing);
+            game.Do("wait 6");
+            Assert.True(GameManager.instance.isDead);
+            Assert.True(game.Printed("[audio] realizeAS: realizeAS") && game.Printed("[audio] knifeStabAS: knifeStabAS"));
+            game.Do("wait 6");
             Assert.Equal("Main Menu", game.Scene);
         }
     
@@ -72,11 +80,21 @@ namespace Tests
         }
 
         [Fact]
-        public void Turning_back_falling_off_window_blinds_and_reset_items()
+        public void Driving_back_south_warns_then_ends_at_the_main_menu()
+        {
+            using var game = new Game("First Scene");
+            game.Do("wait 2.5", "hold S 12");
+            Assert.True(game.Printed("[text] SubtitleText: SecondGuess"));
+            Assert.False(game.Printed("[text] SubtitleText: WentBack"));
+            game.Do("hold S 6", "wait 8");
+            Assert.True(game.Printed("[text] SubtitleText: WentBack"));
+            Assert.Equal("Main Menu", game.Scene);
+        }
+
+        [Fact]
+        public void Falling_off_window_blinds_and_reset_items()
         {
             using var game = AtDiner();
-            game.Do("call GameManager.WentBack2");
-            Assert.True(game.Printed("[text] SubtitleText: SecondGuess"));
             game.Do("move MapEdge", "wait 0.5");
             Assert.True(game.Printed("[text] SubtitleText: FellOffMap"));
             game.Do("move DinerDoor", "click DinerDoor", "wait 11", "move DinerWindow", "wait 0.5");
@@ -86,9 +104,6 @@ namespace Tests
             var home = salt.transform.position;
             game.Do("move Salt", "click Salt", "move DinerDoor", "wait 0.2");
             Assert.Equal(home, salt.transform.position);
-            game.Do("call GameManager.WentBack", "wait 8");
-            Assert.True(game.Printed("[text] SubtitleText: WentBack"));
-            Assert.Equal("Main Menu", game.Scene);
         }
 
         [Fact]
@@ -102,9 +117,15 @@ namespace Tests
             Assert.False(GameManager.instance.playerFP.activeSelf);
             game.Do("hold W 3");
             Assert.True(Vector3.Distance(start, car.transform.position) > 1);
+            // Reverse is held to its own, smaller force: about 2 m/s.
+            game.Do("hold S 4");
+            float z = car.transform.position.z;
+            game.Do("hold S 2");
+            Assert.InRange(z - car.transform.position.z, 3f, 4.5f);
             game.Do("wait 6", "key Space", "wait 2");
             Assert.False(car.inCar);
             Assert.True(GameManager.instance.playerFP.activeSelf);
+            Assert.InRange(Vector3.Distance(car.transform.position, GameManager.instance.playerFP.transform.position), 1f, 3f);
             Assert.True(game.Printed("[text] DinerSignFront: Diner_Sign"));
             bool heard = false;
             Game.One<DialogueManager>().onDialogue2 += () => heard = true;

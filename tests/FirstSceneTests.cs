@@ -27,7 +27,7 @@ namespace Tests
         static Game Ordered(Game game) => Inside(game).Do("move BoothSeat", "click BoothSeat", "wait 8", "option 1", "wait 1.5", "option 1", "wait 3");
 
         static Game Peed(Game game) => game.Do("key Space", "wait 3", "move WashroomDoor", "click WashroomDoor", "wait 1",
-            "call DinerManager.PlayerEnterWashroom", "move Toilet", "click Toilet", "wait 6", "call DinerManager.PlayerExitWashroom");
+            "move Toilet", "click Toilet", "wait 6");
 
         static Game Served(Game game) => Peed(Ordered(game)).Do("move BoothSeat", "click BoothSeat", "wait 11");
 
@@ -38,10 +38,14 @@ namespace Tests
         public void Driving_moves_steers_and_stops_the_RV_and_space_gets_up()
         {
             using var game = new Game("First Scene");
-            game.Do("wait 2.5", "hold W 4");
+            Assert.True(game.Printed("[audio] rvIdleAudioSource: rvIdleAudioSource") && game.Printed("[audio] Radio: radioSong0"));
+            game.Do("wait 2.5", "axis Mouse X 1", "wait 0.5", "axis Mouse X 0");
+            Assert.InRange(GameManager.instance.playerDrive.transform.localEulerAngles.y, 5f, 55f);
+            game.Do("hold W 4");
             Assert.Equal(RVController.RVState.DrivingRV, RV.rvState);
             Assert.True(RV.transform.position.z > 20);
             Assert.True(RV.avgRPM > 100);
+            Assert.InRange(RV.needleSpeed.eulerAngles.z, 180f, 359f);
             Assert.True(game.Printed("[audio] rvAccelerateAudioSource: rvAccelerateAudioSource"));
             game.Do("axis Horizontal 1", "wait 2", "axis Horizontal 0");
             Assert.InRange(RV.transform.eulerAngles.y, 5f, 90f);
@@ -61,6 +65,8 @@ namespace Tests
             game.Do("wait 2.5", "hold W 1", "wait 8", "key Space", "wait 2.5");
             game.Do("click RVDoor", "wait 1.2");
             Assert.True(RV.isDoorOpen);
+            game.Do("move RVWashroomDoor", "click RVWashroomDoor");
+            Assert.True(RV.isBathroomDoorOpen);
             bool radioWasStopped = RV.radio.isStopped;
             game.Do("move Radio", "click Radio");
             Assert.NotEqual(radioWasStopped, RV.radio.isStopped);
@@ -77,24 +83,29 @@ namespace Tests
         }
 
         [Fact]
-        public void Route_triggers_turn_the_view_warn_and_stream_the_town()
+        public void Driving_north_streams_the_town_turns_to_the_sign_slows_by_the_diner_and_warns_past_it()
         {
             using var game = new Game("First Scene");
-            game.Do("wait 2.5", "call RVController.LookAtDiner", "wait 3");
-            Assert.True(game.Printed("[text] SubtitleText: GetFood"));
-            Assert.True(GameManager.instance.driveCamera.fieldOfView < 50);
-            game.Do("call RVController.DecreaseMaxRPM", "call RVController.MissedDiner", "wait 21");
-            Assert.True(game.Printed("[text] SubtitleText: MissedDiner"));
-            Assert.True(game.Printed("[text] SubtitleText: GrabFood"));
-            game.Do("call RVController.EnterDestination");
-            Assert.True(RV.isCloseToDestination);
             var town = Game.One<OptimizationFirstScene>();
             Assert.False(town.batch1.activeSelf);
-            game.Do("call OptimizationFirstScene.LoadRoseburg");
+            game.Do("wait 2.5", "hold W 10");
             Assert.True(town.roseburg.activeSelf && town.batch1.activeSelf);
             Assert.False(town.batch4.activeSelf);
-            game.Do("wait 9.2");
+            // The horn's zone on the road sounds for the RV.
+            Assert.True(game.Printed("[audio] AS: AS"));
+            game.Do("hold W 4");
+            Assert.True(game.Printed("[text] SubtitleText: GetFood"));
+            Assert.True(GameManager.instance.driveCamera.fieldOfView < 50);
+            game.Do("hold W 6");
+            Assert.True(RV.isCloseToDestination && RV.rvSlowDown);
             Assert.True(town.batch4.activeSelf);
+            game.Do("hold W 10", "wait 21");
+            Assert.True(game.Printed("[text] SubtitleText: MissedDiner"));
+            Assert.True(game.Printed("[text] SubtitleText: GrabFood"));
+            // On past the stretch and the trail's zone: the trail is not reached before the meal is paid.
+            game.Do("hold W 30");
+            Assert.False(RV.isCloseToDestination || RV.rvSlowDown);
+            Assert.Equal("First Scene", game.Scene);
         }
 
         [Fact]
@@ -118,7 +129,7 @@ namespace Tests
             game.Do("move JukeBox", "click JukeBox", "wait 2.2");
             Assert.True(game.Printed("[audio] jukeboxClick: dinerSongChange"));
             Assert.True(game.Printed("[audio] JukeBox: song1"));
-            game.Do("call DinerTrafficManager.StartTraffic");
+            // Traffic passes once the player has been out in the street.
             Assert.Contains(Engine.objects, g => g.name == "Traffic" && g.activeSelf);
         }
 
@@ -162,7 +173,7 @@ namespace Tests
             Assert.True(Diner.playerPeed);
             Assert.False(Diner.canPlayerPee);
             Assert.True(game.Printed("[audio] peeAS: peeAS"));
-            game.Do("call DinerManager.PlayerEnterWashroom", "move Toilet", "click Toilet");
+            game.Do("click Toilet");
             Assert.True(game.Printed("[text] SubtitleText: IWasDoneWithIt"));
             game.Do("wait 4", "move Sink", "click Sink", "wait 1.2");
             Assert.True(game.Printed("[audio] Sink: Sink"));
@@ -229,18 +240,15 @@ namespace Tests
         public void Leaving_after_paying_drives_on_to_the_trail()
         {
             using var game = Paid(AtDiner());
-            game.Do("key Space", "wait 3", "move DinerDoor", "click DinerDoor", "wait 3", "move RVDoor", "click RVDoor", "wait 1.5",
-                "move RVInside", "click RVDoor", "wait 1.5", "move DriverSeat", "click DriverSeat", "wait 4", "hold W 2",
-                "call RVController.FadeOutIfDinerComplete", "wait 1.2");
-            Assert.Equal("Trail Start", game.Scene);
-        }
-
-        [Fact]
-        public void The_trail_is_not_reached_before_the_meal_is_paid()
-        {
-            using var game = new Game("First Scene");
-            game.Do("wait 2.5", "call RVController.FadeOutIfDinerComplete", "wait 1.5");
+            game.Do("key Space", "wait 3", "move DinerDoor", "click DinerDoor", "wait 3", "move RVInside", "click RVWashroomDoor");
+            // The stranger got into the RV, hid in its washroom and jammed that door.
+            Assert.True(RV.isDoorOpen);
+            Assert.True(game.Printed("[text] SubtitleText: DoorJammed"));
+            Assert.False(RV.isBathroomDoorOpen);
+            game.Do("click RVDoor", "wait 1.5", "move DriverSeat", "click DriverSeat", "wait 4", "hold W 20");
             Assert.Equal("First Scene", game.Scene);
+            game.Do("hold W 12", "wait 1.2");
+            Assert.Equal("Trail Start", game.Scene);
         }
 
         [Fact]

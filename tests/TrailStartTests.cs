@@ -39,6 +39,8 @@ namespace Tests
             using var game = Met(Parked());
             Assert.True(game.Printed("[line] Ranger: Let me look you up on the computer. Wait here."));
             Assert.Contains(Ranger.state, new[] { ParkRangerTrailStart.State.GoToChair, ParkRangerTrailStart.State.OnChair });
+            // Walking in with the player outside, he had the guard house's door opened.
+            Assert.True(Trail.guardHouseDoorOpen);
             game.Do("wait 32");
             Assert.True(game.Printed("[audio] keysAS: keysAS"));
             game.Do("wait 20");
@@ -60,31 +62,33 @@ namespace Tests
             Assert.True(game.Printed("[line] Ranger: Go on, before it gets dark."));
             Assert.Contains(Ranger.state, new[] { ParkRangerTrailStart.State.GoToChairFinal, ParkRangerTrailStart.State.OnChair });
             Assert.Equal("FlashlightUse", GameManager.instance.uIManager.controlsText.text);
+            // Back at his chair for good, he shuts the door.
+            game.Do("wait 9");
+            Assert.Equal(ParkRangerTrailStart.State.OnChair, Ranger.state);
+            Assert.False(Trail.guardHouseDoorOpen);
         }
 
         [Fact]
         public void The_trail_leads_to_the_first_night_only_with_the_flashlight()
         {
             using var game = Met(Parked());
-            game.Do("call TrailStartManager.EnterTrail", "wait 1.5");
+            game.Do("move Gate", "hold W 4", "wait 1.5");
             Assert.Equal("Trail Start", game.Scene);
-            game.Do("wait 52", "call TrailStartManager.EnterTrail", "wait 1.5");
+            game.Do("move GuardHouseDoor", "wait 52", "move Gate", "hold W 4", "wait 1.5");
             Assert.Equal("Watchtower", game.Scene);
             Assert.Equal(WatchTowerManager.Seq.Seq1, Game.One<WatchTowerManager>().seq);
         }
 
         [Fact]
-        public void Guard_house_door_opens_for_the_walking_ranger_only_with_the_player_outside()
+        public void With_the_player_inside_the_guard_house_its_door_stays_shut_for_the_ranger()
         {
             using var game = Parked().Do("call ParkRangerTrailStart.StartJumpScare", "wait 3", "call ParkRangerTrailStart.TalkToPlayer",
-                "call ParkRangerTrailStart.StartTalkToPlayer", "wait 3.3");
-            Assert.Equal(ParkRangerTrailStart.State.GoToChair, Ranger.state);
-            Trail.isPlayerInside = true;
-            game.Do("call ParkRangerTrailStart.CheckOpenDoor");
+                "call ParkRangerTrailStart.StartTalkToPlayer", "wait 0.5", "move RangerChair", "wait 6");
+            Assert.True(Trail.isPlayerInside);
+            Assert.Equal(ParkRangerTrailStart.State.OnChair, Ranger.state);
             Assert.False(Trail.guardHouseDoorOpen);
-            game.Do("call TrailStartManager.PlayerLeftGuardHouse", "call ParkRangerTrailStart.CheckOpenDoor", "wait 1");
-            Assert.True(Trail.guardHouseDoorOpen);
-            Assert.True(game.Printed("[audio] doorOpenAS: doorOpenAS"));
+            game.Do("move RVDoor");
+            Assert.False(Trail.isPlayerInside);
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity's audio: an AudioSource plays its clip for the clip's length (placeholder
-// clips are short) and prints what it plays; the mixer keeps its exposed floats.
+// clips are short) and prints what it plays, from when it is enabled if set to play on awake;
+// the mixer keeps its exposed floats.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Audio;

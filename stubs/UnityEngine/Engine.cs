@@ -116,11 +116,19 @@ namespace UnityEngine
                     coroutines.RemoveAll(r => r.owner == mb);
                 }
             }
+            if (active) PlayOnAwake(g);
             foreach (Transform c in g.transform.children.ToList()) Propagate(c.gameObject, active);
+        }
+
+        /// <summary>An AudioSource set to play on awake starts when it becomes active and enabled.</summary>
+        static void PlayOnAwake(GameObject g)
+        {
+            foreach (var a in g.components.OfType<AudioSource>().ToList()) if (a.playOnAwake && a.enabled && !a.destroyed) a.Play();
         }
 
         internal static void EnabledChanged(Behaviour b)
         {
+            if (b is AudioSource a && a.enabled && a.playOnAwake && !deferAwake && b.gameObject.activeInHierarchy) a.Play();
             if (deferAwake || !(b is MonoBehaviour mb) || !b.gameObject.activeInHierarchy) return;
             if (b.enabled) { Awake(mb); Call(mb, "OnEnable"); }
             else if (mb.awoken) Call(mb, "OnDisable");
@@ -131,7 +139,10 @@ namespace UnityEngine
         {
             foreach (var g in gs.ToList())
                 if (!g.destroyed && g.activeInHierarchy)
+                {
                     foreach (var mb in Behaviours(g)) { Awake(mb); if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable"); }
+                    PlayOnAwake(g);
+                }
         }
 
         internal static void Destroy(Object o)
