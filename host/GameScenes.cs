@@ -23,13 +23,13 @@ namespace Host
 
         static GameObject Named(string name) => Engine.objects.First(g => g.name == name);
 
-        /// <summary>The story scenes' layer masks that the table leaves unset see every layer.</summary>
+        /// <summary>The story scenes' layer masks that the table leaves unset see every layer but Ignore Raycast's, where the trigger zones are.</summary>
         static System.Action Story(System.Action build) => () =>
         {
             build();
             foreach (var c in Engine.FindAll<MonoBehaviour>(true))
                 foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-                    if (f.FieldType == typeof(LayerMask) && ((LayerMask)f.GetValue(c)).value == 0) f.SetValue(c, (LayerMask)~0);
+                    if (f.FieldType == typeof(LayerMask) && ((LayerMask)f.GetValue(c)).value == 0) f.SetValue(c, (LayerMask)Physics.DefaultRaycastLayers);
         };
 
         /// <summary>
@@ -47,13 +47,21 @@ namespace Host
             var sub = gm.subtitle = Make<Subtitle>("Subtitle");
             sub.subtitleText = Text("SubtitleText", "", false);
             gm.notifSystem = ui.notifSystem = Make<NotifSystem>("NotifSystem");
+            // The phone's screen holds the message threads, each with a button that shows its
+            // contact's picture.
+            gm.phone = Make<Phone>("Phone");
+            gm.phone.phoneCanvas = new GameObject("PhoneCanvas");
+            var picture = Make<UpdatePhoneImage>("ContactPicture", true, gm.phone.phoneCanvas.transform);
+            picture.image = Make<UnityEngine.UI.Image>("ContactPictureImage", true, picture.transform);
             for (int t = 0; t < 2; t++)
             {
                 var thread = new NotifSystem.Thread { contact = "Contact" + t, messages = new GameObject[5] };
-                for (int m = 0; m < 5; m++) thread.messages[m] = Text($"Message{t}_{m}", $"Message{t}_{m}", false).gameObject;
+                for (int m = 0; m < 5; m++) thread.messages[m] = Text($"Message{t}_{m}", $"Message{t}_{m}", false, gm.phone.phoneCanvas.transform).gameObject;
                 gm.notifSystem.list.Add(thread);
+                var contact = Make<UnityEngine.UI.Image>("Contact" + t + "Image", true, gm.phone.phoneCanvas.transform);
+                contact.sprite = new Sprite { name = "Contact" + t };
+                Button("Thread" + t, () => picture.UpdateImage(contact)).transform.SetParent(gm.phone.phoneCanvas.transform, false);
             }
-            gm.phone = Make<Phone>("Phone");
             var consume = ui.consumeSlider = Make<ConsumeSlider>("ConsumeSlider");
             consume.slider = Make<UnityEngine.UI.Slider>("ConsumeBar", false);
             var runner = ui.dialogueRunner = Make<DialogueRunner>("DialogueRunner");
@@ -86,11 +94,18 @@ namespace Host
         /// </summary>
         static OnTrigger Zone(string name, Vector3 at, Vector3 size, GameObject who, UnityAction enter, UnityAction exit = null, bool once = false)
         {
-            var zone = Make<OnTrigger>(name);
-            zone.transform.position = at;
-            var box = zone.gameObject.AddComponent<BoxCollider>();
+            var box = Make<BoxCollider>(name);
+            box.transform.position = at;
+            box.gameObject.layer = 2;
             box.isTrigger = true;
             box.size = size;
+            return Zone(box.gameObject, who, enter, exit, once);
+        }
+
+        /// <summary>Another trigger on a zone, for another who.</summary>
+        static OnTrigger Zone(GameObject area, GameObject who, UnityAction enter, UnityAction exit = null, bool once = false)
+        {
+            var zone = area.AddComponent<OnTrigger>();
             zone.enterGameObject = who;
             zone.onlyOnce = once;
             zone.triggerEvent = new UnityEvent();
@@ -424,7 +439,7 @@ namespace Host
         {
             var gm = Core();
             gm.playerFP.transform.position = new Vector3(100, 0, 92);
-            Make<TestingWatchTower>("TestingWatchTower");
+            var testing = Make<TestingWatchTower>("TestingWatchTower");
             // Picking up runs before the tower's clicks, so an item the tower has just taken from the hand is not picked up again that frame.
             var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
             items.itemHere = Marker("Hand", new Vector3(0.25f, -0.3f, 0.5f), gm.fpCamera.transform);
@@ -483,6 +498,7 @@ namespace Host
             // the ritual where the skull is left, and off down the stairs at the west corner.
             var cultist = tower.cultist = Make<Cultist>("Cultist", false);
             cultist.transform.position = up + new Vector3(6, 0, 6);
+            Body(cultist);
             cultist.viewPoint = Marker("CultistHead", up + new Vector3(6, 1.6f, 6), cultist.transform);
             cultist.flashLightViewPoint = Marker("CultistFlashlight", up + new Vector3(6, 1.2f, 6.3f), cultist.transform);
             cultist.waypointEarly = Marker("EastWindowOutside", up + new Vector3(4.5f, 0, 1));
@@ -530,6 +546,7 @@ namespace Host
 
             var flashlight = Make<FlashLight>("Flashlight");
             flashlight.gameObject.tag = "Flashlight";
+            flashlight.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
             flashlight.transform.position = up + new Vector3(1.5f, 0.9f, -1.5f);
             flashlight.lightComp = new GameObject("FlashlightBeam");
             items.initialFlashLightInHand = flashlight.gameObject;
@@ -592,6 +609,10 @@ namespace Host
 
             // The kitchen corner: fridge with its food, oven, and the casserole dish on the counter.
             tower.fpsPositionSeq3 = tower.fpsPositionSeq4 = Marker("TrailHead", new Vector3(100, 0, 92));
+            // Where the player stands up at the fifth night's bed, off the sixth night's binocular stand, and from the seventh night's chair.
+            tower.playerBed = Marker("BedSide", up + new Vector3(-1.5f, 0, -1)).gameObject;
+            tower.seq6FpsPosition = Marker("BinocularStandSide", up + new Vector3(0.5f, 0, -3.6f));
+            tower.seq7PlayerPosition = Marker("ChairSide", up + new Vector3(1.2f, 0, -0.4f));
             tower.fridgeDoor = Box("FridgeDoor", up + new Vector3(3, 1.7f, -1.5f), 0.3f);
             foreach (var (food, z) in new[] { ("Cheese", -2.5f), ("Pasta", -2.2f), ("Pepproni", -1.9f), ("Sauce", -1.6f), ("Tomatoes", -1.3f), ("Milk", -1f) })
                 Box(food, up + new Vector3(3.2f, 0.9f, z), 0.15f).tag = "FridgeFood";
@@ -642,8 +663,19 @@ namespace Host
                 if (field.Name.EndsWith("Prefab") && field.FieldType == typeof(GameObject) && field.Name != "currentCursorPrefab")
                     field.SetValue(console, Text(field.Name.Replace("Prefab", ""), "Console_" + field.Name.Replace("Prefab", ""), false).gameObject);
 
-            Make<VideoController>("VideoController");
-            tower.radio = Make<Radio>("TowerRadio");
+            // The sixth night's videos on the desktop, each window with its own player and clip.
+            foreach (var name in new[] { "Plant", "Ross", "Cat" })
+            {
+                var video = Make<VideoController>("VideoController" + name, true, screen);
+                video.videoPlayer = Make<UnityEngine.Video.VideoPlayer>("VideoPlayer" + name, true, video.transform);
+                video.videoPlayer.clip = new UnityEngine.Video.VideoClip { name = name + "Video", frameCount = 300, frameRate = 30 };
+                Set(pc, "videoController" + name, video);
+            }
+            // In the cabin: the music radio on its shelf, the thermometer on the west wall, and the fire
+            // finder in the middle of the room.
+            tower.radio = Box("TowerRadio", up + new Vector3(-3.2f, 1, 2), 0.3f).AddComponent<Radio>();
+            tower.thermometerCollider = Box("Thermometer", up + new Vector3(-3.6f, 1.2f, 1.2f), 0.2f);
+            tower.osborneFireFinder = Box("FireFinder", up + new Vector3(0, 1.1f, 0), 0.6f);
             tower.radio.radioClips = Clips("radioSong", 3, 150);
             Make<RadioVoiceOver>("RadioVoiceOver");
             Make<dialogueSFX>("dialogueSFX");
@@ -678,11 +710,27 @@ namespace Host
             // filters on the viewfinder; the cultist who comes up the stairs and through the door to
             // the stove, and back down past the shed; the space under the bed; the crowd on the trail.
             picture.cultViewpoint = tower.cultViewpoint = Marker("CultCamp", new Vector3(130, 2, 60));
+            // The camp's cultists round their fire, the first their leader, and where they run to.
+            tower.cultCamp = new GameObject("CultCampSite");
+            tower.cultCamp.SetActive(false);
+            tower.cultistsInCamp = new CultistCampSeq8[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var member = tower.cultistsInCamp[i] = Make<CultistCampSeq8>("CampCultist" + i, true, tower.cultCamp.transform);
+                member.transform.position = new Vector3(128 + i * 1.5f, 0, 58 + i % 2 * 2);
+                member.isLeader = i == 0;
+                member.Head = Make<UnityEngine.Animations.Rigging.Rig>("CampCultistHead" + i, true, member.transform);
+            }
+            tower.cultistHeads = tower.cultistsInCamp.Select(c => c.Head).ToArray();
+            tower.cultistAnimators = tower.cultistsInCamp.Select(c => c.GetComponent<Animator>()).ToArray();
+            picture.cultToPosAcrossLake = Marker("CampCultistsRunTo", new Vector3(140, 0, 45));
+            picture.cultLeaderToPosAcrossLake = Marker("CampLeaderRunsTo", new Vector3(145, 0, 50));
             for (int i = 0; i < 2; i++) viewfinder.thisCam.gameObject.AddComponent<CameraFilterPack_Color_BrightContrastSaturation>();
             viewfinder.thisCam.gameObject.AddComponent<CameraFilterPack_Blur_Movie>();
             viewfinder.thisCam.gameObject.AddComponent<Lean.Gui.LeanShake>();
             var intruder = tower.cultistSeq8 = Make<CultistSeq8>("CultistSeq8", false);
             intruder.transform.position = new Vector3(85, 0, 70);
+            Body(intruder);
             (string name, Vector3 at)[] route = { ("outsideDoor", up + new Vector3(0, 0, -4.3f)), ("i1", up + new Vector3(0, 0, -2)), ("i2", up + new Vector3(-1.5f, 0, 0)),
                 ("i3", up + new Vector3(1, 0, 1.5f)), ("x", up + new Vector3(-0.5f, 0, 2.2f)), ("j1", up + new Vector3(-4.5f, 0, -4.5f)), ("j2", new Vector3(96, 0, 92)),
                 ("j3", new Vector3(94, 0, 96)), ("y", new Vector3(94, 0, 101)) };
@@ -715,10 +763,125 @@ namespace Host
             crowd[1].mainAttacker = true;
             ui.interactableObjectUI = Make<InteractableObjectUI>("InteractableObjectUI");
             gm.cameraShake = Make<CameraShake>("CameraShake", false, gm.fpCamera.transform);
-            ui.introText = Text("IntroText", "Seq1_Intro").gameObject.AddComponent<SceneIntroText>();
+            // Each night's intro, typed over the black screen, hidden until then.
+            foreach (var (field, key) in new[] { ("introText", "Seq1_Intro"), ("introText2", "Seq2_Intro"), ("introText3", "Seq3_Intro"), ("introText5", "Seq5_Intro"),
+                ("introText6", "Seq6_Intro"), ("introText7_1", "Seq7_Intro1"), ("introText7_2", "Seq7_Intro2"), ("introText8_1", "Seq8_Intro1"), ("introText8_2", "Seq8_Intro2") })
+                Set(ui, field, Text("I" + field.Substring(1), key, false).gameObject.AddComponent<SceneIntroText>());
+            // The tower's floor and balcony, that what falls up there lands on.
+            Box("TowerDeck", up + new Vector3(0, -0.1f, 0)).GetComponent<BoxCollider>().size = new Vector3(10, 0.2f, 10);
+            // Developer mode's starting places.
+            foreach (var (field, at) in new[] { ("playerInRoom", up + new Vector3(0.5f, 0, -1.5f)), ("playerBed", up + new Vector3(-1.5f, 0, -1)),
+                ("flashLightPosition", up + new Vector3(1.5f, 0.9f, -1.5f)), ("bagPosition", up + new Vector3(-3, 0.3f, 0.5f)), ("playerOutsideShack", new Vector3(97, 0, 101)),
+                ("playerOutsideUpstairs", up + new Vector3(0, 0, -4.2f)), ("playerInPortaPotty", new Vector3(92, 0, 94.3f)) })
+                Set(testing, field, Marker("Dev_" + field, at).gameObject);
             ui.seq6IntroManager = WatchtowerIntro("Seq6Intro", "Seq6", false);
             ui.seq7IntroManager = WatchtowerIntro("Seq7Intro", "Seq7", false);
             ui.seq8IntroManager = WatchtowerIntro("Seq8Intro", "Seq8", false);
+            TowerZones(tower, gm.playerFP, up);
+        }
+
+        /// <summary>A walking figure's body, that the scene's trigger zones count.</summary>
+        static void Body(Component walker)
+        {
+            walker.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            var body = walker.GetComponent<BoxCollider>();
+            body.size = new Vector3(0.6f, 1.8f, 0.6f);
+            body.center = new Vector3(0, 0.9f, 0);
+        }
+
+        /// <summary>
+        /// The tower's trigger zones, around the cabin (x 96.3..103.7, z 97..103 at y 10) on its
+        /// balcony (x and z 95..105) and on the ground below. Those the nights switch on start off.
+        /// </summary>
+        static void TowerZones(WatchTowerManager tower, GameObject player, Vector3 up)
+        {
+            GameObject Off(OnTrigger zone) { zone.gameObject.SetActive(false); return zone.gameObject; }
+            // Sizes and centres of the places the zones cover, upstairs at y 10..13 and on the ground at y 0..3.
+            Vector3 cabin = up + new Vector3(0, 1.5f, 0), cabinSize = new Vector3(6.2f, 3, 5.2f);
+            Vector3 south = up + new Vector3(0, 1.5f, -4.05f), stripSize = new Vector3(10, 3, 1.9f);
+            Vector3 insideDoor = up + new Vector3(0, 1.5f, -2), insideDoorSize = new Vector3(3, 3, 1);
+            Vector3 stairsFoot = new Vector3(96.5f, 1.5f, 91.5f), stairsFootSize = new Vector3(5, 3, 5);
+
+            // Places on the balcony to walk to: its east and west sides, and the head of the stairs.
+            Marker("EastBalcony", up + new Vector3(4.8f, 1.2f, 1));
+            Marker("WestBalcony", up + new Vector3(-4.8f, 1.2f, -1));
+            Marker("StairsHead", up + new Vector3(-4.2f, 1.2f, -4.2f));
+            // Walking in and out: the cabin, the four sides of the balcony, the ground.
+            Zone("CabinInside", cabin, cabinSize, player, tower.PlayerInside);
+            Zone("BalconySouth", south, stripSize, player, tower.PlayerOutside);
+            Zone("BalconyNorth", up + new Vector3(0, 1.5f, 4.05f), stripSize, player, tower.PlayerOutside);
+            Zone("BalconyEast", up + new Vector3(4.4f, 1.5f, 0), new Vector3(1.2f, 3, 10), player, tower.PlayerOutside);
+            Zone("BalconyWest", up + new Vector3(-4.4f, 1.5f, 0), new Vector3(1.2f, 3, 10), player, tower.PlayerOutside);
+            Zone("TowerGround", new Vector3(100, 1.5f, 95), new Vector3(40, 3, 40), player, tower.PlayerDownstairs);
+            // The second night's pee spot at the balcony's edge, and back in at the door the wolf and the light.
+            tower.peeTrigger = Off(Zone("PeeSpot", up + new Vector3(0, 1.5f, -4.4f), new Vector3(2, 3, 1.2f), player, tower.PeeTriggerEnter, tower.PeeTriggerExit));
+            tower.WolfAndLightTrigger = Zone("WolfAndLightTrigger", insideDoor, insideDoorSize, player, tower.WolfSoundAndLight).gameObject;
+            // The trail down to the lake, taken on the third night.
+            Marker("LakeTrail", new Vector3(90, 0, 84));
+            tower.laceyTrailTrigger = Off(Zone("LakeTrailTrigger", new Vector3(90, 1.5f, 84), new Vector3(6, 3, 6), player, tower.FadeToNextScene));
+
+            // The fifth night: up in the cabin the visitor starts his walk; out on the balcony a look
+            // at him sets him on the player, as does one at the stairs' foot while he is on them.
+            tower.seq5Triggers = new[]
+            {
+                Off(Zone("CultistWalkAroundTrigger", cabin, cabinSize, player, tower.TriggerCultistWalkAround, once: true)),
+                Off(Zone("LookOutTrigger", south, stripSize, player, () => tower.JumpScareWhenLook(true), () => tower.JumpScareWhenLook(false))),
+            };
+            tower.seq5CultistDisableTrigger = Off(Zone("StairsFootTrigger", stairsFoot, stairsFootSize, player, () => tower.JumpScareDownStairs(true), () => tower.JumpScareDownStairs(false)));
+            GameObject visitor = tower.cultist.gameObject;
+            tower.seq5CultistGoneTrigger = Off(Zone("VisitorGoneTrigger", up + new Vector3(-4.5f, 1.5f, -4.5f), new Vector3(2, 3, 2), visitor, tower.Seq5CultistGone));
+            // The visitor's areas: A where he comes from, B the east side, C the north and west
+            // sides, D the south-east corner, E before the door, F the stairs.
+            foreach (var (area, at, size) in new[] { (1, up + new Vector3(5.5f, 1.5f, 5.5f), new Vector3(5, 4, 5)), (2, up + new Vector3(4.6f, 1.5f, 0), new Vector3(2.2f, 4, 6)),
+                (3, up + new Vector3(0, 1.5f, 4.2f), new Vector3(7, 4, 1.6f)), (3, up + new Vector3(-4.6f, 1.5f, 0.5f), new Vector3(1.6f, 4, 7)),
+                (4, up + new Vector3(4, 1.5f, -4.2f), new Vector3(3, 4, 2.6f)), (5, up + new Vector3(-0.35f, 1.5f, -4.2f), new Vector3(5.7f, 4, 2.6f)),
+                (6, new Vector3(95.6f, 6, 95.6f), new Vector3(2.4f, 13, 2.4f)) })
+                Zone("VisitorArea" + area, at, size, visitor, () => tower.cultist.EnterArea(area));
+
+            // The sixth night: the stranger by the wood store.
+            tower.seq6Triggers = new[] { Off(Zone("WoodStoreTrigger", new Vector3(98, 1.5f, 94), new Vector3(6, 3, 6), player, () => tower.BadGuyConvoTrigger(true), () => tower.BadGuyConvoTrigger(false))) };
+
+            // The seventh night: out in the rain; up the stairs before the pee, the block and its
+            // line; up once the power is back, on into the eighth night.
+            tower.Seq7DrenchedSubTrigger = Off(Zone("DrenchedTrigger", south, stripSize, player, tower.Seq7DrenchedSub, once: true));
+            tower.peeStairsTrigger = Off(Zone("PeeStairsTrigger", stairsFoot, stairsFootSize, player, tower.PeeStairsSub));
+            tower.peeStairsBlock = Box("StairsBlock", new Vector3(95.5f, 1.5f, 93.5f), 1.5f);
+            tower.peeStairsBlock.SetActive(false);
+            tower.Seq7FadeOutTrigger = Off(Zone("Seq7FadeOutTrigger", south, stripSize, player, tower.Seq7FadeOut, once: true));
+
+            // The eighth night: the other tower's light seen from the balcony, the camera mount at
+            // the rail, Connor's word on the way out after the first call, the cultist noticed
+            // after the photo.
+            tower.seq8TriggerTurnOffConnorLight = Off(Zone("OtherTowerTrigger", south, stripSize, player, tower.TurnOffConnorLight, once: true));
+            tower.seq8TriggerMount = Off(Zone("MountTrigger", up + new Vector3(0.5f, 1.5f, -4.05f), new Vector3(5, 3, 1.9f), player, () => tower.Seq8Mount(true), () => tower.Seq8Mount(false)));
+            tower.seq8TriggerConnorStandUp = Off(Zone("ConnorStandUpTrigger", insideDoor, insideDoorSize, player, tower.Seq8StandUpConvoConnor, once: true));
+            tower.seq8TriggerLookAtCultist = Off(Zone("LookAtCultistTrigger", south, stripSize, player, tower.Seq8CultistEnableAndLookAt, once: true));
+            // Its areas, the same for the player and the cultist: A the north side, B the west side,
+            // C the east side, D before the door, E by the stairs' top, F the cabin's front, I its
+            // back by the stove, G the stairs' foot, H under the tower, J round the porta-potty, K the shed.
+            GameObject intruder = tower.cultistSeq8.gameObject;
+            var seq8 = new System.Collections.Generic.List<GameObject>();
+            foreach (var (area, at, size) in new[] { (0, up + new Vector3(0, 1.5f, 4.1f), new Vector3(10, 4, 1.8f)), (1, up + new Vector3(-4.4f, 1.5f, 0), new Vector3(1.2f, 4, 6.2f)),
+                (2, up + new Vector3(4.4f, 1.5f, 0), new Vector3(1.2f, 4, 6.2f)), (2, up + new Vector3(3.25f, 1.5f, -4.05f), new Vector3(3.5f, 4, 1.9f)),
+                (3, up + new Vector3(0, 1.5f, -4.05f), new Vector3(3, 4, 1.9f)), (4, up + new Vector3(-3.25f, 1.5f, -4.05f), new Vector3(3.5f, 4, 1.9f)),
+                (5, up + new Vector3(0, 1.5f, -1.25f), new Vector3(6.2f, 4, 3.5f)), (8, up + new Vector3(0, 1.5f, 1.75f), new Vector3(6.2f, 4, 2.5f)),
+                (6, stairsFoot, stairsFootSize), (7, new Vector3(97, 1.5f, 100), new Vector3(4, 3, 6)), (9, new Vector3(92.75f, 1.5f, 95), new Vector3(4.5f, 3, 5)),
+                (10, new Vector3(93.25f, 1.5f, 101), new Vector3(3.5f, 3, 6)) })
+            {
+                var zone = Zone("Seq8Area" + area, at, size, player, () => tower.EnterArea(area));
+                Zone(zone.gameObject, intruder, () => tower.cultistSeq8.EnterArea(area));
+                seq8.Add(Off(zone));
+            }
+            // Running from the cultist, he is heard on the grass at the stairs' foot; down the trail
+            // the crowd steps out, and further on the night ends.
+            tower.runningSoundTriggers = new[] { Zone("CultistOnTheGrass", stairsFoot, stairsFootSize, intruder, () => { tower.cultistSeq8.runningOnStairsAS.Stop(); tower.cultistSeq8.runningOnGrassAS.Play(); }).gameObject };
+            Marker("TrailBend", new Vector3(80, 0, 62));
+            Marker("TrailDown", new Vector3(72, 0, 48));
+            seq8.Add(Off(Zone("CrowdTrigger", new Vector3(80, 1.5f, 62), new Vector3(8, 3, 8), player, tower.CrowdJumpScare, once: true)));
+            seq8.Add(Off(Zone("OutroTrigger", new Vector3(72, 1.5f, 48), new Vector3(8, 3, 8), player, tower.TriggerOutro, once: true)));
+            tower.seq8Triggers = seq8.ToArray();
+            // Inside the porta-potty.
+            Zone("PottyInside", new Vector3(92, 1, 94.2f), new Vector3(1, 2, 1), player, tower.portaPotty.PlayerInsideEntered, tower.portaPotty.PlayerInsideExited);
         }
 
         /// <summary>
@@ -842,6 +1005,8 @@ namespace Host
             head.tag = "Zombie";
             game.spawnPoints = new[] { Marker("Grave1", new Vector3(0, 0, 18)), Marker("Grave2", new Vector3(6, 0, 18)), Marker("Grave3", new Vector3(-6, 0, 18)) };
             game.scoreText = Text("ScoreText", "0");
+            game.menuPanel = Text("ZombieMenu", "Zombie_Menu").gameObject;
+            game.gameOverPanel = Text("ZombieGameOver", "Zombie_GameOver", false).gameObject;
         }
     }
 }

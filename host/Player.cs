@@ -141,7 +141,11 @@ namespace Host
         void Tap(KeyCode k)
         {
             Input.Press(k); Frame();
-            if (k == KeyCode.Return && TMP_InputField.focused != null && TMP_InputField.focused) TMP_InputField.focused.Submit();
+            if (TMP_InputField.focused != null && TMP_InputField.focused)
+            {
+                if (k == KeyCode.Return) TMP_InputField.focused.Submit();
+                if (k == KeyCode.Backspace) TMP_InputField.focused.Backspace();
+            }
             Input.Release(k); Frame();
         }
 
@@ -155,7 +159,14 @@ namespace Host
             var player = GameObject.FindWithTag("Player") ?? throw new InvalidOperationException("no active object tagged Player");
             Vector3 at = target.transform.position, from = player.transform.position;
             Vector3 away = new Vector3(from.x - at.x, 0, from.z - at.z);
-            away = away.magnitude > 0.01f ? away.normalized : -target.transform.forward;
+            // From another floor the player comes up or down to the object's front.
+            bool otherFloor = Mathf.Abs(at.y - from.y) > 3;
+            if (away.magnitude > 0.01f && !otherFloor) away = away.normalized;
+            else
+            {
+                away = -target.transform.forward;
+                away = new Vector3(away.x, 0, away.z).magnitude > 0.01f ? new Vector3(away.x, 0, away.z).normalized : Vector3.back;
+            }
             // On the floor the object stands on: objects are set within reach above it.
             player.transform.position = new Vector3(at.x + away.x, Mathf.Max(0, at.y - 1.2f), at.z + away.z);
             player.transform.rotation = Quaternion.LookRotation(-away);

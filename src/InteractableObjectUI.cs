@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class InteractableObjectUI : MonoBehaviour
 {
     public Image dot;
-    public LayerMask layerMask = ~0;
+    public LayerMask layerMask = Physics.DefaultRaycastLayers;
     public float reach = 2f;
 
     void Update()

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The spot the player pees at. When the pee is done it sets isPeeDone and the flag its scene
-/// reads: the diner's playerPeed, or the watchtower's peed.
+/// reads: the diner's playerPeed, or the watchtower's peed. On the second night a pee from the
+/// tower brings the stranger below.
 /// </summary>
 public class PeeTrigger : MonoBehaviour
 {
@@ -28,6 +29,16 @@ public class PeeTrigger : MonoBehaviour
         isPeeing = true;
         GameManager.instance.uIManager.controlsText.text = "";
         peeAS.Play();
+
+        // On the second night the stranger below comes out and walks up under the balcony while
+        // the player pees from it.
+        if (tower && GameManager.instance.watchTowerManager.seq == WatchTowerManager.Seq.Seq2)
+        {
+            BadGuyWatchtower stranger = GameManager.instance.watchTowerManager.badGuy;
+            stranger.gameObject.SetActive(true);
+            yield return null;
+            stranger.StartWalking();
+        }
 
         yield return new WaitForSeconds(peeTime);
 

@@ -9,14 +9,14 @@ namespace Tests
         static WatchTowerManager Tower => Game.One<WatchTowerManager>();
 
         /// <summary>The fifth night from its chapter, up to getting out of bed once the visitor is at the window.</summary>
-        static Game FifthNightUp() => new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 5)).Do("wait 12", "call DrivingCam.yRotation 30", "wait 6", "key Space", "wait 3");
+        static Game FifthNightUp() => new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 5)).Do("wait 12", "axis Mouse X 1", "wait 0.3", "axis Mouse X 0", "wait 6", "key Space", "wait 3");
 
         [Fact]
         public void Fifth_night_waits_out_the_ritual_finds_the_skull_calls_Connor_and_sleeps_into_the_sixth()
         {
             using var game = FifthNightUp();
             Assert.Equal(1, PlayerPrefs.GetInt("SomethingStrange"));
-            game.Do("call WatchTowerManager.TriggerCultistWalkAround", "look Bed", "wait 21");
+            game.Do("look Bed", "wait 21");
             Assert.True(game.Printed("[audio] dropAnimalAS: dropAnimalAS"));
             Assert.True(Tower.seq5CultistGone);
             // The bed refuses sleep until Connor has heard of it.
@@ -35,7 +35,7 @@ namespace Tests
             var game = new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 6));
             game.Do("wait 8", "key Space", "wait 8", "key Space", "wait 8");
             Assert.True(game.Printed("[audio] flareAS: flareAS"));
-            game.Do("key Space", "wait 3", "move TowerDoor", "click TowerDoor", "wait 1", "call WatchTowerManager.PlayerInside", "wait 8");
+            game.Do("key Space", "wait 3", "move TowerDoor", "click TowerDoor", "wait 1", "hold W 1", "wait 8");
             Assert.True(game.Printed("[line] Connor: Try them on the emergency channel. Over."));
             game.Do("click TowerDoor", "wait 1", "move Chair", "click Chair", "wait 2", "click RadioSet", "wait 3", "option 1", "wait 26");
             Assert.True(game.Printed("[line] Hiker: Something is moving out here. Are you still there?"));
@@ -46,14 +46,16 @@ namespace Tests
                 "click MicrowaveInside", "wait 0.5", "click MicrowaveDoor", "wait 22", "click MicrowaveDoor", "wait 1", "move Casserole", "click Casserole", "wait 0.5", "move Bed", "click Bed", "wait 3", "look Casserole");
             for (int bite = 0; bite < 4; bite++) game.Do("mouse 0", "wait 5.5");
             Assert.True(Tower.seq6FoodEaten);
-            game.Do("key Space", "wait 3", "key G", "wait 1", "move TowerDoor", "click TowerDoor", "wait 1", "move Computer", "click Computer", "wait 3", "click PasswordField", "type ironbark11", "key Return", "wait 12");
-            game.Do(NightsTests.Report(Tower.seq6Temp, Tower.seq6Wind, 3)[4..]);
+            game.Do("key Space", "wait 3", "key G", "wait 1", "move TowerDoor", "click TowerDoor", "wait 1");
+            game.Do(NightsTests.ReadWeather);
+            game.Do("move Computer", "click Computer", "wait 3", "click PasswordField", "type ironbark11", "key Return", "wait 12");
+            game.Do(NightsTests.Report(game, 3)[4..]);
             Assert.True(Tower.seq6ReportDone);
-            game.Do("key Escape", "wait 2", "key Space", "wait 2", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "click TowerDoor", "wait 1", "call WatchTowerManager.PlayerDownstairs",
-                "move WoodStore", "click WoodStore", "wait 1", "call WatchTowerManager.BadGuyConvoTrigger true", "look StrangerFace", "wait 15");
+            game.Do("key Escape", "wait 2", "key Space", "wait 2", "move TowerDoor", "click TowerDoor", "wait 1",
+                "move WoodStore", "click WoodStore", "wait 1", "look StrangerFace", "wait 15");
             Assert.True(game.Printed("[audio] jumpscareBadguyAS: jumpscareBadguyAS"));
             Assert.True(game.Printed("[line] Stranger: You should keep your door locked up there."));
-            game.Do("call WatchTowerManager.BadGuyConvoTrigger false", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.PlayerInside", "click TowerDoor", "wait 1",
+            game.Do("move TowerDoor", "hold W 1", "move TowerDoor", "click TowerDoor", "wait 1",
                 "move StoveDoor", "click StoveDoor", "wait 1", "click StoveWoodSpot", "wait 1");
             game.Do(NightsTests.LightStove);
             game.Do("wait 8");
@@ -83,16 +85,16 @@ namespace Tests
             Assert.True(Tower.seq7UpdateDone);
             Assert.False(Tower.isGeneratorOn);
             // The generator wants gas in hand; in the potty the seat is only used with the door shut.
-            game.Do("wait 6", "key Space", "wait 3", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "click TowerDoor", "wait 1", "call WatchTowerManager.PlayerDownstairs",
-                "move Generator", "click Generator", "wait 1");
+            game.Do("wait 6", "key Space", "wait 3", "move TowerDoor", "click TowerDoor", "wait 1", "move Generator", "click Generator", "wait 1");
             Assert.True(game.Printed("[text] SubtitleText: Seq7NeededGas"));
             game.Do("move GasCanShed", "click GasCanShed", "wait 1", "move Generator", "click Generator", "wait 6");
             Assert.True(Tower.isGeneratorOn);
-            game.Do("move PottyDoor", "click PottyDoor", "wait 1", "call PortaPotty.PlayerInsideEntered", "look PottySeat", "click PottySeat");
+            game.Do("move PottyDoor", "click PottyDoor", "wait 1", "move PottySeat", "click PottySeat");
             Assert.True(game.Printed("[text] SubtitleText: DoorWasOpen"));
-            game.Do("click PottyDoor", "wait 1", "look PottySeat", "click PottySeat", "wait 7", "click PottyDoor", "wait 1", "call PortaPotty.PlayerInsideExited");
+            game.Do("click PottyDoor", "wait 1", "look PottySeat", "click PottySeat", "wait 7", "click PottyDoor", "wait 1", "move Generator");
             Assert.True(Tower.seq7Peed);
-            game.Do("move TowerDoor", "call WatchTowerManager.Seq7FadeOut", "wait 20");
+            // Back up the stairs, with the power back, the night ends.
+            game.Do("move TowerDoor", "wait 20");
             Assert.Equal(WatchTowerManager.Seq.Seq8, Tower.seq);
             Assert.Equal(1, PlayerPrefs.GetInt("Abandoned"));
         }
@@ -106,22 +108,25 @@ namespace Tests
         {
             var game = new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 8));
             game.Do("wait 8", "key Space", "wait 8", "key Space", "wait 12", "key Space", "wait 3", "move Chair", "click Chair", "wait 2", "click RadioSet", "wait 6", "key Space", "wait 3",
-                "call WatchTowerManager.Seq8StandUpConvoConnor", "wait 8");
+                "move TowerDoor", "wait 8");
             Assert.True(game.Printed("[line] Connor: Tower two. The campers never checked out. Look at their site with the binoculars. Over."));
-            game.Do("move Binoculars", "click Binoculars", "wait 1", "move TowerDoor", "click TowerDoor", "wait 1", "call WatchTowerManager.PlayerOutside", "look CultCamp", "press Mouse1", "wait 1");
+            game.Do("move Binoculars", "click Binoculars", "wait 1", "move TowerDoor", "click TowerDoor", "wait 1", "hold W 1", "look CultCamp", "press Mouse1", "wait 1");
             for (int i = 0; i < 12; i++) game.Do("scroll 1");
             game.Do("wait 4", "release Mouse1", "wait 10");
             Assert.True(game.Printed("[text] SubtitleText: Seq8TakeEvidence"));
-            game.Do("call WatchTowerManager.Seq8Mount true", "key Space", "wait 3", "mouse 0", "wait 6");
+            // At the camera mount on the rail: the photo; the camp's cultists turn and run.
+            game.Do("key Space", "wait 3", "mouse 0", "wait 4.5");
             Assert.True(Tower.seq8FlashWentOff);
-            game.Do("call WatchTowerManager.EnterArea 2", "call WatchTowerManager.Seq8CultistEnableAndLookAt", "call CultistSeq8.EnterArea 6", "wait 6",
-                "move TowerDoor", "call WatchTowerManager.PlayerInside", "click TowerDoor", "wait 1", "move Bed", "click Bed", "wait 3", "call CultistSeq8.EnterArea 3", "wait 20");
+            Assert.True(Tower.cultistsInCamp[1].navMesh.hasPath);
+            // Back from the mount the cultist below is noticed, and runs for the stairs.
+            Assert.True(Tower.cultistSeq8.gameObject.activeSelf);
+            game.Do("wait 3.6", "move TowerDoor", "hold W 1", "move TowerDoor", "click TowerDoor", "wait 1", "move Bed", "click Bed", "wait 23");
             Assert.True(game.Printed("[audio] doorBreakOpenAS: doorBreakOpenAS"));
-            return game.Do("call CultistSeq8.EnterArea 5");
+            return game;
         }
 
-        /// <summary>With the cultist at the stove: out from under the bed and onto the balcony, which starts the chase.</summary>
-        static readonly string[] IntoTheChase = { "wait 30", "key Space", "wait 3", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "call WatchTowerManager.EnterArea 2", "wait 3" };
+        /// <summary>With the cultist at the stove: out from under the bed, out through the door and round to the east side, which starts the chase.</summary>
+        static readonly string[] IntoTheChase = { "wait 30", "key Space", "wait 3", "move TowerDoor", "hold W 1", "move EastBalcony", "wait 3" };
 
         [Fact]
         public void Eighth_night_photographs_the_camp_hides_from_the_break_in_and_escapes_the_chase_to_the_trail()
@@ -131,7 +136,8 @@ namespace Tests
             Assert.True(Tower.cultistSeq8.isAtX);
             game.Do(IntoTheChase[1..]);
             Assert.True(Tower.seq8JumpscareChasing);
-            game.Do("call WatchTowerManager.PlayerDownstairs", "call WatchTowerManager.EnterArea 6", "wait 5", "call WatchTowerManager.CrowdJumpScare", "wait 1", "call WatchTowerManager.TriggerOutro", "wait 6");
+            game.Do("move LakeTrail", "wait 3", "move TrailBend", "wait 1", "move TrailDown", "wait 6");
+            Assert.True(game.Printed("[text] ControlsText: ShiftToSprint"));
             Assert.Equal("Trail End", game.Scene);
         }
 
@@ -139,7 +145,8 @@ namespace Tests
         public void Eighth_night_a_shout_under_the_bed_gives_the_player_away()
         {
             using var game = EighthNightUnderTheBed();
-            game.Do("wait 10", "mic 0.8", "wait 1");
+            // He walks in past the bed.
+            game.Do("wait 4", "mic 0.8", "wait 1");
             Assert.True(Tower.seq8SeenUnderBed);
             game.Do("wait 13");
             Assert.True(game.Printed("[audio] guyScreamAS: guyScreamAS"));
@@ -151,11 +158,12 @@ namespace Tests
         {
             using var game = EighthNightUnderTheBed();
             game.Do(IntoTheChase);
-            game.Do("call WatchTowerManager.PlayerDownstairs", "call WatchTowerManager.EnterArea 6", "move PottyDoor", "click PottyDoor", "wait 1", "call PortaPotty.PlayerInsideEntered",
-                "click PottyDoor", "wait 1");
+            game.Do("move PottyDoor", "click PottyDoor", "wait 1", "move PottySeat", "click PottyDoor", "wait 1");
             Assert.True(Tower.portaPotty.playerHiddenInside);
             Assert.False(Tower.seq8JumpscareChasing);
-            game.Do("call CultistSeq8.EnterArea 9", "wait 2");
+            // He comes down past the potty.
+            game.Do("wait 22");
+            Assert.Equal(CultistSeq8.Area.J, Tower.cultistSeq8.area);
             Assert.False(Tower.seq8TriggerJumpScare);
             game.Do("mic 0.8", "wait 1");
             Assert.True(Tower.seq8TriggerJumpScare);
@@ -168,7 +176,8 @@ namespace Tests
         {
             using var game = EighthNightUnderTheBed();
             game.Do(IntoTheChase);
-            game.Do("call CultistSeq8.EnterArea 2", "wait 14");
+            // By the stairs' top, where he runs to.
+            game.Do("move StairsHead", "wait 14");
             Assert.True(game.Printed("[audio] knifeStabAS: knifeStabAS"));
             Assert.Equal("Main Menu", game.Scene);
         }
@@ -178,7 +187,7 @@ namespace Tests
         {
             using var game = FifthNightUp();
             // Opening the door sends him round the corner to wait; looking at him there starts the hunt.
-            game.Do("move TowerDoor", "click TowerDoor", "wait 3", "call Cultist.EnterArea 4", "call WatchTowerManager.JumpScareWhenLook true", "look CultistHead", "wait 16");
+            game.Do("move TowerDoor", "click TowerDoor", "wait 3", "hold W 1", "look CultistHead", "wait 16");
             Assert.True(game.Printed("[audio] guyScreamAS: guyScreamAS"));
             Assert.Equal("Main Menu", game.Scene);
         }

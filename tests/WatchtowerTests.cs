@@ -11,9 +11,9 @@ namespace Tests
         static ComputerManager Pc => Game.One<ComputerManager>();
         static ItemPickUp Hands => Game.One<ItemPickUp>();
 
-        /// <summary>The first night from the menu: the generator started, up the stairs, the door unlocked and open, inside.</summary>
+        /// <summary>The first night from the menu: the generator started, up the stairs, the door unlocked and open, in through it.</summary>
         static Game Inside(Game game = null) => (game ?? new Game("Watchtower", ("FromMenu", 1))).Do("wait 10", "move Generator", "click Generator", "wait 4",
-            "move TowerDoor", "call WatchTowerManager.PlayerOutside", "click TowerDoor", "wait 0.5", "click TowerDoor", "wait 1.5", "call WatchTowerManager.PlayerInside");
+            "move TowerDoor", "click TowerDoor", "wait 0.5", "click TowerDoor", "wait 1.5", "hold W 1");
 
         /// <summary>At the computer, booted and logged in.</summary>
         static Game LoggedIn() => Inside().Do("move Computer", "click Computer", "wait 16", "click PasswordField", "type ironbark11", "key Return", "wait 12");
@@ -35,6 +35,8 @@ namespace Tests
             game.Do("key G", "wait 1");
             Assert.False(Hands.inHandCompass);
             Assert.Null(Game.Named("Compass").transform.parent);
+            // Thrown, it lands on the cabin's floor.
+            Assert.InRange(Game.Named("Compass").transform.position.y, 10f, 10.5f);
             game.Do("key G", "wait 1");
             Assert.False(Hands.inHandFlashlight);
         }
@@ -51,10 +53,10 @@ namespace Tests
             Assert.Equal(Tower.isShedLightOn ? 6.825f : 318.913f, Tower.lightSwitchShed.transform.localEulerAngles.y, 1);
             game.Do("click ShedSwitch", "wait 0.5");
             Assert.Equal(Tower.isShedLightOn ? 6.825f : 318.913f, Tower.lightSwitchShed.transform.localEulerAngles.y, 1);
-            game.Do("move TowerDoor", "call WatchTowerManager.PlayerOutside", "click TowerDoor");
+            game.Do("move TowerDoor", "click TowerDoor");
             Assert.True(game.Printed("[audio] keyAS: keyAS"));
             Assert.False(Tower.isDoorOpen);
-            game.Do("move WindowBoardEast", "click WindowBoardEast", "wait 1");
+            game.Do("move EastBalcony", "click WindowBoardEast", "wait 1");
             Assert.True(Tower.towerSunBlinds[0].isOpen);
             game.Do("click WindowBoardEast", "wait 1");
             Assert.False(Tower.towerSunBlinds[0].isOpen);
@@ -68,7 +70,6 @@ namespace Tests
             using var game = Inside(new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 4)).Do("wait 12", "move WoodStore", "click WoodStore", "wait 1"));
             game.Do("move StoveDoor", "click StoveDoor", "wait 1", "click StoveWoodSpot", "wait 1");
             Assert.True(Tower.woodInStove);
-            // Items dropped in the room fall to the ground below; the stove is then reached from the room's door side.
             string[] strike = { "key G", "wait 1", "move Matchbox", "click Matchbox", "move LightSwitch", "move StoveDoor", "look StoveWoodSpot", "mouse 1", "wait 1", "mouse 0", "wait 2" };
             game.Do(strike);
             Assert.True(game.Printed("[text] SubtitleText: NeedGas"));
@@ -90,7 +91,8 @@ namespace Tests
             game.Do("click PasswordField", "type hunter2", "key Return");
             Assert.True(Pc.wrongPassword.activeSelf);
             Assert.False(Pc.passwordEntered);
-            Pc.inputPassword.text = "";
+            // The mistake is typed away.
+            for (int i = 0; i < "hunter2".Length; i++) game.Do("key Backspace");
             game.Do("type ironbark11", "key Return", "wait 12");
             Assert.True(Pc.bootUpDone);
             Assert.True(Pc.desktopParent.activeSelf);
@@ -100,12 +102,13 @@ namespace Tests
         [Fact]
         public void Report_form_refuses_empty_or_wrong_entries_and_files_the_right_one()
         {
-            using var game = LoggedIn();
+            using var game = Inside().Do(NightsTests.ReadWeather).Do("move Computer", "click Computer", "wait 16", "click PasswordField", "type ironbark11", "key Return", "wait 12");
             game.Do("call ComputerManager.OpenFormWindow", "wait 0.5", "call ComputerManager.CheckSubmit", "wait 1");
             Assert.True(game.Printed("[audio] errorAS: errorAS"));
             Assert.True(Pc.tempEmpty.activeSelf);
-            game.Do("click temperatureInput", "type " + Tower.seq1Temp, "click windSpeedInput", "type " + Tower.seq1Wind,
-                "click campersAssisted", "type 0", "click reportedBy", "type Lookout", "call WeatherCondition.value 1", "call ComputerManager.CheckSubmit", "wait 1");
+            // The temperature and wind as read, in the wrong weather.
+            game.Do(NightsTests.Report(game, 1)[6..16]);
+            game.Do("wait 1");
             Assert.True(game.Printed("[text] SubtitleText: RightWeatherCondition"));
             Assert.False(Tower.reportDone);
             game.Do("call WeatherCondition.value 2", "call ComputerManager.CheckSubmit", "wait 1");
@@ -152,7 +155,7 @@ namespace Tests
             Assert.Equal(15, minigame.score);
             Assert.True(game.Printed("[text] ScoreText: 15"));
             game.Do("wait 12");
-            Assert.True(minigame.gameOverPanel.activeSelf);
+            Assert.True(game.Printed("[text] ZombieGameOver: Zombie_GameOver"));
             Assert.False(minigame.isPlaying);
             game.Do("call ComputerManager.Restart", "wait 0.2");
             Assert.True(minigame.isPlaying);
@@ -169,7 +172,10 @@ namespace Tests
             using var game = Inside();
             GameManager.instance.notifSystem.CreateNotif(1, null);
             Assert.True(GameManager.instance.notifSystem.badge.activeSelf);
+            // The new message shows once the phone is open.
+            Assert.False(game.Printed("[text] Message1_0: Message1_0"));
             game.Do("key Escape");
+            Assert.True(game.Printed("[text] Message1_0: Message1_0"));
             Assert.True(GameManager.instance.isPaused);
             Assert.True(GameManager.instance.phone.phoneCanvas.activeSelf);
             Assert.False(GameManager.instance.notifSystem.badge.activeSelf);
@@ -181,7 +187,7 @@ namespace Tests
         public void Binoculars_zoom_while_raised_the_compass_opens_and_the_spray_sprays()
         {
             using var game = new Game("Watchtower", ("FromMenu", 1));
-            game.Do("wait 10", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "move Binoculars", "click Binoculars");
+            game.Do("wait 10", "move TowerDoor", "move Binoculars", "click Binoculars");
             var binoculars = GameManager.instance.fpCamera.GetComponent<Binoculars>();
             Input.Press(KeyCode.Mouse1);
             game.Do("wait 1.5");
@@ -203,11 +209,11 @@ namespace Tests
         public void Anemometer_spins_outside_and_shows_the_nights_wind()
         {
             using var game = new Game("Watchtower", ("FromMenu", 1));
-            game.Do("wait 10", "move TowerDoor", "call WatchTowerManager.PlayerOutside", "move Anemometer", "click Anemometer", "wait 3");
+            game.Do("wait 10", "move TowerDoor", "move Anemometer", "click Anemometer", "move TowerDoor", "hold W 1", "wait 3");
             Assert.True(Hands.inHandAnemometer);
             Assert.False(Hands.anemometer.isStopped);
             Assert.Equal(Tower.seq1Wind.ToString(), Hands.anemometer.windText.text);
-            game.Do("call WatchTowerManager.PlayerInside", "wait 3");
+            game.Do("move Chair", "wait 3");
             Assert.True(Hands.anemometer.isStopped);
         }
 
@@ -224,11 +230,11 @@ namespace Tests
             {
                 var testing = Game.One<TestingWatchTower>();
                 testing.testingState = TestingWatchTower.TestingState.StartInRoom;
-                testing.playerInRoom.transform.position = new Vector3(100, 10, 100);
                 game.Do("wait 0.5");
                 Assert.True(Tower.isDoorOpen);
                 Assert.True(Tower.isGeneratorOn);
-                Assert.Equal(new Vector3(100, 10, 100), GameManager.instance.playerFP.transform.position);
+                Assert.Equal(testing.playerInRoom.transform.position, GameManager.instance.playerFP.transform.position);
+                Assert.Equal(WatchTowerManager.State.Inside, Tower.state);
             }
         }
     }

@@ -65,6 +65,7 @@ namespace TMPro
             foreach (char ch in s)
                 if (characterLimit <= 0 || value.Length < characterLimit) text = value + ch;
         }
+        public void Backspace() { if (!readOnly && value.Length > 0) text = value.Substring(0, value.Length - 1); }
         public void Submit() { onSubmit.Invoke(value); onEndEdit.Invoke(value); }
         void OnDisable() => DeactivateInputField();
     }

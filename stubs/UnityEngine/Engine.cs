@@ -44,7 +44,8 @@ namespace UnityEngine
             objects.Clear(); coroutines.Clear(); invokes.Clear(); scheduled.Clear(); errors.Clear();
             Time.Reset(); Input.Reset(); SceneManager.Reset(); Microphone.level = 0;
             fixedAccumulator = 0;
-            Random.InitState(1);
+            // Rolls differ from run to run, as the engine seeds from the clock.
+            Random.InitState(Environment.TickCount);
             resetHooks.ForEach(a => a());
         }
         public static readonly List<Action> resetHooks = new List<Action>();

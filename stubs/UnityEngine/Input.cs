@@ -12,7 +12,13 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), previous = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        public static Vector3 mousePosition { get; set; }
+        static Vector3 pointer;
+        /// <summary>A locked cursor sits at the screen's centre.</summary>
+        public static Vector3 mousePosition
+        {
+            get => Cursor.lockState == CursorLockMode.Locked ? new Vector3(Screen.width / 2f, Screen.height / 2f, 0) : pointer;
+            set => pointer = value;
+        }
         public static Vector2 mouseScrollDelta { get; set; }
         public static string inputString { get; set; } = "";
         static string nextInputString = "";

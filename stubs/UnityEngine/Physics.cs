@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics and cameras: colliders as boxes, a real ray test against the
-// enabled ones (layer mask and distance honoured), trigger enter/exit for moving bodies, and
-// Camera rays through the screen.
+// enabled ones (layer mask and distance honoured), trigger enter/exit for moving bodies, falling
+// bodies that rest on the ground or on the top of a solid collider, and Camera rays through the
+// screen.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -219,10 +220,12 @@ namespace UnityEngine
                 else if (rb.sleeping) continue;
                 if (rb.useGravity) rb.velocity += gravity * Time.fixedDeltaTime;
                 var p = rb.transform.position + rb.velocity * Time.fixedDeltaTime;
-                // The ground is the plane y = 0 unless the body started below it.
-                if (p.y < 0 && rb.transform.position.y >= 0)
+                // A falling body comes to rest on the top of the solid collider under it, or on the
+                // ground, the plane y = 0, unless it started below it.
+                float rest = p.y < rb.transform.position.y ? Rest(rb, rb.transform.position, p) : float.NegativeInfinity;
+                if (p.y < rest)
                 {
-                    p.y = 0;
+                    p.y = rest;
                     // The ground's friction slows what lands or slides on it; wheels roll.
                     float grip = wheels.Length > 0 ? 1f : 0.8f;
                     rb.velocity = new Vector3(rb.velocity.x * grip, 0, rb.velocity.z * grip);
@@ -271,12 +274,12 @@ namespace UnityEngine
                 if (receivers.Count == 0) continue;
                 // The stream goes toward what the view aims at, or straight ahead of it.
                 var view = ps.GetComponentInParent<Camera>()?.transform ?? ps.transform.root;
-                var aim = Raycast(view.position, view.forward, out var aimed, 3f, AllLayers) ? aimed.point - ps.transform.position : view.forward;
+                var aim = Raycast(view.position, view.forward, out var aimed, 3f, DefaultRaycastLayers) ? aimed.point - ps.transform.position : view.forward;
                 var ahead = new Vector3(aim.x, 0, aim.z).normalized;
                 for (int angle = 0; angle <= 90; angle += 10)
                 {
                     var dir = Quaternion.AngleAxis(angle, Vector3.Cross(Vector3.up, ahead)) * ahead;
-                    if (!Raycast(ps.transform.position, dir, out var drop, 1.5f, AllLayers) || drop.collider.isTrigger) continue;
+                    if (!Raycast(ps.transform.position, dir, out var drop, 1.5f, DefaultRaycastLayers) || drop.collider.isTrigger) continue;
                     foreach (var mb in receivers) Engine.Call(mb, "OnParticleCollision", drop.collider.gameObject);
                     break;
                 }
@@ -303,6 +306,23 @@ namespace UnityEngine
             float steer = wheels.Where(w => w.steerAngle != 0).Select(w => w.steerAngle).DefaultIfEmpty(0).Average();
             t.rotation = Quaternion.AngleAxis(v * (float)Math.Tan(steer * Mathf.Deg2Rad) / wheelbase * Mathf.Rad2Deg * dt, Vector3.up) * t.rotation;
             rb.velocity = t.forward * v + Vector3.up * rb.velocity.y;
+        }
+
+        /// <summary>The height at which a body falling from `from` to `to` lands.</summary>
+        static float Rest(Rigidbody rb, Vector3 from, Vector3 to)
+        {
+            float rest = from.y >= 0 ? 0 : float.NegativeInfinity;
+            var mine = rb.GetComponentsInChildren<Collider>().Where(c => c.enabled && !c.isTrigger && !(c is WheelCollider)).ToList();
+            float foot = mine.Count > 0 ? mine.Min(c => c.bounds.min.y) - from.y : 0;
+            foreach (var c in Live())
+            {
+                if (c.isTrigger || c is WheelCollider || c is CharacterController || Body(c) == rb) continue;
+                var b = c.bounds;
+                if (to.x < b.min.x || to.x > b.max.x || to.z < b.min.z || to.z > b.max.z) continue;
+                float top = b.max.y - foot;
+                if (top <= from.y + 1e-3f && top > rest) rest = top;
+            }
+            return rest;
         }
 
         static Component Body(Collider c) => c is CharacterController ? c : (Component)c.attachedRigidbody;
