@@ -777,7 +777,7 @@ namespace Host
             ui.seq6IntroManager = WatchtowerIntro("Seq6Intro", "Seq6", false);
             ui.seq7IntroManager = WatchtowerIntro("Seq7Intro", "Seq7", false);
             ui.seq8IntroManager = WatchtowerIntro("Seq8Intro", "Seq8", false);
-            TowerZones(tower, gm.playerFP, up);
+            TowerZones(tower, gm.playerFP, gm.phone, up);
         }
 
         /// <summary>A walking figure's body, that the scene's trigger zones count.</summary>
@@ -793,7 +793,7 @@ namespace Host
         /// The tower's trigger zones, around the cabin (x 96.3..103.7, z 97..103 at y 10) on its
         /// balcony (x and z 95..105) and on the ground below. Those the nights switch on start off.
         /// </summary>
-        static void TowerZones(WatchTowerManager tower, GameObject player, Vector3 up)
+        static void TowerZones(WatchTowerManager tower, GameObject player, Phone phone, Vector3 up)
         {
             GameObject Off(OnTrigger zone) { zone.gameObject.SetActive(false); return zone.gameObject; }
             // Sizes and centres of the places the zones cover, upstairs at y 10..13 and on the ground at y 0..3.
@@ -806,13 +806,13 @@ namespace Host
             Marker("EastBalcony", up + new Vector3(4.8f, 1.2f, 1));
             Marker("WestBalcony", up + new Vector3(-4.8f, 1.2f, -1));
             Marker("StairsHead", up + new Vector3(-4.2f, 1.2f, -4.2f));
-            // Walking in and out: the cabin, the four sides of the balcony, the ground.
-            Zone("CabinInside", cabin, cabinSize, player, tower.PlayerInside);
-            Zone("BalconySouth", south, stripSize, player, tower.PlayerOutside);
-            Zone("BalconyNorth", up + new Vector3(0, 1.5f, 4.05f), stripSize, player, tower.PlayerOutside);
-            Zone("BalconyEast", up + new Vector3(4.4f, 1.5f, 0), new Vector3(1.2f, 3, 10), player, tower.PlayerOutside);
-            Zone("BalconyWest", up + new Vector3(-4.4f, 1.5f, 0), new Vector3(1.2f, 3, 10), player, tower.PlayerOutside);
-            Zone("TowerGround", new Vector3(100, 1.5f, 95), new Vector3(40, 3, 40), player, tower.PlayerDownstairs);
+            // Walking in and out: the cabin, the four sides of the balcony, the ground; the phone has
+            // a bar of signal in the cabin, two out on the balcony and none below.
+            Zone("CabinInside", cabin, cabinSize, player, () => { tower.PlayerInside(); phone.PhoneSignal(1); });
+            foreach (var (side, at, size) in new[] { ("South", south, stripSize), ("North", up + new Vector3(0, 1.5f, 4.05f), stripSize),
+                ("East", up + new Vector3(4.4f, 1.5f, 0), new Vector3(1.2f, 3, 10)), ("West", up + new Vector3(-4.4f, 1.5f, 0), new Vector3(1.2f, 3, 10)) })
+                Zone("Balcony" + side, at, size, player, () => { tower.PlayerOutside(); phone.PhoneSignal(2); });
+            Zone("TowerGround", new Vector3(100, 1.5f, 95), new Vector3(40, 3, 40), player, () => { tower.PlayerDownstairs(); phone.PhoneSignal(0); });
             // The second night's pee spot at the balcony's edge, and back in at the door the wolf and the light.
             tower.peeTrigger = Off(Zone("PeeSpot", up + new Vector3(0, 1.5f, -4.4f), new Vector3(2, 3, 1.2f), player, tower.PeeTriggerEnter, tower.PeeTriggerExit));
             tower.WolfAndLightTrigger = Zone("WolfAndLightTrigger", insideDoor, insideDoorSize, player, tower.WolfSoundAndLight).gameObject;

@@ -170,6 +170,8 @@ namespace Tests
         public void Escape_opens_the_phone_pausing_the_game_and_clears_the_badge()
         {
             using var game = Inside();
+            // In the cabin the phone has a bar of signal.
+            Assert.Equal(Phone.NetworkStatus.Bar1, GameManager.instance.phone.networkStatus);
             GameManager.instance.notifSystem.CreateNotif(1, null);
             Assert.True(GameManager.instance.notifSystem.badge.activeSelf);
             // The new message shows once the phone is open.
