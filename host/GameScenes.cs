@@ -402,8 +402,7 @@ namespace Host
             var ranger = trail.parkRanger = Make<ParkRangerTrailStart>("ParkRanger");
             // He hides round the guard house's back corner; his body counts for its triggers.
             ranger.transform.position = new Vector3(13.5f, 0, 46.5f);
-            ranger.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-            ranger.GetComponent<BoxCollider>().size = new Vector3(0.6f, 1.8f, 0.6f);
+            Body(ranger);
             ranger.targetPos1 = Marker("RangerCorner", new Vector3(7, 0, 46));
             ranger.targetPos2 = Marker("RangerInFront", new Vector3(4, 0, 44));
             ranger.chairWaypoint = Marker("RangerChairSpot", new Vector3(8.5f, 0, 50.5f));
@@ -769,10 +768,11 @@ namespace Host
                 Set(ui, field, Text("I" + field.Substring(1), key, false).gameObject.AddComponent<SceneIntroText>());
             // The tower's floor and balcony, that what falls up there lands on.
             Box("TowerDeck", up + new Vector3(0, -0.1f, 0)).GetComponent<BoxCollider>().size = new Vector3(10, 0.2f, 10);
-            // Developer mode's starting places.
-            foreach (var (field, at) in new[] { ("playerInRoom", up + new Vector3(0.5f, 0, -1.5f)), ("playerBed", up + new Vector3(-1.5f, 0, -1)),
-                ("flashLightPosition", up + new Vector3(1.5f, 0.9f, -1.5f)), ("bagPosition", up + new Vector3(-3, 0.3f, 0.5f)), ("playerOutsideShack", new Vector3(97, 0, 101)),
-                ("playerOutsideUpstairs", up + new Vector3(0, 0, -4.2f)), ("playerInPortaPotty", new Vector3(92, 0, 94.3f)) })
+            // Developer mode's starting places; the bed side and the flashlight's place are the tower's own.
+            testing.playerBed = tower.playerBed;
+            testing.flashLightPosition = tower.flashLightPosition;
+            foreach (var (field, at) in new[] { ("playerInRoom", up + new Vector3(0.5f, 0, -1.5f)), ("bagPosition", up + new Vector3(-3, 0.3f, 0.5f)),
+                ("playerOutsideShack", new Vector3(97, 0, 101)), ("playerOutsideUpstairs", up + new Vector3(0, 0, -4.2f)), ("playerInPortaPotty", new Vector3(92, 0, 94.3f)) })
                 Set(testing, field, Marker("Dev_" + field, at).gameObject);
             ui.seq6IntroManager = WatchtowerIntro("Seq6Intro", "Seq6", false);
             ui.seq7IntroManager = WatchtowerIntro("Seq7Intro", "Seq7", false);

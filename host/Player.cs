@@ -161,12 +161,8 @@ namespace Host
             Vector3 away = new Vector3(from.x - at.x, 0, from.z - at.z);
             // From another floor the player comes up or down to the object's front.
             bool otherFloor = Mathf.Abs(at.y - from.y) > 3;
-            if (away.magnitude > 0.01f && !otherFloor) away = away.normalized;
-            else
-            {
-                away = -target.transform.forward;
-                away = new Vector3(away.x, 0, away.z).magnitude > 0.01f ? new Vector3(away.x, 0, away.z).normalized : Vector3.back;
-            }
+            if (away.magnitude <= 0.01f || otherFloor) away = Vector3.Scale(-target.transform.forward, new Vector3(1, 0, 1));
+            away = away.magnitude > 0.01f ? away.normalized : Vector3.back;
             // On the floor the object stands on: objects are set within reach above it.
             player.transform.position = new Vector3(at.x + away.x, Mathf.Max(0, at.y - 1.2f), at.z + away.z);
             player.transform.rotation = Quaternion.LookRotation(-away);

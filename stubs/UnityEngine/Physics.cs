@@ -312,6 +312,8 @@ namespace UnityEngine
         static float Rest(Rigidbody rb, Vector3 from, Vector3 to)
         {
             float rest = from.y >= 0 ? 0 : float.NegativeInfinity;
+            // A body on the ground (the RV, every step) has only the ground under it.
+            if (from.y >= 0 && from.y <= 1e-3f) return rest;
             var mine = rb.GetComponentsInChildren<Collider>().Where(c => c.enabled && !c.isTrigger && !(c is WheelCollider)).ToList();
             float foot = mine.Count > 0 ? mine.Min(c => c.bounds.min.y) - from.y : 0;
             foreach (var c in Live())
