@@ -15,6 +15,9 @@ namespace Tests
         public readonly Player Player = new Player();
         readonly string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
+        /// <summary>The engine seeds its rolls from the clock at each reset; a test's run pins them after it, so no outcome rests on the clock.</summary>
+        static Game() => Engine.resetHooks.Add(() => UnityEngine.Random.InitState(1));
+
         public Game(string scene, params (string key, int value)[] prefs)
         {
             Application.persistentDataPath = folder;
