@@ -418,13 +418,33 @@ namespace Host
             var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
             items.initialFlashLightInHand = Make<FlashLight>("FlashlightInHand", false, items.transform).gameObject;
             gm.uIManager.trailIntroText = Text("TrailIntroText", "Trail_Intro").gameObject.AddComponent<SceneIntroText>();
-            // The scene's trigger zones: the trail past the gate; the guard house's inside; its door
-            // way, where the walking ranger coming in has the door opened; and his chair, back at
-            // which for good he has it shut.
+            ranger.gameObject.AddComponent<RangerJumpscareTalk>();
+            // The scene's trigger zones: the trail past the gate; before the guard house, where the
+            // player on foot coming up sets off the ranger's jumpscare; its inside; the strip at its
+            // door, where the walking ranger going in or coming out has the door opened; and his
+            // chair, back at which for good he has it shut.
             Zone("TrailTrigger", new Vector3(0, 1.5f, 66), new Vector3(12, 3, 2), gm.playerFP, trail.EnterTrail);
+            Zone("GuardHouseFront", new Vector3(8, 1.5f, 45.5f), new Vector3(8, 3, 5), gm.playerFP, ranger.StartJumpScare, once: true);
             Zone("GuardHouseTrigger", new Vector3(9.5f, 1.5f, 51.25f), new Vector3(5, 3, 5.5f), gm.playerFP, trail.PlayerEnteredGuardHouse, trail.PlayerLeftGuardHouse);
-            Zone("GuardHouseDoorway", new Vector3(9.5f, 1.5f, 51.25f), new Vector3(6, 3, 6.5f), ranger.gameObject, ranger.CheckOpenDoor);
+            Zone("GuardHouseDoorway", new Vector3(7.6f, 1.5f, 48.5f), new Vector3(3, 3, 1.2f), ranger.gameObject, ranger.CheckOpenDoor);
             Zone("RangerChairTrigger", new Vector3(8.5f, 1, 50.5f), new Vector3(1, 2, 1), ranger.gameObject, ranger.CheckCloseDoor);
+        }
+
+        /// <summary>
+        /// The ranger's jumpscare talk animation: once he stands before the player, its events fire
+        /// his TalkToPlayer, and a moment later StartTalkToPlayer, as the animation would.
+        /// </summary>
+        class RangerJumpscareTalk : MonoBehaviour
+        {
+            System.Collections.IEnumerator Start()
+            {
+                var ranger = GetComponent<ParkRangerTrailStart>();
+                var animator = GetComponent<Animator>();
+                yield return new WaitUntil(() => ranger.state == ParkRangerTrailStart.State.JumpscareTalkToPlayer && animator.GetInteger("State") == 1);
+                ranger.TalkToPlayer();
+                yield return new WaitForSeconds(1.5f);
+                ranger.StartTalkToPlayer();
+            }
         }
 
         /// <summary>

@@ -13,9 +13,8 @@ namespace Tests
         /// <summary>Parked at the guard house and out of the RV.</summary>
         static Game Parked() => new Game("Trail Start").Do("wait 8", "hold W 3", "wait 9", "key Space", "wait 2.5", "move GuardHouseDoor");
 
-        /// <summary>The ranger's jumpscare and his first talk, as the scene's trigger and animation fire them.</summary>
-        static Game Met(Game game) => game.Do("call ParkRangerTrailStart.StartJumpScare", "wait 3", "call ParkRangerTrailStart.TalkToPlayer",
-            "call ParkRangerTrailStart.StartTalkToPlayer", "wait 6");
+        /// <summary>The ranger's jumpscare, set off by coming up to the guard house, and his first talk, as his animation starts it.</summary>
+        static Game Met(Game game) => game.Do("wait 10.5");
 
         /// <summary>Back from the computer with the keys, the gate opened, the flashlight handed over.</summary>
         static Game Equipped(Game game) => Met(game).Do("wait 32", "wait 20");
@@ -82,13 +81,16 @@ namespace Tests
         [Fact]
         public void With_the_player_inside_the_guard_house_its_door_stays_shut_for_the_ranger()
         {
-            using var game = Parked().Do("call ParkRangerTrailStart.StartJumpScare", "wait 3", "call ParkRangerTrailStart.TalkToPlayer",
-                "call ParkRangerTrailStart.StartTalkToPlayer", "wait 0.5", "move RangerChair", "wait 6");
+            using var game = Parked().Do("wait 5", "move RangerChair", "wait 6");
             Assert.True(Trail.isPlayerInside);
             Assert.Equal(ParkRangerTrailStart.State.OnChair, Ranger.state);
             Assert.False(Trail.guardHouseDoorOpen);
             game.Do("move RVDoor");
             Assert.False(Trail.isPlayerInside);
+            // Up from his chair, he comes out to the player through the door, which opens for him.
+            game.Do("wait 11");
+            Assert.Equal(ParkRangerTrailStart.State.GoToPlayer, Ranger.state);
+            Assert.True(Trail.guardHouseDoorOpen);
         }
     }
 }
