@@ -514,7 +514,7 @@ namespace Host
             tower.bedMovingCamSeq5 = inBedSeq5.MouseLook();
             tower.bedCamSeq5 = tower.playerInBedSeq5Camera = inBedSeq5.thisCam;
             // The fifth night's visitor walks the balcony: to the east window, round to the door for
-            // the ritual where the skull is left, and off down the stairs at the west corner.
+            // the ritual where the skull is left, and off down the stairs at the west corner into the woods.
             var cultist = tower.cultist = Make<Cultist>("Cultist", false);
             cultist.transform.position = up + new Vector3(6, 0, 6);
             Body(cultist);
@@ -526,7 +526,7 @@ namespace Host
             cultist.lookIn2 = Marker("RitualSpot", up + new Vector3(0, 0.3f, -4.2f));
             cultist.waypoint1_5 = Marker("BalconyCorner", up + new Vector3(4.5f, 0, -4.5f));
             cultist.lookIn1_5 = Marker("DoorFromCorner", up + new Vector3(0, 1.2f, -3));
-            cultist.waypoint2 = Marker("StairsTop", up + new Vector3(-4.5f, 0, -4.5f));
+            cultist.waypoint2 = Marker("VisitorGoesOff", new Vector3(88, 0, 93));
             cultist.footsteps = Sound("CultistFootsteps", 1, true);
             tower.skullParent = Box("Skull", up + new Vector3(0, 0.3f, -4.2f), 0.4f);
             tower.skullParent.SetActive(false);
@@ -822,10 +822,11 @@ namespace Host
             Vector3 insideDoor = up + new Vector3(0, 1.5f, -2), insideDoorSize = new Vector3(3, 3, 1);
             Vector3 stairsFoot = new Vector3(96.5f, 1.5f, 91.5f), stairsFootSize = new Vector3(5, 3, 5);
 
-            // Places on the balcony to walk to: its east and west sides, and the head of the stairs.
+            // Places on the balcony to walk to: its east and west sides, and the head of the stairs; below, their foot.
             Marker("EastBalcony", up + new Vector3(4.8f, 1.2f, 1));
             Marker("WestBalcony", up + new Vector3(-4.8f, 1.2f, -1));
             Marker("StairsHead", up + new Vector3(-4.2f, 1.2f, -4.2f));
+            Marker("StairsFoot", new Vector3(96.5f, 0, 91.5f));
             // Walking in and out: the cabin, the four sides of the balcony, the ground; the phone has
             // a bar of signal in the cabin, two out on the balcony and none below.
             Zone("CabinInside", cabin, cabinSize, player, () => { tower.PlayerInside(); phone.PhoneSignal(1); });
@@ -839,6 +840,9 @@ namespace Host
             // The trail down to the lake, taken on the third night.
             Marker("LakeTrail", new Vector3(90, 0, 84));
             tower.laceyTrailTrigger = Off(Zone("LakeTrailTrigger", new Vector3(90, 1.5f, 84), new Vector3(6, 3, 6), player, tower.FadeToNextScene));
+            // That night the other trails are blocked off; walking into one says it is the wrong way.
+            Marker("EastTrail", new Vector3(114, 0, 86));
+            tower.seq3TrailBlockers = Off(Zone("WrongTrailTrigger", new Vector3(114, 1.5f, 86), new Vector3(6, 3, 6), player, tower.Seq3WrongTrailSub));
 
             // The fifth night: up in the cabin the visitor starts his walk; out on the balcony a look
             // at him sets him on the player, as does one at the stairs' foot while he is on them.
@@ -849,10 +853,13 @@ namespace Host
             };
             tower.seq5CultistDisableTrigger = Off(Zone("StairsFootTrigger", stairsFoot, stairsFootSize, player, () => tower.JumpScareDownStairs(true), () => tower.JumpScareDownStairs(false)));
             GameObject visitor = tower.cultist.gameObject;
-            tower.seq5CultistGoneTrigger = Off(Zone("VisitorGoneTrigger", up + new Vector3(-4.5f, 1.5f, -4.5f), new Vector3(2, 3, 2), visitor, tower.Seq5CultistGone));
-            // The visitor's areas: A where he comes from, B the east side, C the north and west
-            // sides, D the south-east corner, E before the door, F the stairs.
-            foreach (var (area, at, size) in new[] { (1, up + new Vector3(5.5f, 1.5f, 5.5f), new Vector3(5, 4, 5)), (2, up + new Vector3(4.6f, 1.5f, 0), new Vector3(2.2f, 4, 6)),
+            tower.seq5CultistGoneTrigger = Off(Zone("VisitorGoneTrigger", new Vector3(89, 1.5f, 93), new Vector3(2, 3, 2), visitor, tower.Seq5CultistGone));
+            // Hunting, he forces the shut door as he comes to it.
+            Zone("VisitorAtTheDoor", up + new Vector3(0, 1.5f, -3), new Vector3(2.4f, 3, 0.8f), visitor, tower.CultistOpenDoor);
+            // The visitor's areas: A where he comes from and goes off to (the balcony's far corner,
+            // the woods past the stairs' foot), B the east side, C the north and west sides, D the
+            // south-east corner, E before the door, F the stairs.
+            foreach (var (area, at, size) in new[] { (1, up + new Vector3(5.5f, 1.5f, 5.5f), new Vector3(5, 4, 5)), (1, new Vector3(90, 1.5f, 93.5f), new Vector3(6, 4, 5)), (2, up + new Vector3(4.6f, 1.5f, 0), new Vector3(2.2f, 4, 6)),
                 (3, up + new Vector3(0, 1.5f, 4.2f), new Vector3(7, 4, 1.6f)), (3, up + new Vector3(-4.6f, 1.5f, 0.5f), new Vector3(1.6f, 4, 7)),
                 (4, up + new Vector3(4, 1.5f, -4.2f), new Vector3(3, 4, 2.6f)), (5, up + new Vector3(-0.35f, 1.5f, -4.2f), new Vector3(5.7f, 4, 2.6f)),
                 (6, new Vector3(95.6f, 6, 95.6f), new Vector3(2.4f, 13, 2.4f)) })
@@ -860,6 +867,10 @@ namespace Host
 
             // The sixth night: the stranger by the wood store.
             tower.seq6Triggers = new[] { Off(Zone("WoodStoreTrigger", new Vector3(98, 1.5f, 94), new Vector3(6, 3, 6), player, () => tower.BadGuyConvoTrigger(true), () => tower.BadGuyConvoTrigger(false))) };
+            // Until the food and the report are done, the head of the stairs turns the player back;
+            // once Billy has called, going down to the stairs' foot and the wood store turns the ambience down.
+            tower.seq6DownstairsBlocker = Off(Zone("Seq6StairsBlocker", up + new Vector3(-4, 1.5f, -4), new Vector3(2, 3, 2), player, tower.Seq6BlockerSub));
+            tower.seq6TriggerAmbDown = Off(Zone("Seq6AmbienceDown", new Vector3(97, 1.5f, 93.5f), new Vector3(8, 3, 7), player, tower.AmbToNegative16));
 
             // The seventh night: out in the rain; up the stairs before the pee, the block and its
             // line; up once the power is back, on into the eighth night.
@@ -893,11 +904,21 @@ namespace Host
                 seq8.Add(Off(zone));
             }
             // Running from the cultist, he is heard on the grass at the stairs' foot; down the trail
-            // the crowd steps out, and further on the night ends.
+            // the crowd steps out, further on it follows, and further still the night ends.
             tower.runningSoundTriggers = new[] { Zone("CultistOnTheGrass", stairsFoot, stairsFootSize, intruder, () => { tower.cultistSeq8.runningOnStairsAS.Stop(); tower.cultistSeq8.runningOnGrassAS.Play(); }).gameObject };
+            // The stairs from foot to top, where his run up is heard on the steps; running at the
+            // player, the heartbeat comes up at the stairs' top and the ambience goes; once he is down
+            // at their foot, relief. Walking down to the stairs' foot, he bars the way up with the
+            // player told to run, until he is off at the shed.
+            Zone("CultistOnTheStairs", new Vector3(96.5f, 6, 93), new Vector3(5, 12, 8), intruder, tower.cultistSeq8.StartStairsFootsteps);
+            tower.seq8TriggerCulsistRunningSounds = Off(Zone("CultistAtTheStairsTop", up + new Vector3(-4.4f, 1.5f, -4.4f), new Vector3(1.6f, 3, 1.6f), intruder, tower.HeartBeatAndNoAmb));
+            tower.seq8TriggerCulsistDownstairsSounds = Off(Zone("CultistDownstairs", stairsFoot, stairsFootSize, intruder, tower.HeartBeatStopAndAmb));
+            tower.seq8TriggerStopFromGoingUp = Off(Zone("Seq8StairsBlocker", stairsFoot, stairsFootSize, player, tower.Seq8RunSub));
+            Zone("CultistAtTheShed", new Vector3(94, 1.5f, 101), new Vector3(3, 3, 3), intruder, tower.DisableStairBlocker);
             Marker("TrailBend", new Vector3(80, 0, 62));
             Marker("TrailDown", new Vector3(72, 0, 48));
             seq8.Add(Off(Zone("CrowdTrigger", new Vector3(80, 1.5f, 62), new Vector3(8, 3, 8), player, tower.CrowdJumpScare, once: true)));
+            seq8.Add(Off(Zone("CrowdFollowTrigger", new Vector3(77, 1.5f, 57), new Vector3(8, 3, 6), player, tower.CrowdMoveToPlayer, once: true)));
             seq8.Add(Off(Zone("OutroTrigger", new Vector3(72, 1.5f, 48), new Vector3(8, 3, 8), player, tower.TriggerOutro, once: true)));
             tower.seq8Triggers = seq8.ToArray();
             // Inside the porta-potty.

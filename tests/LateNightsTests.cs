@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,8 +20,11 @@ namespace Tests
             game.Do("look Bed", "wait 21");
             Assert.True(game.Printed("[audio] dropAnimalAS: dropAnimalAS"));
             Assert.True(Tower.seq5CultistGone);
+            // He went off down the stairs: looking up them from their foot starts no hunt.
+            game.Do("move TowerDoor", "click TowerDoor", "wait 1", "move StairsFoot", "look StairsHead", "wait 3");
+            Assert.False(Tower.seq5JumpscareHaunting);
             // The bed refuses sleep until Connor has heard of it.
-            game.Do("move TowerDoor", "click TowerDoor", "wait 1", "move Bed", "click Bed");
+            game.Do("move TowerDoor", "hold W 1", "move Bed", "click Bed");
             Assert.True(game.Printed("[text] SubtitleText: Seq5Connor"));
             game.Do("move Chair", "click Chair", "wait 2", "click RadioSet", "wait 4", "option 1", "wait 4", "key Space", "wait 2");
             Assert.True(game.Printed("[line] Connor: Lock the door and stay inside. I'll call it in come morning. Over."));
@@ -42,6 +46,9 @@ namespace Tests
             game.Do("click RadioSet", "wait 8", "key Space", "wait 2", "move TowerDoor", "click TowerDoor", "wait 3", "option 1", "wait 5");
             Assert.True(game.Printed("[audio] takeSuppliesAS: takeSuppliesAS"));
             Assert.True(game.Printed("[line] Billy: There's food in the box. Heat it up before bed. I'll be on my way."));
+            // Before the food and the report, the stairs turn the player back.
+            game.Do("move StairsHead");
+            Assert.True(game.Printed("[text] SubtitleText: Seq6Hungry"));
             game.Do("key G", "wait 1", "move FridgeDoor", "click FridgeDoor", "wait 1", "move Casserole", "click Casserole", "wait 0.5", "move MicrowaveDoor", "click MicrowaveDoor", "wait 1",
                 "click MicrowaveInside", "wait 0.5", "click MicrowaveDoor", "wait 22", "click MicrowaveDoor", "wait 1", "move Casserole", "click Casserole", "wait 0.5", "move Bed", "click Bed", "wait 3", "look Casserole");
             for (int bite = 0; bite < 4; bite++) game.Do("mouse 0", "wait 5.5");
@@ -51,8 +58,11 @@ namespace Tests
             game.Do("move Computer", "click Computer", "wait 3", "click PasswordField", "type ironbark11", "key Return", "wait 12");
             game.Do(NightsTests.Report(game, 3)[4..]);
             Assert.True(Tower.seq6ReportDone);
-            game.Do("key Escape", "wait 2", "key Space", "wait 2", "move TowerDoor", "click TowerDoor", "wait 1",
-                "move WoodStore", "click WoodStore", "wait 1", "look StrangerFace", "wait 15");
+            // Both done, going down turns the ambience down.
+            game.Do("key Escape", "wait 2", "key Space", "wait 2", "move TowerDoor", "click TowerDoor", "wait 1", "move WoodStore", "wait 3");
+            GameManager.instance.audioMixer.GetFloat("Ambience", out float ambience);
+            Assert.Equal(-16f, ambience);
+            game.Do("click WoodStore", "wait 1", "look StrangerFace", "wait 15");
             Assert.True(game.Printed("[audio] jumpscareBadguyAS: jumpscareBadguyAS"));
             Assert.True(game.Printed("[line] Stranger: You should keep your door locked up there."));
             game.Do("move TowerDoor", "hold W 1", "move TowerDoor", "click TowerDoor", "wait 1",
@@ -136,7 +146,13 @@ namespace Tests
             Assert.True(Tower.cultistSeq8.isAtX);
             game.Do(IntoTheChase[1..]);
             Assert.True(Tower.seq8JumpscareChasing);
-            game.Do("move LakeTrail", "wait 3", "move TrailBend", "wait 1", "move TrailDown", "wait 6");
+            // Back at the stairs' foot while he comes down them, the player is told to run.
+            game.Do("move LakeTrail", "wait 7", "move StairsFoot");
+            Assert.Equal(2, game.Player.Lines.Count(l => l == "[text] SubtitleText: Seq8MakeARun"));
+            // Past the bend the crowd that stepped out follows.
+            game.Do("move TrailBend", "hold W 2");
+            Assert.All(Tower.cultistCrowd, c => Assert.True(c.followPlayer));
+            game.Do("move TrailDown", "wait 6");
             Assert.True(game.Printed("[text] ControlsText: ShiftToSprint"));
             Assert.Equal("Trail End", game.Scene);
         }
@@ -180,6 +196,18 @@ namespace Tests
             game.Do("move StairsHead", "wait 14");
             Assert.True(game.Printed("[audio] knifeStabAS: knifeStabAS"));
             Assert.Equal("Main Menu", game.Scene);
+        }
+
+        [Fact]
+        public void Fifth_night_the_hunting_visitor_forces_the_shut_door()
+        {
+            using var game = FifthNightUp();
+            // Seen while he walks round, he hunts from afar; the player gets in and shuts the door.
+            game.Do("move TowerDoor", "click TowerDoor", "hold W 0.5", "look CultistHead", "wait 0.2", "move Table", "move TowerDoor", "click TowerDoor");
+            Assert.True(Tower.seq5JumpscareHaunting);
+            Assert.False(Tower.isDoorOpen);
+            game.Do("wait 2");
+            Assert.True(Tower.isDoorOpen);
         }
 
         [Fact]

@@ -114,6 +114,9 @@ namespace Tests
             Assert.True(game.Printed("[line] Connor: There's smoke by the lake. Campers, probably. Keep watch. Over."));
             game.Do("move TowerDoor", "hold W 1", "hold S 1", "wait 10", "move Chair", "click Chair", "wait 2", "click RadioSet", "wait 5", "key Space", "wait 2");
             Assert.True(game.Printed("[line] Connor: Head down and check on them. Take the bear spray. Over."));
+            // Another trail than the lake's is the wrong way.
+            game.Do("move EastTrail", "wait 1");
+            Assert.True(game.Printed("[text] SubtitleText: Seq3WrongTrail"));
             // Down the trail to the lake without the bear spray, the player turns back.
             game.Do("move LakeTrail", "wait 2");
             Assert.True(game.Printed("[text] SubtitleText: BearSpray"));
