@@ -78,6 +78,16 @@ namespace Host
             return gm;
         }
 
+        /// <summary>The player's hands: items are held before the camera and thrown the way it faces.</summary>
+        static ItemPickUp Hands(GameManager gm)
+        {
+            var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
+            items.playerCam = gm.fpCamera.transform;
+            items.itemHere = Marker("Hand", Vector3.zero, gm.fpCamera.transform);
+            items.itemHere.localPosition = new Vector3(0.25f, -0.3f, 0.5f);
+            return items;
+        }
+
         /// <summary>An object with a box collider at a place, for the scripts' clicks and triggers.</summary>
         static GameObject Box(string name, Vector3 position, float size = 0.5f, Transform parent = null, bool trigger = false)
         {
@@ -303,6 +313,12 @@ namespace Host
             jukebox.transform.position = new Vector3(28, 0.8f, 204);
             jukebox.songs = Clips("song", 3, 180);
             var traffic = Make<DinerTrafficManager>("DinerTrafficManager");
+            // The car the street's traffic is made of: off until a copy drives by, heard as it comes.
+            var passing = Sound("PassingCar", 6);
+            passing.playOnAwake = true;
+            passing.transform.position = new Vector3(10, 0.75f, 190);
+            passing.gameObject.SetActive(false);
+            traffic.cars = new[] { passing.gameObject };
             var pickUp = Make<ItemPickUpDiner>("ItemPickUpDiner", true, gm.playerFP.transform);
             pickUp.cam = gm.fpCamera;
             pickUp.playerCam = gm.fpCamera.transform;
@@ -415,7 +431,7 @@ namespace Host
             stranger.transform.position = new Vector3(-15, 0, 55);
             stranger.WindowWaypoint = Marker("GuardHouseWindow", new Vector3(6.5f, 0, 51));
             stranger.WindowWaypoint2 = Marker("StrangerGone", new Vector3(-20, 0, 70));
-            var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
+            var items = Hands(gm);
             items.initialFlashLightInHand = Make<FlashLight>("FlashlightInHand", false, items.transform).gameObject;
             gm.uIManager.trailIntroText = Text("TrailIntroText", "Trail_Intro").gameObject.AddComponent<SceneIntroText>();
             ranger.gameObject.AddComponent<RangerJumpscareTalk>();
@@ -460,10 +476,10 @@ namespace Host
             gm.playerFP.transform.position = new Vector3(100, 0, 92);
             var testing = Make<TestingWatchTower>("TestingWatchTower");
             // Picking up runs before the tower's clicks, so an item the tower has just taken from the hand is not picked up again that frame.
-            var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
-            items.itemHere = Marker("Hand", new Vector3(0.25f, -0.3f, 0.5f), gm.fpCamera.transform);
-            items.itemHere.localPosition = new Vector3(0.25f, -0.3f, 0.5f);
+            var items = Hands(gm);
             var tower = gm.watchTowerManager = Make<WatchTowerManager>("WatchTowerManager");
+            // No RV up here: a thrown bag stays where it falls.
+            UnityEngine.SceneManagement.Placeholders.LeaveEmpty(gm, "rVController");
             var ui = gm.uIManager;
             ui.escText = Text("EscText", "EscToRead", false);
 
@@ -478,7 +494,7 @@ namespace Host
             tower.computer = Box("Computer", up + new Vector3(2.3f, 1.1f, 1.3f), 0.4f);
             tower.radioCollider = Box("RadioSet", up + new Vector3(0.4f, 1, 1.4f), 0.3f);
             tower.bed = Box("Bed", up + new Vector3(-2.5f, 0.5f, -1), 1f);
-            tower.stoveDoor = Box("StoveDoor", up + new Vector3(-1, 1.1f, 2.9f), 0.3f);
+            tower.stoveDoor = Box("StoveDoor", up + new Vector3(-1, 1.2f, 2.9f), 0.3f);
             tower.towerSunBlinds = new[] { Make<TowerSunBlind>("WindowBoardEast"), Make<TowerSunBlind>("WindowBoardWest") };
             tower.towerSunBlinds[0].transform.position = up + new Vector3(3.7f, 1.5f, 0);
             tower.towerSunBlinds[1].transform.position = up + new Vector3(-3.7f, 1.5f, 0);
@@ -563,12 +579,21 @@ namespace Host
             stranger.runOffWaypoint2 = Marker("Forest", new Vector3(70, 0, 60));
             stranger.towerLookAt = Marker("TowerTop", up);
 
-            var flashlight = Make<FlashLight>("Flashlight");
+            // The player comes up the trail with the ranger's flashlight and the bag in hand.
+            var flashlight = Make<FlashLight>("Flashlight", true, items.itemHere);
             flashlight.gameObject.tag = "Flashlight";
             flashlight.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
-            flashlight.transform.position = up + new Vector3(1.5f, 0.9f, -1.5f);
+            flashlight.transform.localPosition = new Vector3(-0.333f, 0.0803f, 0.0754f);
             flashlight.lightComp = new GameObject("FlashlightBeam");
-            items.initialFlashLightInHand = flashlight.gameObject;
+            items.initialFlashLightInHand = items.flashLightItem = flashlight.gameObject;
+            items.flashLight = flashlight;
+            flashlight.inHand = items.inHandFlashlight = true;
+            var bag = items.bag = items.currentItem = Box("Bag", Vector3.zero, 0.4f, items.itemHere);
+            bag.tag = "Bag";
+            bag.transform.localPosition = new Vector3(0.1452f, -0.1233f, 0.1458f);
+            items.currentItemType = ItemPickUp.CurrentItemType.Bag;
+            items.inHand = items.inHandBag = true;
+            items.inHandCount = 1;
             // Each item lies on the table upstairs, a second of it in the shed below; both are put
             // back on their places at a night's start.
             GameObject Item(string name, string tag, Vector3 at, string place)
@@ -593,7 +618,7 @@ namespace Host
                 item.AddComponent(type);
                 spare.AddComponent(type);
             }
-            Set(tower, "flashLightPosition", Marker("FlashlightPlace", flashlight.transform.position).gameObject);
+            Set(tower, "flashLightPosition", Marker("FlashlightPlace", up + new Vector3(1.5f, 0.9f, -1.5f)).gameObject);
             var shedLight = Item("FlashlightShed", "Flashlight", new Vector3(94, 0.9f, 104), "flashLightPositionShack");
             shedLight.AddComponent<FlashLight>().lightComp = new GameObject("ShedFlashlightBeam");
             tower.flashLightShack = shedLight;
@@ -635,7 +660,7 @@ namespace Host
             tower.fridgeDoor = Box("FridgeDoor", up + new Vector3(3, 1.7f, -1.5f), 0.3f);
             foreach (var (food, z) in new[] { ("Cheese", -2.5f), ("Pasta", -2.2f), ("Pepproni", -1.9f), ("Sauce", -1.6f), ("Tomatoes", -1.3f), ("Milk", -1f) })
                 Box(food, up + new Vector3(3.2f, 0.9f, z), 0.15f).tag = "FridgeFood";
-            tower.ovenDoor = Box("OvenDoor", up + new Vector3(3, 0.9f, 1.2f), 0.3f);
+            tower.ovenDoor = Box("OvenDoor", up + new Vector3(2.8f, 0.35f, 1.2f), 0.3f);
             tower.stoveInsideCollider = Box("OvenInside", up + new Vector3(3.3f, 0.35f, 1.2f), 0.3f);
             tower.insideStovePosition = tower.stoveInsideCollider;
             tower.ovenDoneAS = Sound("ovenDoneAS", 2);
@@ -655,12 +680,13 @@ namespace Host
             tower.playerInBedEating = eating.gameObject;
             tower.casseroleParent = Marker("BedTray", up + new Vector3(-2.3f, 0.9f, -0.6f));
 
-            var pc = ui.computerManager = Make<ComputerManager>("ComputerManager");
-            // Saved unfocused: the minigame takes the focus only once its window opens.
-            pc.zombieFocused = false;
+            // The computer's manager sits in its UI, shown only while the player is at the computer.
             ui.computerUI = new GameObject("ComputerUI");
             ui.computerUI.SetActive(false);
             Transform screen = ui.computerUI.transform;
+            var pc = ui.computerManager = Make<ComputerManager>("ComputerManager", true, screen);
+            // Saved unfocused: the minigame takes the focus only once its window opens.
+            pc.zombieFocused = false;
             pc.inputPassword = Make<TMPro.TMP_InputField>("PasswordField", true, screen);
             pc.wrongPassword = Text("WrongPassword", "WrongPassword", false, screen).gameObject;
             pc.weatherCondition = Make<TMPro.TMP_Dropdown>("WeatherCondition", true, screen);
@@ -703,6 +729,8 @@ namespace Host
             picture.cameraParent = viewfinder.gameObject;
             picture.cameraPicture = viewfinder.thisCam;
             picture.movingCam = viewfinder.MouseLook();
+            // The viewfinder zooms with the picture mode's wheel, not the seat's right button.
+            viewfinder.disableFov = true;
             // The porta-potty by the shed: its door and lid to click, the seat, and the microphone
             // meter shown while hidden inside.
             var potty = tower.portaPotty = Make<PortaPotty>("PortaPotty");
@@ -732,6 +760,7 @@ namespace Host
             // The camp's cultists round their fire, the first their leader, and where they run to.
             tower.cultCamp = new GameObject("CultCampSite");
             tower.cultCamp.SetActive(false);
+            picture.cultFirewood = Marker("CultCampFire", new Vector3(130.25f, 0.3f, 59), tower.cultCamp.transform);
             tower.cultistsInCamp = new CultistCampSeq8[4];
             for (int i = 0; i < 4; i++)
             {
@@ -797,6 +826,10 @@ namespace Host
             ui.seq6IntroManager = WatchtowerIntro("Seq6Intro", "Seq6", false);
             ui.seq7IntroManager = WatchtowerIntro("Seq7Intro", "Seq7", false);
             ui.seq8IntroManager = WatchtowerIntro("Seq8Intro", "Seq8", false);
+            // The fixtures the player clicks are tagged so, as the scene tags them; the nights re-tag some.
+            foreach (var fixture in new[] { "TowerDoor", "Generator", "ShedSwitch", "WoodStore", "Table", "Chair", "Computer", "RadioSet", "Bed", "StoveDoor",
+                "TowerRadio", "Thermometer", "FireFinder", "FridgeDoor", "OvenDoor", "MicrowaveDoor", "PottyDoor", "PottyLid", "PottySeat" })
+                Named(fixture).tag = "Clickable";
             TowerZones(tower, gm.playerFP, gm.phone, up);
         }
 
@@ -935,9 +968,7 @@ namespace Host
             gm.playerFP.transform.position = new Vector3(50, 0, 40);
             Make<TestingCampfire>("TestingCampfire");
             var camp = gm.campfireManager = Make<CampfireManager>("CampfireManager");
-            var items = gm.itemPickUp = Make<ItemPickUp>("ItemPickUp", true, gm.playerFP.transform);
-            items.itemHere = Marker("Hand", Vector3.zero, gm.fpCamera.transform);
-            items.itemHere.localPosition = new Vector3(0.25f, -0.3f, 0.5f);
+            var items = Hands(gm);
             camp.bearSpray = Make<BearSpray>("BearSpray", true, items.itemHere);
             camp.bearSpray.gameObject.tag = "Spray";
             camp.fireCollider = Box("Campfire", new Vector3(50, 0.4f, 50), 0.8f).GetComponent<BoxCollider>();

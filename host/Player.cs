@@ -163,8 +163,11 @@ namespace Host
             bool otherFloor = Mathf.Abs(at.y - from.y) > 3;
             if (away.magnitude <= 0.01f || otherFloor) away = Vector3.Scale(-target.transform.forward, new Vector3(1, 0, 1));
             away = away.magnitude > 0.01f ? away.normalized : Vector3.back;
-            // On the floor the object stands on: objects are set within reach above it.
-            player.transform.position = new Vector3(at.x + away.x, Mathf.Max(0, at.y - 1.2f), at.z + away.z);
+            // On the floor the object stands on (objects are set within reach above it): the first
+            // solid top under it at least 2 m across, else the ground.
+            float floor = Physics.RaycastAll(new Ray(at + Vector3.up * 0.05f, Vector3.down), Mathf.Max(at.y, 0) + 0.05f, Physics.DefaultRaycastLayers)
+                .Where(h => !h.collider.isTrigger && h.collider.bounds.size.x >= 2 && h.collider.bounds.size.z >= 2).Select(h => h.point.y).DefaultIfEmpty(0).Max();
+            player.transform.position = new Vector3(at.x + away.x, floor, at.z + away.z);
             player.transform.rotation = Quaternion.LookRotation(-away);
             Frame();
         }

@@ -74,6 +74,9 @@ public class FirstPersonController : MonoBehaviour
 
     void Update()
     {
+        // Paused (the phone open), the player stands still like the rest of the game; the zombie
+        // game's own scene may have no GameManager.
+        if (GameManager.instance != null && GameManager.instance.isPaused) return;
         Look();
         Move();
         Zoom();

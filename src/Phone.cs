@@ -52,12 +52,12 @@ public class Phone : MonoBehaviour
                     ClosePhone();
 
                     // Scene names must match exactly to run the close hooks for each scene.
-                    if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "EP4 Watchtower First")
+                    if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Watchtower")
                     {
                         if (GameManager.instance.watchTowerManager != null)
                             GameManager.instance.watchTowerManager.PhoneClosedSub();
                     }
-                    else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "EP4 First Scene")
+                    else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "First Scene")
                     {
                         GameManager.instance.rVController.getUpTextOn = true;
                     }

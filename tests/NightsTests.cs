@@ -10,8 +10,9 @@ namespace Tests
     {
         static WatchTowerManager Tower => Game.One<WatchTowerManager>();
 
+        /// <summary>The first night's arrival: the generator started, up the stairs, the door unlocked and open, in through it, the bag put down.</summary>
         static Game Inside(Game game) => game.Do("wait 10", "move Generator", "click Generator", "wait 4", "move TowerDoor",
-            "click TowerDoor", "wait 0.5", "click TowerDoor", "wait 1.5", "hold W 1");
+            "click TowerDoor", "wait 0.5", "click TowerDoor", "wait 1.5", "hold W 1", "key G", "wait 1");
 
         internal static readonly string[] LightStove = { "move GasCan", "click GasCan", "move LightSwitch", "move StoveDoor", "look StoveWoodSpot", "hold Mouse0 1.5", "key G", "wait 1",
             "move Matchbox", "click Matchbox", "move LightSwitch", "move StoveDoor", "look StoveWoodSpot", "mouse 1", "wait 1", "mouse 0", "wait 2", "key G", "wait 1" };

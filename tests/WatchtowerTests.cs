@@ -11,9 +11,9 @@ namespace Tests
         static ComputerManager Pc => Game.One<ComputerManager>();
         static ItemPickUp Hands => Game.One<ItemPickUp>();
 
-        /// <summary>The first night from the menu: the generator started, up the stairs, the door unlocked and open, in through it.</summary>
+        /// <summary>The first night from the menu: the generator started, up the stairs, the door unlocked and open, in through it, the bag put down.</summary>
         static Game Inside(Game game = null) => (game ?? new Game("Watchtower", ("FromMenu", 1))).Do("wait 10", "move Generator", "click Generator", "wait 4",
-            "move TowerDoor", "click TowerDoor", "wait 0.5", "click TowerDoor", "wait 1.5", "hold W 1");
+            "move TowerDoor", "click TowerDoor", "wait 0.5", "click TowerDoor", "wait 1.5", "hold W 1", "key G", "wait 1");
 
         /// <summary>At the computer, booted and logged in.</summary>
         static Game LoggedIn() => Inside().Do("move Computer", "click Computer", "wait 16", "click PasswordField", "type ironbark11", "key Return", "wait 12");
@@ -21,13 +21,16 @@ namespace Tests
         [Fact]
         public void Items_are_picked_up_held_and_thrown_and_the_flashlight_switches()
         {
+            // The player has come up the trail with the flashlight in hand.
             using var game = Inside();
-            game.Do("move Flashlight", "click Flashlight");
             Assert.True(Hands.inHandFlashlight);
             game.Do("key F");
             Assert.True(Hands.flashLight.isOn && Hands.flashLight.lightComp.activeSelf);
-            game.Do("key F");
+            game.Do("key F", "key G", "wait 1");
             Assert.False(Hands.flashLight.isOn);
+            Assert.False(Hands.inHandFlashlight);
+            game.Do("move Flashlight", "click Flashlight");
+            Assert.True(Hands.inHandFlashlight);
             game.Do("move Compass", "click Compass");
             Assert.True(Hands.inHand && Hands.inHandCompass);
             game.Do("click GasCan");
@@ -37,8 +40,11 @@ namespace Tests
             Assert.Null(Game.Named("Compass").transform.parent);
             // Thrown, it lands on the cabin's floor.
             Assert.InRange(Game.Named("Compass").transform.position.y, 10f, 10.5f);
-            game.Do("key G", "wait 1");
-            Assert.False(Hands.inHandFlashlight);
+            // Out on the balcony facing the woods, a throw lands in front of the player.
+            game.Do("move Compass", "click Compass", "move BalconyEdge", "look LakeTrail", "key G", "wait 2");
+            var player = GameManager.instance.playerFP.transform.position;
+            var facing = GameManager.instance.fpCamera.transform.forward;
+            Assert.True(Vector3.Dot(Game.Named("Compass").transform.position - player, new Vector3(facing.x, 0, facing.z)) > 1);
         }
 
         [Fact]
@@ -67,7 +73,8 @@ namespace Tests
         [Fact]
         public void Stove_lights_only_once_gas_is_poured_on_its_wood()
         {
-            using var game = Inside(new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 4)).Do("wait 12", "move WoodStore", "click WoodStore", "wait 1"));
+            using var game = new Game("Watchtower", ("FromMenu", 1), ("StartSeq", 4)).Do("wait 12", "move WoodStore", "click WoodStore", "wait 1",
+                "move TowerDoor", "click TowerDoor", "wait 1.5", "hold W 1");
             game.Do("move StoveDoor", "click StoveDoor", "wait 1", "click StoveWoodSpot", "wait 1");
             Assert.True(Tower.woodInStove);
             string[] strike = { "key G", "wait 1", "move Matchbox", "click Matchbox", "move LightSwitch", "move StoveDoor", "look StoveWoodSpot", "mouse 1", "wait 1", "mouse 0", "wait 2" };
@@ -181,15 +188,21 @@ namespace Tests
             Assert.True(GameManager.instance.isPaused);
             Assert.True(GameManager.instance.phone.phoneCanvas.activeSelf);
             Assert.False(GameManager.instance.notifSystem.badge.activeSelf);
+            // Paused, the player does not walk.
+            var at = GameManager.instance.playerFP.transform.position;
+            game.Do("hold W 1");
+            Assert.Equal(at, GameManager.instance.playerFP.transform.position);
             game.Do("key Escape");
             Assert.False(GameManager.instance.isPaused);
+            // The first close in the tower tells there is no reception.
+            Assert.True(game.Printed("[text] SubtitleText: NoReception"));
         }
 
         [Fact]
         public void Binoculars_zoom_while_raised_the_compass_opens_and_the_spray_sprays()
         {
             using var game = new Game("Watchtower", ("FromMenu", 1));
-            game.Do("wait 10", "move TowerDoor", "move Binoculars", "click Binoculars");
+            game.Do("wait 10", "move TowerDoor", "key G", "wait 1", "move Binoculars", "click Binoculars");
             var binoculars = GameManager.instance.fpCamera.GetComponent<Binoculars>();
             Input.Press(KeyCode.Mouse1);
             game.Do("wait 1.5");
@@ -211,7 +224,7 @@ namespace Tests
         public void Anemometer_spins_outside_and_shows_the_nights_wind()
         {
             using var game = new Game("Watchtower", ("FromMenu", 1));
-            game.Do("wait 10", "move TowerDoor", "move Anemometer", "click Anemometer", "move TowerDoor", "hold W 1", "wait 3");
+            game.Do("wait 10", "move TowerDoor", "key G", "wait 1", "move Anemometer", "click Anemometer", "move TowerDoor", "hold W 1", "wait 3");
             Assert.True(Hands.inHandAnemometer);
             Assert.False(Hands.anemometer.isStopped);
             Assert.Equal(Tower.seq1Wind.ToString(), Hands.anemometer.windText.text);
