@@ -714,6 +714,9 @@ namespace Host
                 var video = Make<VideoController>("VideoController" + name, true, screen);
                 video.videoPlayer = Make<UnityEngine.Video.VideoPlayer>("VideoPlayer" + name, true, video.transform);
                 video.videoPlayer.clip = new UnityEngine.Video.VideoClip { name = name + "Video", frameCount = 300, frameRate = 30 };
+                // Its slider tells the controller when its value changes.
+                video.videoSlider = Make<UnityEngine.UI.Slider>("VideoSlider" + name, true, video.transform);
+                video.videoSlider.onValueChanged.AddListener(_ => video.VideoValueChanged());
                 Set(pc, "videoController" + name, video);
             }
             // In the cabin: the music radio on its shelf, the thermometer on the west wall, and the fire

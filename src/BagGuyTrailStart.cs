@@ -16,6 +16,7 @@ public class BagGuyTrailStart : MonoBehaviour
     Vector3 lookPos;
     Vector3 navTarget;
     bool moving;
+    bool arrived;
 
     // Start is called before the first frame update
     void Start()
@@ -40,9 +41,17 @@ public class BagGuyTrailStart : MonoBehaviour
                 // to match the waypoint's facing.
                 FaceTarget(lookPos);
                 moving = false;
+                // He stops where he sits down, instead of sliding on to the waypoint.
+                navMeshAgent.ResetPath();
+                arrived = true;
 
                 animator.SetInteger("State", 1);
             }
+        }
+        else if (arrived)
+        {
+            // Seated, he goes on turning a step each frame until he faces along the waypoint.
+            FaceTarget(lookPos);
         }
     }
 

@@ -374,6 +374,8 @@ public class Binoculars : MonoBehaviour
             RenderSettings.fogDensity = GameManager.instance.watchTowerManager.fogDensitySeq2;
         }
 
+        // A raise still under way would otherwise bring the scope back over the lowered view.
+        StopAllCoroutines();
         StartCoroutine(BinoDown());
     }
 }

@@ -252,7 +252,7 @@ public class ComputerManager : MonoBehaviour
 
         if(videoOpen == true)
         {
-            if(videoSilderValueChanging == false)
+            if(videoSilderValueChanging == false && videoPlayer.frameCount > 0)
             {
                 // Playback position as a 0..1 fraction of the clip, e.g. frame 150 of 300 frames
                 // gives 0.5. Skipped while the slider is held, so the user's drag is not
@@ -300,9 +300,9 @@ public class ComputerManager : MonoBehaviour
     public void VideoSliderUp()
     {
         // Turns the slider fraction back into a frame, e.g. 0.5 of 300 frames gives frame 150.
-        // CeilToInt rounds a partial frame up.
+        // CeilToInt rounds a partial frame up; the slider's end seeks to the last frame.
         float calculatedVal = (float)videoSlider.value * (float)videoPlayer.frameCount;
-        videoPlayer.frame = Mathf.CeilToInt(calculatedVal);
+        videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(calculatedVal), (int)videoPlayer.frameCount - 1);
         videoPlayer.Play();
         videoSilderValueChanging = false;
         print("slider up");
@@ -326,8 +326,9 @@ public class ComputerManager : MonoBehaviour
     {
         smileEnabled = true;
         smile.gameObject.SetActive(true);
-        // The scale is reset before tweening, so the pop-in always starts from zero, even if an
-        // earlier tween was still running.
+        // The scale is reset before tweening, so the pop-in always starts from zero; a shrink still
+        // running is killed, so it cannot hide the smiley when it ends.
+        smile.transform.DOKill();
         smile.transform.localScale = Vector3.zero;
         smile.transform.DOScale(new Vector3(1, 1, 1), .5f).SetEase(Ease.OutBounce);
     }
@@ -684,10 +685,11 @@ public class ComputerManager : MonoBehaviour
         // wait for graphics to render
         yield return new WaitForEndOfFrame();
 
-        // Reads the whole screen at its current size into the texture created in Start, which was
-        // sized from the screen size at that time.
+        // Reads the whole screen at its current size into the texture created in Start, resized
+        // first to the screen as it is now.
         Rect regionToRead = new Rect(0, 0, Screen.width, Screen.height);
 
+        screenCapture.Reinitialize(Screen.width, Screen.height);
         screenCapture.ReadPixels(regionToRead, 0, 0, false);
         screenCapture.Apply();
         ApplyTexture();

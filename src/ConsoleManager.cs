@@ -79,9 +79,10 @@ public class ConsoleManager : MonoBehaviour
 
     public void Update()
     {
-        // isActiveAndEnabled stops Return from submitting while the terminal window is hidden. An
-        // empty line is ignored, so pressing Return with nothing typed adds no history.
-        if(Input.GetKeyDown(KeyCode.Return) && currentCursor.isActiveAndEnabled)
+        // isActiveAndEnabled stops Return from submitting while the terminal window is hidden, and
+        // readOnly while a reply is still being printed under the line just submitted. An empty
+        // line is ignored, so pressing Return with nothing typed adds no history.
+        if(Input.GetKeyDown(KeyCode.Return) && currentCursor.isActiveAndEnabled && !currentCursor.readOnly)
         {
             if (currentCursor.text != "")
             {

@@ -83,7 +83,8 @@ public class CultistCamp : MonoBehaviour
 
         lookPos = target.position + target.forward;
 
-        animator.SetInteger("State", 0);
+        // 1 walks; 0, set on arrival, stands.
+        animator.SetInteger("State", 1);
         animator.applyRootMotion = false;
 
         navTarget = target.position;

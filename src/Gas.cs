@@ -18,11 +18,12 @@ public class Gas : MonoBehaviour
 
     /// <summary>
     /// Pouring works only while the can is held as the current item and no conversation or pause is
-    /// active. The click is also ignored while the interaction dot is shown.
+    /// active; a pour under way still ends when the button is let go. The click is also ignored
+    /// while the interaction dot is shown.
     /// </summary>
     void Update()
     {
-        if (GameManager.instance.itemPickUp.inHandGas && !GameManager.instance.isConversing && !GameManager.instance.isPaused && GameManager.instance.itemPickUp.currentItem == this.gameObject)
+        if (GameManager.instance.itemPickUp.inHandGas && (isdown || !GameManager.instance.isConversing && !GameManager.instance.isPaused) && GameManager.instance.itemPickUp.currentItem == this.gameObject)
         {
             if (Input.GetMouseButtonDown(0) && !isdown && !GameManager.instance.uIManager.interactableObjectUI.dot.enabled)
             {

@@ -1402,7 +1402,7 @@ public class ItemPickUp : MonoBehaviour
 		// flashlight both held, the first G press throws the item and the next throws the
 		// flashlight. A filled bucket or a spray that cannot be thrown does not return, so that
 		// same press throws the flashlight. Active binoculars do return, so the flashlight stays.
-		if(inHandFlashlight && GameManager.instance.inputHandler.gDown)
+		if(inHandFlashlight && !GameManager.instance.isPaused && GameManager.instance.inputHandler.gDown)
 		{
 			flashLightItem.transform.parent = null;
 							

@@ -257,14 +257,14 @@ public class PictureMode: MonoBehaviour
     /// </summary>
     private void TakeScreenshot(bool photo)
     {
-        // This creates screenshotDirectory relative to the working directory, but the file itself
-        // goes to persistentDataPath.
+        // The file goes into screenshotDirectory, relative to the working directory, which is
+        // created first.
         if (!Directory.Exists(screenshotDirectory))
         {
             Directory.CreateDirectory(screenshotDirectory);
         }
 
-        string filename = Application.persistentDataPath + "/screenshot" + ssNumber.ToString() + ".png";
+        string filename = screenshotDirectory + "/screenshot" + ssNumber.ToString() + ".png";
         ssNumber++;
 
         StartCoroutine(CaptureScreenAndSave(filename, photo));

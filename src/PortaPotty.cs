@@ -192,8 +192,9 @@ public class PortaPotty : MonoBehaviour
 
     /// <summary>
     /// Opening takes effect at once: outside ambience, opaque door, and the player is no longer
-    /// hidden. Closing only hides the player if they are still inside after the 0.2 s steps, and it
-    /// checks twice so that someone entering late is still picked up.
+    /// hidden. Closing only muffles and hides the player if they are still inside after the 0.2 s
+    /// steps and the door did shut, and it checks twice so that someone entering late is still
+    /// picked up.
     /// </summary>
     public IEnumerator waitRelease(bool closing)
     {
@@ -213,7 +214,7 @@ public class PortaPotty : MonoBehaviour
             playerHiddenInside = false;
         }
         yield return new WaitForSeconds(0.2f);
-        if (closing == true && isPlayerInside == true)
+        if (closing == true && isPlayerInside == true && opened == false)
         {
             GameManager.instance.audioMixer.SetFloat("Ambience", watchtowerManager.ambienceLevelInside);
         }

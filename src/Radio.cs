@@ -101,6 +101,11 @@ public class Radio : MonoBehaviour
     {
         Debug.Log("Play");
         audioSource.volume = volumeAtStart;
+        // A clip not yet started plays now, so Update does not take it for ended and skip it.
+        if (!audioSource.isPlaying)
+        {
+            audioSource.Play();
+        }
         isStopped = false;
         audioSourceRadioMute.Play();
         if (affectRadioRend == true)

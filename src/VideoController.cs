@@ -28,7 +28,7 @@ public class VideoController : MonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		if(videoOpen == true && videoSilderValueChanging == false)
+		if(videoOpen == true && videoSilderValueChanging == false && videoPlayer.frameCount > 0)
 		{
 			// Playback is shown as a fraction from 0 to 1. For example, frame 300 of 1200 gives
 			// 0.25.
@@ -42,14 +42,19 @@ public class VideoController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Playback tracking is paused for one frame while playback resumes, so Update does not write a
-	/// stale frame into the slider mid-change.
+	/// A value the player chose seeks there; the value Update writes from playback matches the
+	/// current frame and seeks nowhere. Playback tracking is paused for one frame while playback
+	/// resumes, so Update does not write a stale frame into the slider mid-change.
 	/// </summary>
 	IEnumerator VideoValueChangedWaitForFullLoad()
 	{
 		videoOpen = false;
 		float Value = videoSlider.value;
 		float FrameCount = videoPlayer.frameCount;
+		if (Value != (float)videoPlayer.frame / videoPlayer.frameCount)
+		{
+			videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(Value * FrameCount), (int)FrameCount - 1);
+		}
 		videoSlider.value = (float)videoPlayer.frame / videoPlayer.frameCount;
 		if(!videoPlayer.isPlaying)
         {
@@ -68,9 +73,9 @@ public class VideoController : MonoBehaviour
 	public void VideoSliderUp() // slider mouse click up
 	{
 		// The slider fraction maps back to a frame number and is rounded up. For example, 0.25 of
-		// 1201 frames is 300.25, which seeks to frame 301.
+		// 1201 frames is 300.25, which seeks to frame 301; the slider's end seeks to the last frame.
 		float NewFrame = (float)videoSlider.value * videoPlayer.frameCount;
-		videoPlayer.frame = Mathf.CeilToInt(NewFrame);
+		videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(NewFrame), (int)videoPlayer.frameCount - 1);
 		videoPlayer.Play();
 		videoSilderValueChanging = false;
 		print("slider up");

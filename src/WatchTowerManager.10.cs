@@ -114,7 +114,7 @@ public partial class WatchTowerManager : MonoBehaviour
             }
             // localEulerAngles.y lies in 0 to 360, so this is a fixed arc; a yaw of exactly 0 does
             // not count.
-            if (GameManager.instance.firstPersonController.transform.localEulerAngles.y > 0 && GameManager.instance.firstPersonController.transform.localEulerAngles.y < 70)
+            else if (GameManager.instance.firstPersonController.transform.localEulerAngles.y > 0 && GameManager.instance.firstPersonController.transform.localEulerAngles.y < 70)
             {
                 GameManager.instance.watchTowerManager.cultist.StartWalking();
                 done = true;
@@ -242,7 +242,7 @@ public partial class WatchTowerManager : MonoBehaviour
         tubeLight.SetActive(true);
         tubeLightMaterial.EnableKeyword("_EMISSION");
         lightSwitchBox.DisableKeyword("_EMISSION");
-        lampMaterial2.SetFloat("_Brightness", 0);
+        lampMaterial2.SetFloat("_Brightness", 3.23f);
         lamp.SetActive(true);
         lampMaterial.EnableKeyword("_EMISSION");
         bedSideLamp.EnableKeyword("_EMISSION");
@@ -266,7 +266,7 @@ public partial class WatchTowerManager : MonoBehaviour
         tubeLight.SetActive(true);
         tubeLightMaterial.EnableKeyword("_EMISSION");
         lightSwitchBox.DisableKeyword("_EMISSION");
-        lampMaterial2.SetFloat("_Brightness", 0);
+        lampMaterial2.SetFloat("_Brightness", 3.23f);
         lamp.SetActive(true);
         lampMaterial.EnableKeyword("_EMISSION");
         bedSideLamp.EnableKeyword("_EMISSION");

@@ -194,7 +194,7 @@ public partial class WatchTowerManager : MonoBehaviour
 
         GameManager.instance.uIManager.controlsText.text = F2FLocalizedText.GetLocalizedText("ep4_controls", "Sip");
 
-        lightSwitch.transform.DOLocalRotate(new Vector3(0f, lightSwitchOnY, 0f), 0.3f);
+        lightSwitch.transform.DOLocalRotate(new Vector3(0f, lightSwitchOffY, 0f), 0.3f);
 
         otherTower.material = otherTowerOn;
 

@@ -348,6 +348,7 @@ public partial class WatchTowerManager : MonoBehaviour
         // only here.
         windInsideVolume = 0.2f;
         windOutsideVolume = 1f;
+        windTowerAS.volume = windInsideVolume;
 
         wind.WindSpeed = 120f;
         wind.Turbulence = 1f;

@@ -65,7 +65,7 @@ public partial class WatchTowerManager : MonoBehaviour
                                                 }
                                             }
 
-                                            else if (hit.collider.gameObject == lightSwitchShedCollider)
+                                            else if (hit.collider.gameObject == lightSwitchShedCollider && hit.distance < 1.8f)
                                             {
 
                                                 // The shed switch does nothing at all without the

@@ -30,6 +30,7 @@ namespace Tests
             game.Do("wait 2", "option 1", "wait 1.5");
             Assert.True(game.Printed("[audio] scaryVoilin: scaryVoilin"));
             Assert.True(Game.One<CultistCamp>().navMeshAgent.hasPath);
+            Assert.Equal(1, Game.One<CultistCamp>().GetComponent<Animator>().GetInteger("State"));
             game.Do("wait 3.5");
             Assert.Equal("Seq 4 Intro", game.Scene);
             Assert.Equal(4, PlayerPrefs.GetInt("StartSeq"));

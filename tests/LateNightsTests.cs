@@ -90,7 +90,9 @@ namespace Tests
             game.Do("click RadioSet", "wait 5");
             Assert.True(game.Printed("[line] Connor: Did you run that update yet? Over."));
             game.Do("click Computer", "wait 3", "click PasswordField", "type ironbark11", "key Return", "wait 12", "call ComputerManager.OpenTerminalWindow", "wait 0.5",
-                "type UPDATE", "key Return", "wait 1", "type 4346084", "key Return", "wait 8", "type 5487", "key Return", "wait 15");
+                "type UPDATE", "key Return", "wait 1", "type 4346084", "key Return", "key Return", "wait 8", "type 5487", "key Return", "wait 15");
+            // Return again while the package is looked up submits nothing.
+            Assert.False(game.Printed("[text] commandNotRecognised(Clone): Console_commandNotRecognised"));
             Assert.True(Tower.seq7PowerOut);
             Assert.True(Tower.seq7UpdateDone);
             Assert.False(Tower.isGeneratorOn);
@@ -184,6 +186,24 @@ namespace Tests
             game.Do("mic 0.8", "wait 1");
             Assert.True(Tower.seq8TriggerJumpScare);
             game.Do("wait 16");
+            Assert.Equal("Main Menu", game.Scene);
+        }
+
+        [Fact]
+        public void Eighth_night_seen_in_the_open_potty_the_door_will_not_shut_on_him()
+        {
+            using var game = EighthNightUnderTheBed();
+            game.Do(IntoTheChase);
+            game.Do("move PottyDoor", "click PottyDoor", "wait 1", "move PottySeat");
+            // He comes down past the potty and sees the player.
+            for (int i = 0; i < 120 && !Tower.seq8JumpscareHaunting; i++) game.Do("wait 0.25");
+            Assert.True(Tower.seq8JumpscareHaunting);
+            // The refused door leaves the hunt's silence, not the muffled inside of a shut potty.
+            game.Do("click PottyDoor", "wait 0.5");
+            GameManager.instance.audioMixer.GetFloat("Ambience", out float ambience);
+            Assert.Equal(-80f, ambience);
+            Assert.False(Tower.portaPotty.playerHiddenInside);
+            game.Do("wait 14");
             Assert.Equal("Main Menu", game.Scene);
         }
 

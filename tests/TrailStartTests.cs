@@ -42,7 +42,13 @@ namespace Tests
             Assert.True(Trail.guardHouseDoorOpen);
             game.Do("wait 32");
             Assert.True(game.Printed("[audio] keysAS: keysAS"));
-            game.Do("wait 20");
+            // The stranger sits where he stops, short of the window's waypoint, and turns to face along it.
+            game.Do("wait 4");
+            var stranger = Trail.badGuy.transform;
+            Assert.InRange(Vector3.Distance(stranger.position, Trail.badGuy.WindowWaypoint.position), 1.4f, 1.5f);
+            var along = Trail.badGuy.WindowWaypoint.position + Trail.badGuy.WindowWaypoint.forward - stranger.position;
+            Assert.True(Vector3.Angle(stranger.forward, new Vector3(along.x, 0, along.z)) < 2);
+            game.Do("wait 16");
             Assert.Equal(90f, Ranger.gate.localEulerAngles.y, 1);
             Assert.True(GameManager.instance.itemPickUp.inHandFlashlight);
             Assert.True(Trail.flashLightRecieved);

@@ -68,6 +68,10 @@ namespace Tests
             Assert.False(Tower.towerSunBlinds[0].isOpen);
             game.Do("move TowerDoor", "click TowerDoor", "wait 1.5");
             Assert.True(Tower.isDoorOpen);
+            // Inside, the music radio, turned on, starts with its first song.
+            game.Do("hold W 1", "move TowerRadio", "click TowerRadio");
+            Assert.False(Tower.radio.isStopped);
+            Assert.Equal(0, Tower.radio.currentClip);
         }
 
         [Fact]
@@ -146,6 +150,9 @@ namespace Tests
             Assert.InRange(Pc.videoSlider.value, 0.4f, 0.6f);
             game.Do("call ComputerManager.PlayVideo", "wait 6");
             Assert.True(game.Printed("[achievement] TOPOFTHEMORNIN"));
+            // A desktop video's slider, set by the player, seeks its video there.
+            game.Do("call ComputerManager.OpenVideoWindowPlant", "wait 1", "call VideoSliderPlant.value 0.5");
+            Assert.InRange(Game.Named("VideoPlayerPlant").GetComponent<UnityEngine.Video.VideoPlayer>().frame, 150, 152);
         }
 
         [Fact]

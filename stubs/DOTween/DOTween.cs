@@ -167,6 +167,7 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
+        public static int DOKill(this Component c, bool complete = false) => DOTween.Kill(c, complete);
         public static Tweener DOColor(this Graphic g, Color end, float d) =>
             DOTween.To(g, () => g.color, v => g.color = v, end, d, Color.Lerp);
         public static Tweener DOFade(this Graphic g, float end, float d) =>

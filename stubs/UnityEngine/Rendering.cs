@@ -15,6 +15,7 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int x, int y) { }
         public void ReadPixels(Rect source, int x, int y, bool recalculateMipMaps) { }
         public void Apply() { }
+        public bool Reinitialize(int w, int h) { width = w; height = h; return true; }
         public byte[] EncodeToPNG() => Png.Blank(width, height);
     }
 
