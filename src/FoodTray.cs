@@ -277,6 +277,9 @@ public class FoodTray : MonoBehaviour
 
             GameManager.instance.dinerManager.activeBooth.fovZoom.enabled = true;
 
+            // The Hover loop is stopped too, along with this coroutine.
+            StopAllCoroutines();
+
             yield break;
         }
 

@@ -44,6 +44,8 @@ public class FovZoom : MonoBehaviour
 
         if (disableFov)
         {
+            // A release while blocked still counts, so the view eases back once unblocked.
+            dontZoom = GameManager.instance.inputHandler.mouseRightClick;
             return;
         }
 

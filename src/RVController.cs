@@ -499,6 +499,12 @@ public class RVController : MonoBehaviour
 				
 				rvState = RVState.DrivingRV;
 
+				if(getUpTextOn)
+				{
+					getUpTextOn = false;
+					GameManager.instance.uIManager.controlsText.text = "";
+				}
+
 
 				if(((frontLeft.rpm + frontRight.rpm)/2 < 150 ) && !rvAccelerateAudioSource.isPlaying && !justPressedAcc)
 				{
@@ -614,7 +620,7 @@ public class RVController : MonoBehaviour
 			}
 			else
 			{
-				currentVelocity = maxVelocity;
+				currentVelocity = maxVelocity * GameManager.instance.inputHandler.verticalInput;
 				currentVelocity -= accelerateValue * Time.fixedDeltaTime;
 			}
 		}
@@ -641,7 +647,7 @@ public class RVController : MonoBehaviour
 		// 6 and a roll of -18 degrees.
 		float side = GameManager.instance.inputHandler.horizontalInput * Mathf.Abs(currentVelocity) * 3f;
 		
-		Quaternion targetRotation = Quaternion.Euler(60.272f, steeringHandle.localRotation.y, side * -3f);
+		Quaternion targetRotation = Quaternion.Euler(60.272f, steeringHandle.localEulerAngles.y, side * -3f);
 
 		// A lerp factor of 6 × fixedDeltaTime eases the wheel toward its target instead of
 		// snapping.

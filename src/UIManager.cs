@@ -671,12 +671,12 @@ public class UIManager : MonoBehaviour {
             GameManager.instance.rVController.TurnOffLights();
         }
 
-        // Snaps to opaque before revealing. The wait after it is only 0.5 s, so the image is
-        // switched off and inTransition cleared halfway through the 1 s reveal tween.
+        // Snaps to opaque before revealing. The image is switched off and inTransition cleared once
+        // the 1 s reveal tween is done.
         transitionImage.color = new Color(transitionImage.color.r, transitionImage.color.g, transitionImage.color.b, 1f);
         transitionImage.DOColor(new Color(transitionImage.color.r, transitionImage.color.g, transitionImage.color.b, 0f), 1f);
 
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(1f);
 
         transitionImage.gameObject.SetActive(false);
         inTransition = false;

@@ -221,6 +221,9 @@ public class Waitress : MonoBehaviour
                         {
                             puttingFoodDown = true;
                             StartCoroutine(PutDownFood());
+                            // She waits while she serves, so no walk set each frame undoes her
+                            // serving pose; PutDownFood moves her on.
+                            state = State.Waiting;
                         }
                         FaceTarget(GameManager.instance.dinerManager.activeBooth.waitressHere.transform.position);
                     }

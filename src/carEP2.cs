@@ -462,11 +462,11 @@ public class carEP2 : MonoBehaviour
         float steerVisual = horizontalInput * Mathf.Abs(currentMotorForce) * 3f;
 
         // Steer car
-        Quaternion turnOffset = Quaternion.Euler(transform.up * turnAmount * Time.fixedDeltaTime );
+        Quaternion turnOffset = Quaternion.Euler(Vector3.up * turnAmount * Time.fixedDeltaTime );
         carRB.MoveRotation(carRB.rotation * turnOffset);
 
         // Steer wheel
-        Quaternion newRotationWheel = Quaternion.Euler(steeringHandle.localRotation.x, steeringHandle.localRotation.y, steerVisual * -3);
+        Quaternion newRotationWheel = Quaternion.Euler(steeringHandle.localEulerAngles.x, steeringHandle.localEulerAngles.y, steerVisual * -3);
         steeringHandle.localRotation = Quaternion.Lerp(steeringHandle.localRotation, newRotationWheel, 6f * Time.fixedDeltaTime);
     }
 
@@ -520,7 +520,7 @@ public class carEP2 : MonoBehaviour
     void HandleSpeedPointer()
     {
         // The needle rests at -96.5 degrees and swings one degree further for each unit of speed.
-        Quaternion newRotationSpeedPointer = Quaternion.Euler(speedPointer.localRotation.x, speedPointer.localRotation.y, -96.5f - speed);
+        Quaternion newRotationSpeedPointer = Quaternion.Euler(speedPointer.localEulerAngles.x, speedPointer.localEulerAngles.y, -96.5f - speed);
         speedPointer.localRotation = Quaternion.Lerp(speedPointer.localRotation, newRotationSpeedPointer, 2f * Time.fixedDeltaTime);
     }
 

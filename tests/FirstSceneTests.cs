@@ -187,7 +187,10 @@ namespace Tests
         [Fact]
         public void Food_comes_once_peed_and_eating_everything_brings_the_bill()
         {
-            using var game = Served(AtDiner());
+            using var game = Peed(Ordered(AtDiner())).Do("move BoothSeat", "click BoothSeat", "wait 6");
+            // Setting the food down, she holds her serving pose.
+            Assert.Equal(1, Waitress.GetComponent<Animator>().GetInteger("State"));
+            game.Do("wait 5");
             Assert.True(Diner.playerLockedToSeat);
             Assert.True(Tray.orderTray.activeSelf && Tray.burger.activeSelf && Tray.soda.activeSelf);
             Assert.False(Tray.sandwich.activeSelf);
