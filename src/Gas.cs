@@ -23,7 +23,7 @@ public class Gas : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (GameManager.instance.itemPickUp.inHandGas && (isdown || !GameManager.instance.isConversing && !GameManager.instance.isPaused) && GameManager.instance.itemPickUp.currentItem == this.gameObject)
+        if (GameManager.instance.itemPickUp.inHandGas && (isdown || (!GameManager.instance.isConversing && !GameManager.instance.isPaused)) && GameManager.instance.itemPickUp.currentItem == this.gameObject)
         {
             if (Input.GetMouseButtonDown(0) && !isdown && !GameManager.instance.uIManager.interactableObjectUI.dot.enabled)
             {

@@ -53,7 +53,7 @@ public class VideoController : MonoBehaviour
 		float FrameCount = videoPlayer.frameCount;
 		if (Value != (float)videoPlayer.frame / videoPlayer.frameCount)
 		{
-			videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(Value * FrameCount), (int)FrameCount - 1);
+			videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(Value * FrameCount), Mathf.Max(0, (int)FrameCount - 1));
 		}
 		videoSlider.value = (float)videoPlayer.frame / videoPlayer.frameCount;
 		if(!videoPlayer.isPlaying)
@@ -73,9 +73,10 @@ public class VideoController : MonoBehaviour
 	public void VideoSliderUp() // slider mouse click up
 	{
 		// The slider fraction maps back to a frame number and is rounded up. For example, 0.25 of
-		// 1201 frames is 300.25, which seeks to frame 301; the slider's end seeks to the last frame.
+		// 1201 frames is 300.25, which seeks to frame 301; the slider's end seeks to the last frame,
+		// and a clip not yet prepared (no frames) to frame 0.
 		float NewFrame = (float)videoSlider.value * videoPlayer.frameCount;
-		videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(NewFrame), (int)videoPlayer.frameCount - 1);
+		videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(NewFrame), Mathf.Max(0, (int)videoPlayer.frameCount - 1));
 		videoPlayer.Play();
 		videoSilderValueChanging = false;
 		print("slider up");
