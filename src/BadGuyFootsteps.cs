@@ -23,7 +23,7 @@ public class BadGuyFootsteps : MonoBehaviour
     public IEnumerator _Footsteps()
     {
 
-        float randomTime = (float)UnityEngine.Random.Range(0.5f, 1.5f);
+        float randomTime = UnityEngine.Random.Range(0.5f, 1.5f);
         yield return new WaitForSeconds(randomTime);
         // Integer Range excludes its upper bound, keeping the index inside the array.
         int stepType = Random.Range(0, grassFootsteps.Length);

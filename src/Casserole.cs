@@ -147,7 +147,7 @@ public class Casserole : MonoBehaviour
         // Only stages 0 to 7 can be bitten; a bite from 7 moves to 8, which has no object shown.
         if (finishedInt <= 7)
         {
-            StartCoroutine(rb());
+            StartCoroutine(EatBite());
         }
     }
     /// <summary>
@@ -168,7 +168,7 @@ public class Casserole : MonoBehaviour
         isCold = true;
     }
 
-    IEnumerator rb()
+    IEnumerator EatBite()
     {
         GameManager.instance.uIManager.controlsText.text = "";
         // Set before the wait so further Eat calls during the five-second bite return early.

@@ -174,7 +174,7 @@ public class ComputerManager : MonoBehaviour
     public Image stopVideoButton;
     public Sprite stopClicked;
     public Sprite stopNotClicked;
-    IEnumerator rf()
+    IEnumerator SyncSliderAndPlay()
     {
         videoOpen = false;
         // Sets the slider from the current frame first, then keeps videoOpen false until the end
@@ -288,7 +288,7 @@ public class ComputerManager : MonoBehaviour
     }
     public void VideoValueChanged()
     {
-        StartCoroutine(rf());
+        StartCoroutine(SyncSliderAndPlay());
 
     }
     public void VideoSliderDown()
@@ -302,7 +302,7 @@ public class ComputerManager : MonoBehaviour
         // Turns the slider fraction back into a frame, e.g. 0.5 of 300 frames gives frame 150.
         // CeilToInt rounds a partial frame up; the slider's end seeks to the last frame, and a clip
         // not yet prepared (no frames) to frame 0.
-        float calculatedVal = (float)videoSlider.value * (float)videoPlayer.frameCount;
+        float calculatedVal = videoSlider.value * videoPlayer.frameCount;
         videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(calculatedVal), Mathf.Max(0, (int)videoPlayer.frameCount - 1));
         videoPlayer.Play();
         videoSilderValueChanging = false;

@@ -118,7 +118,7 @@ public class ConsoleManager : MonoBehaviour
             // Locking the line just submitted turns it into history. Every branch below does the
             // same before adding the reply.
             currentCursor.readOnly = true;
-            GameObject availableObj = Instantiate(availablePrefab) as GameObject;
+            GameObject availableObj = Instantiate(availablePrefab);
             availableObj.transform.parent = contentParent.transform;
             availableObj.transform.localScale = Vector3.one;
             // Z is forced to 0 after reparenting so the new line sits flat in the canvas plane.
@@ -126,7 +126,7 @@ public class ConsoleManager : MonoBehaviour
             availableObj.transform.localPosition = new Vector3(availableObj.transform.localPosition.x, availableObj.transform.localPosition.y, 0);
             addedGameObjects.Add(availableObj);
             availableObj.SetActive(true);
-            GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+            GameObject currentCursorObj = Instantiate(currentCursorPrefab);
             currentCursorObj.transform.parent = contentParent.transform;
             currentCursorObj.transform.localScale = Vector3.one;
             currentCursorObj.transform.localPosition = new Vector3(currentCursorObj.transform.localPosition.x, currentCursorObj.transform.localPosition.y, 0);
@@ -144,13 +144,13 @@ public class ConsoleManager : MonoBehaviour
             if (GameManager.instance.watchTowerManager.seq != WatchTowerManager.Seq.Seq7)
             {
                 currentCursor.readOnly = true;
-                GameObject noUpdateObj = Instantiate(noUpdatePrefab) as GameObject;
+                GameObject noUpdateObj = Instantiate(noUpdatePrefab);
                 noUpdateObj.transform.parent = contentParent.transform;
                 noUpdateObj.transform.localScale = Vector3.one;
                 noUpdateObj.transform.localPosition = new Vector3(noUpdateObj.transform.localPosition.x, noUpdateObj.transform.localPosition.y, 0);
                 addedGameObjects.Add(noUpdateObj);
                 noUpdateObj.SetActive(true);
-                GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+                GameObject currentCursorObj = Instantiate(currentCursorPrefab);
                 currentCursorObj.transform.parent = contentParent.transform;
                 currentCursorObj.transform.localScale = Vector3.one;
                 addedGameObjects.Add(currentCursorObj);
@@ -174,13 +174,13 @@ public class ConsoleManager : MonoBehaviour
             if (hasUpdated)
             {
                 currentCursor.readOnly = true;
-                GameObject noUpdateObj = Instantiate(packageAfterupdatePrefab) as GameObject;
+                GameObject noUpdateObj = Instantiate(packageAfterupdatePrefab);
                 noUpdateObj.transform.parent = contentParent.transform;
                 noUpdateObj.transform.localScale = Vector3.one;
                 noUpdateObj.transform.localPosition = new Vector3(noUpdateObj.transform.localPosition.x, noUpdateObj.transform.localPosition.y, 0);
                 addedGameObjects.Add(noUpdateObj);
                 noUpdateObj.SetActive(true);
-                GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+                GameObject currentCursorObj = Instantiate(currentCursorPrefab);
                 currentCursorObj.transform.parent = contentParent.transform;
                 currentCursorObj.transform.localScale = Vector3.one;
                 addedGameObjects.Add(currentCursorObj);
@@ -192,13 +192,13 @@ public class ConsoleManager : MonoBehaviour
             else
             {
                 currentCursor.readOnly = true;
-                GameObject noUpdateObj = Instantiate(packageBeforeupdatePrefab) as GameObject;
+                GameObject noUpdateObj = Instantiate(packageBeforeupdatePrefab);
                 noUpdateObj.transform.parent = contentParent.transform;
                 noUpdateObj.transform.localScale = Vector3.one;
                 noUpdateObj.transform.localPosition = new Vector3(noUpdateObj.transform.localPosition.x, noUpdateObj.transform.localPosition.y, 0);
                 addedGameObjects.Add(noUpdateObj);
                 noUpdateObj.SetActive(true);
-                GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+                GameObject currentCursorObj = Instantiate(currentCursorPrefab);
                 currentCursorObj.transform.parent = contentParent.transform;
                 currentCursorObj.transform.localScale = Vector3.one;
                 addedGameObjects.Add(currentCursorObj);
@@ -215,13 +215,13 @@ public class ConsoleManager : MonoBehaviour
             if (GameManager.instance.watchTowerManager.seq != WatchTowerManager.Seq.Seq7)
             {
                 currentCursor.readOnly = true;
-                GameObject noUpdateObj = Instantiate(noUpdatePrefab) as GameObject;
+                GameObject noUpdateObj = Instantiate(noUpdatePrefab);
                 noUpdateObj.transform.parent = contentParent.transform;
                 noUpdateObj.transform.localScale = Vector3.one;
                 noUpdateObj.transform.localPosition = new Vector3(noUpdateObj.transform.localPosition.x, noUpdateObj.transform.localPosition.y, 0);
                 addedGameObjects.Add(noUpdateObj);
                 noUpdateObj.SetActive(true);
-                GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+                GameObject currentCursorObj = Instantiate(currentCursorPrefab);
                 currentCursorObj.transform.parent = contentParent.transform;
                 currentCursorObj.transform.localScale = Vector3.one;
                 addedGameObjects.Add(currentCursorObj);
@@ -235,13 +235,13 @@ public class ConsoleManager : MonoBehaviour
             else
             {
                 currentCursor.readOnly = true;
-                GameObject enterCodeObj = Instantiate(enterCodePrefab) as GameObject;
+                GameObject enterCodeObj = Instantiate(enterCodePrefab);
                 enterCodeObj.transform.parent = contentParent.transform;
                 enterCodeObj.transform.localScale = Vector3.one;
                 enterCodeObj.transform.localPosition = new Vector3(enterCodeObj.transform.localPosition.x, enterCodeObj.transform.localPosition.y, 0);
                 addedGameObjects.Add(enterCodeObj);
                 enterCodeObj.SetActive(true);
-                GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+                GameObject currentCursorObj = Instantiate(currentCursorPrefab);
                 currentCursorObj.transform.parent = contentParent.transform;
                 currentCursorObj.transform.localScale = Vector3.one;
                 addedGameObjects.Add(currentCursorObj);
@@ -275,13 +275,13 @@ public class ConsoleManager : MonoBehaviour
             else
             {
                 currentCursor.readOnly = true;
-                GameObject noUpdateObj = Instantiate(invalidCodePrefab) as GameObject;
+                GameObject noUpdateObj = Instantiate(invalidCodePrefab);
                 noUpdateObj.transform.parent = contentParent.transform;
                 noUpdateObj.transform.localScale = Vector3.one;
                 noUpdateObj.transform.localPosition = new Vector3(noUpdateObj.transform.localPosition.x, noUpdateObj.transform.localPosition.y, 0);
                 addedGameObjects.Add(noUpdateObj);
                 noUpdateObj.SetActive(true);
-                GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+                GameObject currentCursorObj = Instantiate(currentCursorPrefab);
                 currentCursorObj.transform.parent = contentParent.transform;
                 currentCursorObj.transform.localScale = Vector3.one;
                 addedGameObjects.Add(currentCursorObj);
@@ -305,13 +305,13 @@ public class ConsoleManager : MonoBehaviour
             else
             {
                 currentCursor.readOnly = true;
-                GameObject noUpdateObj = Instantiate(lineNotAvailablePrefab) as GameObject;
+                GameObject noUpdateObj = Instantiate(lineNotAvailablePrefab);
                 noUpdateObj.transform.parent = contentParent.transform;
                 noUpdateObj.transform.localScale = Vector3.one;
                 noUpdateObj.transform.localPosition = new Vector3(noUpdateObj.transform.localPosition.x, noUpdateObj.transform.localPosition.y, 0);
                 addedGameObjects.Add(noUpdateObj);
                 noUpdateObj.SetActive(true);
-                GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+                GameObject currentCursorObj = Instantiate(currentCursorPrefab);
                 currentCursorObj.transform.parent = contentParent.transform;
                 currentCursorObj.transform.localScale = Vector3.one;
                 addedGameObjects.Add(currentCursorObj);
@@ -326,7 +326,7 @@ public class ConsoleManager : MonoBehaviour
         else
         {
             currentCursor.readOnly = true;
-            GameObject commandNotRecognisedObj = Instantiate(commandNotRecognisedPrefab) as GameObject;
+            GameObject commandNotRecognisedObj = Instantiate(commandNotRecognisedPrefab);
             commandNotRecognisedObj.transform.parent = contentParent.transform;
             commandNotRecognisedObj.transform.localScale = Vector3.one;
             commandNotRecognisedObj.transform.localPosition = new Vector3(commandNotRecognisedObj.transform.localPosition.x, commandNotRecognisedObj.transform.localPosition.y, 0);
@@ -334,7 +334,7 @@ public class ConsoleManager : MonoBehaviour
             commandNotRecognisedObj.SetActive(true);
             // Calling SetActive twice has no further effect.
             commandNotRecognisedObj.SetActive(true);
-            GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+            GameObject currentCursorObj = Instantiate(currentCursorPrefab);
             currentCursorObj.transform.parent = contentParent.transform;
             currentCursorObj.transform.localScale = Vector3.one;
             addedGameObjects.Add(currentCursorObj);
@@ -358,7 +358,7 @@ public class ConsoleManager : MonoBehaviour
     IEnumerator CheckingUpdates()
     {
         currentCursor.readOnly = true;
-        GameObject packageFoundObj = Instantiate(updates3Prefab) as GameObject;
+        GameObject packageFoundObj = Instantiate(updates3Prefab);
         packageFoundObj.transform.parent = contentParent.transform;
         packageFoundObj.transform.localScale = Vector3.one;
         packageFoundObj.transform.localPosition = new Vector3(packageFoundObj.transform.localPosition.x, packageFoundObj.transform.localPosition.y, 0);
@@ -372,7 +372,7 @@ public class ConsoleManager : MonoBehaviour
         packageFoundText.text = "3 Updates found in total, filtering . .";
         yield return new WaitForSeconds(0.5f);
         packageFoundText.text = "3 Updates found in total, filtering . . .";
-        GameObject serviceableObj = Instantiate(updates123Prefab) as GameObject;
+        GameObject serviceableObj = Instantiate(updates123Prefab);
         serviceableObj.transform.parent = contentParent.transform;
         serviceableObj.transform.localScale = Vector3.one;
         serviceableObj.transform.localPosition = new Vector3(serviceableObj.transform.localPosition.x, serviceableObj.transform.localPosition.y, 0);
@@ -380,14 +380,14 @@ public class ConsoleManager : MonoBehaviour
         serviceableObj.SetActive(true);
         ResetScrollbar();
         yield return new WaitForSeconds(0.5f);
-        GameObject busyObj = Instantiate(packageVersionPrefab) as GameObject;
+        GameObject busyObj = Instantiate(packageVersionPrefab);
         busyObj.transform.parent = contentParent.transform;
         busyObj.transform.localScale = Vector3.one;
         busyObj.transform.localPosition = new Vector3(busyObj.transform.localPosition.x, busyObj.transform.localPosition.y, 0);
         addedGameObjects.Add(busyObj);
         busyObj.SetActive(true);
         ResetScrollbar();
-        GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+        GameObject currentCursorObj = Instantiate(currentCursorPrefab);
         currentCursorObj.transform.parent = contentParent.transform;
         currentCursorObj.transform.localScale = Vector3.one;
         addedGameObjects.Add(currentCursorObj);
@@ -404,7 +404,7 @@ public class ConsoleManager : MonoBehaviour
     IEnumerator PackageFound()
     {
         currentCursor.readOnly = true;
-        GameObject packageFoundObj = Instantiate(packageFoundPrefab) as GameObject;
+        GameObject packageFoundObj = Instantiate(packageFoundPrefab);
         packageFoundObj.transform.parent = contentParent.transform;
         packageFoundObj.transform.localScale = Vector3.one;
         packageFoundObj.transform.localPosition = new Vector3(packageFoundObj.transform.localPosition.x, packageFoundObj.transform.localPosition.y, 0);
@@ -417,7 +417,7 @@ public class ConsoleManager : MonoBehaviour
         packageFoundText.text = "Package found, Looking for serviceable lines ..";
         yield return new WaitForSeconds(0.5f);
         packageFoundText.text = "Package found, Looking for serviceable lines ...";
-        GameObject serviceableObj = Instantiate(serviceablePrefab) as GameObject;
+        GameObject serviceableObj = Instantiate(serviceablePrefab);
         serviceableObj.transform.parent = contentParent.transform;
         serviceableObj.transform.localScale = Vector3.one;
         serviceableObj.transform.localPosition = new Vector3(serviceableObj.transform.localPosition.x, serviceableObj.transform.localPosition.y, 0);
@@ -425,7 +425,7 @@ public class ConsoleManager : MonoBehaviour
         serviceableObj.SetActive(true);
         ResetScrollbar();
         yield return new WaitForSeconds(0.5f);
-        GameObject busyObj = Instantiate(busyPrefab) as GameObject;
+        GameObject busyObj = Instantiate(busyPrefab);
         busyObj.transform.parent = contentParent.transform;
         busyObj.transform.localScale = Vector3.one;
         busyObj.transform.localPosition = new Vector3(busyObj.transform.localPosition.x, busyObj.transform.localPosition.y, 0);
@@ -433,14 +433,14 @@ public class ConsoleManager : MonoBehaviour
         busyObj.SetActive(true);
         ResetScrollbar();
         yield return new WaitForSeconds(0.5f);
-        GameObject enterActiveLineObj = Instantiate(enterActiveLinePrefab) as GameObject;
+        GameObject enterActiveLineObj = Instantiate(enterActiveLinePrefab);
         enterActiveLineObj.transform.parent = contentParent.transform;
         enterActiveLineObj.transform.localScale = Vector3.one;
         enterActiveLineObj.transform.localPosition = new Vector3(enterActiveLineObj.transform.localPosition.x, enterActiveLineObj.transform.localPosition.y, 0);
         addedGameObjects.Add(enterActiveLineObj);
         enterActiveLineObj.SetActive(true);
         ResetScrollbar();
-        GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+        GameObject currentCursorObj = Instantiate(currentCursorPrefab);
         currentCursorObj.transform.parent = contentParent.transform;
         currentCursorObj.transform.localScale = Vector3.one;
         addedGameObjects.Add(currentCursorObj);
@@ -460,7 +460,7 @@ public class ConsoleManager : MonoBehaviour
     IEnumerator Updating()
     {
         currentCursor.readOnly = true;
-        GameObject updatedObj = Instantiate(updated10Prefab) as GameObject;
+        GameObject updatedObj = Instantiate(updated10Prefab);
         updatedObj.transform.parent = contentParent.transform;
         updatedObj.transform.localScale = Vector3.one;
         updatedObj.transform.localPosition = new Vector3(updatedObj.transform.localPosition.x, updatedObj.transform.localPosition.y, 0);
@@ -468,7 +468,7 @@ public class ConsoleManager : MonoBehaviour
         updatedObj.SetActive(true);
         ResetScrollbar();
         yield return new WaitForSeconds(0.5f);
-        GameObject updatedObj2 = Instantiate(updated30Prefab) as GameObject;
+        GameObject updatedObj2 = Instantiate(updated30Prefab);
         updatedObj2.transform.parent = contentParent.transform;
         updatedObj2.transform.localScale = Vector3.one;
         updatedObj2.transform.localPosition = new Vector3(updatedObj2.transform.localPosition.x, updatedObj2.transform.localPosition.y, 0);
@@ -476,7 +476,7 @@ public class ConsoleManager : MonoBehaviour
         updatedObj2.SetActive(true);
         ResetScrollbar();
         yield return new WaitForSeconds(0.5f);
-        GameObject updatedObj3 = Instantiate(updated50Prefab) as GameObject;
+        GameObject updatedObj3 = Instantiate(updated50Prefab);
         updatedObj3.transform.parent = contentParent.transform;
         updatedObj3.transform.localScale = Vector3.one;
         updatedObj3.transform.localPosition = new Vector3(updatedObj3.transform.localPosition.x, updatedObj3.transform.localPosition.y, 0);
@@ -487,7 +487,7 @@ public class ConsoleManager : MonoBehaviour
         // as well.
         StartCoroutine(GameManager.instance.uIManager.computerManager.UpdateSystem());
         yield return new WaitForSeconds(0.5f);
-        GameObject updatedObj4 = Instantiate(updated100Prefab) as GameObject;
+        GameObject updatedObj4 = Instantiate(updated100Prefab);
         updatedObj4.transform.parent = contentParent.transform;
         updatedObj4.transform.localScale = Vector3.one;
         updatedObj4.transform.localPosition = new Vector3(updatedObj4.transform.localPosition.x, updatedObj4.transform.localPosition.y, 0);
@@ -495,13 +495,13 @@ public class ConsoleManager : MonoBehaviour
         updatedObj4.SetActive(true);
         ResetScrollbar();
         yield return new WaitForSeconds(0.5f);
-        GameObject updateDoneObj = Instantiate(updateDonePrefab) as GameObject;
+        GameObject updateDoneObj = Instantiate(updateDonePrefab);
         updateDoneObj.transform.parent = contentParent.transform;
         updateDoneObj.transform.localScale = Vector3.one;
         updateDoneObj.transform.localPosition = new Vector3(updateDoneObj.transform.localPosition.x, updateDoneObj.transform.localPosition.y, 0);
         addedGameObjects.Add(updateDoneObj);
         updateDoneObj.SetActive(true);
-        GameObject currentCursorObj = Instantiate(currentCursorPrefab) as GameObject;
+        GameObject currentCursorObj = Instantiate(currentCursorPrefab);
         currentCursorObj.transform.parent = contentParent.transform;
         currentCursorObj.transform.localScale = Vector3.one;
         addedGameObjects.Add(currentCursorObj);
@@ -523,14 +523,14 @@ public class ConsoleManager : MonoBehaviour
     }
     public void ResetScrollbar()
     {
-        StartCoroutine(sq());
+        StartCoroutine(ScrollToBottom());
     }
 
     /// <summary>
     /// Waits 0.1 s so layout can rebuild before the scroll is set. A value of 0 is the bottom for a
     /// bottom-to-top scrollbar, which is where new lines appear.
     /// </summary>
-    IEnumerator sq()
+    IEnumerator ScrollToBottom()
     {
         yield return new WaitForSeconds(0.1f);
         scrollB.value = 0f;

@@ -7,10 +7,10 @@ public class ParticleCollisionChecker : MonoBehaviour
 {
     private void OnParticleCollision(GameObject other)
     {
-        Collider other2 = other.GetComponent<Collider>();
+        Collider otherCollider = other.GetComponent<Collider>();
 
         // Trigger colliders are skipped, so only solid hits count.
-        if (other2 != null && !other2.isTrigger)
+        if (otherCollider != null && !otherCollider.isTrigger)
         {
             Debug.Log(other.gameObject.name);
 

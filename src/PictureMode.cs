@@ -181,7 +181,7 @@ public class PictureMode: MonoBehaviour
                     {
                         // The cast to int truncates, so once FastFilter is near 1 a small lerp
                         // step gives the same int and it stays where it is.
-                        movieFilter.FastFilter = (int)Mathf.Lerp((float)movieFilter.FastFilter, 1f, Time.deltaTime * 4f);
+                        movieFilter.FastFilter = (int)Mathf.Lerp(movieFilter.FastFilter, 1f, Time.deltaTime * 4f);
 
                     }
                 }

@@ -75,7 +75,7 @@ public class VideoController : MonoBehaviour
 		// The slider fraction maps back to a frame number and is rounded up. For example, 0.25 of
 		// 1201 frames is 300.25, which seeks to frame 301; the slider's end seeks to the last frame,
 		// and a clip not yet prepared (no frames) to frame 0.
-		float NewFrame = (float)videoSlider.value * videoPlayer.frameCount;
+		float NewFrame = videoSlider.value * videoPlayer.frameCount;
 		videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(NewFrame), Mathf.Max(0, (int)videoPlayer.frameCount - 1));
 		videoPlayer.Play();
 		videoSilderValueChanging = false;

@@ -221,7 +221,7 @@ public partial class WatchTowerManager : MonoBehaviour
         }
         else
         {
-            StartCoroutine(ars());
+            StartCoroutine(OvenLockedSubs());
         }
 
     }

@@ -229,8 +229,8 @@ public partial class WatchTowerManager : MonoBehaviour
 		// A point counts as on screen only if it lies in front of the camera (z > 0) and strictly
 		// inside the 0 to 1 viewport range on both axes. For example, (0.5, 0.5, 3) is on screen,
 		// while (0.5, 0.5, -3) is behind the camera.
-		Vector3 vector = GameManager.instance.fpCamera.WorldToViewportPoint(cultist.viewPoint.position);
-		seq5cultistOnScreen = (vector.z > 0f && vector.x > 0f && vector.x < 1f && vector.y > 0f && vector.y < 1f);
+		Vector3 cultistViewport = GameManager.instance.fpCamera.WorldToViewportPoint(cultist.viewPoint.position);
+		seq5cultistOnScreen = (cultistViewport.z > 0f && cultistViewport.x > 0f && cultistViewport.x < 1f && cultistViewport.y > 0f && cultistViewport.y < 1f);
 		// The flag is cleared before the hunt call, so each arming of the look trigger fires at
 		// most one jumpscare. Areas A and F are excluded here; F is handled by the downstairs
 		// trigger below.
@@ -271,9 +271,9 @@ public partial class WatchTowerManager : MonoBehaviour
 			// moment it appears in the bed camera's view.
 			if (cultistFlashlight.activeSelf)
 			{
-				Vector3 vector2 = playerInBedSeq5Camera.WorldToViewportPoint(cultist.flashLightViewPoint.position);
-				bool flag = vector2.z > 0f && vector2.x > 0f && vector2.x < 1f && vector2.y > 0f && vector2.y < 1f;
-				if (flag)
+				Vector3 flashlightViewport = playerInBedSeq5Camera.WorldToViewportPoint(cultist.flashLightViewPoint.position);
+				bool flashlightOnScreen = flashlightViewport.z > 0f && flashlightViewport.x > 0f && flashlightViewport.x < 1f && flashlightViewport.y > 0f && flashlightViewport.y < 1f;
+				if (flashlightOnScreen)
 				{
 					cultistFlashlightOffAS.Play();
 					cultistFlashlight.SetActive(false);
@@ -345,8 +345,8 @@ public partial class WatchTowerManager : MonoBehaviour
 		}
 		if (state == State.OutsideDownstairs)
 		{
-			Vector3 vector = GameManager.instance.fpCamera.WorldToViewportPoint(badGuySeq6.viewPoint.position);
-			seq6BadGuyOnScreen = (vector.z > 0f && vector.x > 0f && vector.x < 1f && vector.y > 0f && vector.y < 1f);
+			Vector3 badGuyViewport = GameManager.instance.fpCamera.WorldToViewportPoint(badGuySeq6.viewPoint.position);
+			seq6BadGuyOnScreen = (badGuyViewport.z > 0f && badGuyViewport.x > 0f && badGuyViewport.x < 1f && badGuyViewport.y > 0f && badGuyViewport.y < 1f);
 			// The jumpscare fires once, and only after the bad guy has appeared and the player is
 			// standing in the conversation trigger.
 			if (seq6BadGuyOnScreen && !seq6BadGuyJumpscareDone && seq6BadGuyAppeared && seq6PlayerInConvoTrigger)
@@ -454,11 +454,11 @@ public partial class WatchTowerManager : MonoBehaviour
 		{
 			if (!seq8CultSeen)
 			{
-				Vector3 vector = GameManager.instance.fpCamera.WorldToViewportPoint(cultViewpoint.position);
-				bool flag = vector.z > 0f && vector.x > 0f && vector.x < 1f && vector.y > 0f && vector.y < 1f;
+				Vector3 cultViewport = GameManager.instance.fpCamera.WorldToViewportPoint(cultViewpoint.position);
+				bool cultOnScreen = cultViewport.z > 0f && cultViewport.x > 0f && cultViewport.x < 1f && cultViewport.y > 0f && cultViewport.y < 1f;
 				// Seeing the cult needs the binoculars zoomed past a field of view of 12 with the
 				// viewpoint on screen. It fires once.
-				if (bino.binocularsActive && GameManager.instance.fpCamera.fieldOfView < 12f && flag)
+				if (bino.binocularsActive && GameManager.instance.fpCamera.fieldOfView < 12f && cultOnScreen)
 				{
 					seq8CultSeen = true;
 					StartCoroutine(Seq8CultSeen());
@@ -484,26 +484,26 @@ public partial class WatchTowerManager : MonoBehaviour
 		{
 			// The aim point sits 0.8 units up and 0.2 units back along world Z from the cultist.
 			// Blending at deltaTime × 10 per frame turns the camera toward it smoothly.
-			Vector3 vector2 = cultistSeq8.transform.position + (Vector3.up * 0.8f - Vector3.forward * 0.2f) - GameManager.instance.fpCamera.transform.position;
-			GameManager.instance.fpCamera.transform.rotation = Quaternion.Lerp(GameManager.instance.fpCamera.transform.rotation, Quaternion.LookRotation(vector2), Time.deltaTime * 10f);
+			Vector3 toCultist = cultistSeq8.transform.position + (Vector3.up * 0.8f - Vector3.forward * 0.2f) - GameManager.instance.fpCamera.transform.position;
+			GameManager.instance.fpCamera.transform.rotation = Quaternion.Lerp(GameManager.instance.fpCamera.transform.rotation, Quaternion.LookRotation(toCultist), Time.deltaTime * 10f);
 		}
 		if (seq8LookAtCultistDone && !seq8TriggerJumpScare)
 		{
-			Vector3 vector3 = GameManager.instance.fpCamera.WorldToViewportPoint(cultistSeq8.transform.position + Vector3.up * 1.4f);
+			Vector3 cultistViewport = GameManager.instance.fpCamera.WorldToViewportPoint(cultistSeq8.transform.position + Vector3.up * 1.4f);
 			Debug.DrawLine(cultistSeq8.transform.position, cultistSeq8.transform.position + Vector3.up * 1.4f, Color.red);
-			bool flag2 = vector3.z > 0f && vector3.x > 0f && vector3.x < 1f && vector3.y > 0f && vector3.y < 1f;
+			bool cultistOnScreen = cultistViewport.z > 0f && cultistViewport.x > 0f && cultistViewport.x < 1f && cultistViewport.y > 0f && cultistViewport.y < 1f;
 			if ((state == State.OutsideUpstairs || state == State.OutsideDownstairs) && !portaPotty.playerHiddenInside)
 			{
 				// On any area other than F, a sighting or an active chase triggers only when the
 				// player's area enum matches the cultist's. This depends on Seq8Area and
 				// CultistSeq8.Area sharing the same underlying values.
-				if ((cultistSeq8.area == CultistSeq8.Area.A || cultistSeq8.area == CultistSeq8.Area.B || cultistSeq8.area == CultistSeq8.Area.C || cultistSeq8.area == CultistSeq8.Area.D || cultistSeq8.area == CultistSeq8.Area.E || cultistSeq8.area == CultistSeq8.Area.G || cultistSeq8.area == CultistSeq8.Area.H || cultistSeq8.area == CultistSeq8.Area.I || cultistSeq8.area == CultistSeq8.Area.J || cultistSeq8.area == CultistSeq8.Area.K) && (flag2 || seq8JumpscareChasing) && area == (Seq8Area)cultistSeq8.area)
+				if ((cultistSeq8.area == CultistSeq8.Area.A || cultistSeq8.area == CultistSeq8.Area.B || cultistSeq8.area == CultistSeq8.Area.C || cultistSeq8.area == CultistSeq8.Area.D || cultistSeq8.area == CultistSeq8.Area.E || cultistSeq8.area == CultistSeq8.Area.G || cultistSeq8.area == CultistSeq8.Area.H || cultistSeq8.area == CultistSeq8.Area.I || cultistSeq8.area == CultistSeq8.Area.J || cultistSeq8.area == CultistSeq8.Area.K) && (cultistOnScreen || seq8JumpscareChasing) && area == (Seq8Area)cultistSeq8.area)
 				{
 					Seq8JumpscareInitialize();
 				}
 				// These pairs of neighbouring areas also count as caught across the boundary, and
 				// F against D needs no line of sight at all.
-				if (cultistSeq8.area == CultistSeq8.Area.E && area == Seq8Area.D && (flag2 || seq8JumpscareChasing))
+				if (cultistSeq8.area == CultistSeq8.Area.E && area == Seq8Area.D && (cultistOnScreen || seq8JumpscareChasing))
 				{
 					Seq8JumpscareInitialize();
 				}
@@ -541,11 +541,11 @@ public partial class WatchTowerManager : MonoBehaviour
 			}
 			else if (state == State.Inside)
 			{
-				if (isDoorOpen && flag2 && cultistSeq8.area == CultistSeq8.Area.D)
+				if (isDoorOpen && cultistOnScreen && cultistSeq8.area == CultistSeq8.Area.D)
 				{
 					Seq8JumpscareInitialize();
 				}
-				else if (flag2 && cultistSeq8.area == CultistSeq8.Area.F)
+				else if (cultistOnScreen && cultistSeq8.area == CultistSeq8.Area.F)
 				{
 					Seq8JumpscareInitialize();
 				}
@@ -628,8 +628,8 @@ public partial class WatchTowerManager : MonoBehaviour
 		if (GameManager.instance.isDead && state == State.UnderBed)
 		{
 			movingCamUnderBed.enabled = false;
-			Vector3 vector4 = underBedJumpscareViewPoint.transform.position - movingCamUnderBed.transform.parent.position;
-			movingCamUnderBed.transform.parent.rotation = Quaternion.Lerp(movingCamUnderBed.transform.parent.rotation, Quaternion.LookRotation(vector4), Time.deltaTime * 10f);
+			Vector3 toScareViewPoint = underBedJumpscareViewPoint.transform.position - movingCamUnderBed.transform.parent.position;
+			movingCamUnderBed.transform.parent.rotation = Quaternion.Lerp(movingCamUnderBed.transform.parent.rotation, Quaternion.LookRotation(toScareViewPoint), Time.deltaTime * 10f);
 			movingCamUnderBed.transform.localRotation = Quaternion.Lerp(movingCamUnderBed.transform.localRotation, Quaternion.Euler(-61f, 0f, 0f), Time.deltaTime * 10f);
 		}
 		if (seq8ShiftSubOn && Input.GetKeyDown(KeyCode.LeftShift))

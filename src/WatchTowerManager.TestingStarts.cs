@@ -284,7 +284,7 @@ public partial class WatchTowerManager : MonoBehaviour
         // Float Random.Range includes both ends; the cast truncates, so a roll of 24.9 becomes 24.
         seq8Wind = (int)UnityEngine.Random.Range(GameManager.instance.seq1MinWind, GameManager.instance.seq1MaxWind);
 
-        SetTemperatureAtStart((float)seq8Temp);
+        SetTemperatureAtStart(seq8Temp);
 
         state = State.OutsideUpstairs;
 
@@ -424,7 +424,7 @@ public partial class WatchTowerManager : MonoBehaviour
 
         seq8Wind = (int)UnityEngine.Random.Range(GameManager.instance.seq1MinWind, GameManager.instance.seq1MaxWind);
 
-        SetTemperatureAtStart((float)seq8Temp);
+        SetTemperatureAtStart(seq8Temp);
 
         state = State.OutsideUpstairs;
 
@@ -567,7 +567,7 @@ public partial class WatchTowerManager : MonoBehaviour
 
         seq8Wind = (int)UnityEngine.Random.Range(GameManager.instance.seq1MinWind, GameManager.instance.seq1MaxWind);
 
-        SetTemperatureAtStart((float)seq8Temp);
+        SetTemperatureAtStart(seq8Temp);
 
         state = State.OutsideUpstairs;
 
@@ -726,7 +726,7 @@ public partial class WatchTowerManager : MonoBehaviour
 
         seq8Wind = (int)UnityEngine.Random.Range(GameManager.instance.seq1MinWind, GameManager.instance.seq1MaxWind);
 
-        SetTemperatureAtStart((float)seq8Temp);
+        SetTemperatureAtStart(seq8Temp);
 
         state = State.OutsideDownstairs;
 
@@ -899,7 +899,7 @@ public partial class WatchTowerManager : MonoBehaviour
     /// Shows the oven subtitle, then after the same five seconds it stays on screen, adds the
     /// report reminder only if seq4ReportDone is still false at that point.
     /// </summary>
-    IEnumerator ars()
+    IEnumerator OvenLockedSubs()
     {
         GameManager.instance.subtitle.ShowSubAndClose(F2FLocalizedText.GetLocalizedText("ep4_subs", "CheckingOven"), 5f);
         yield return new WaitForSeconds(5f);
