@@ -11,7 +11,7 @@ namespace Host
 {
     /// <summary>
     /// The scene table: for each scene, the game's root objects it holds, which start inactive,
-    /// and the names, tags, positions and values a job needs. Every other serialized reference
+    /// and the names, tags, positions and values its play needs. Every other serialized reference
     /// gets a blank placeholder when the scene loads. Texts are neutral keys: no game text ships.
     /// </summary>
     public static partial class Scenes

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 39 to 43: the camp, the trail's end, the credits and the scenes' helpers.</summary>
+    /// <summary>The camp, the trail's end, the credits and the scenes' helpers.</summary>
     public class EndingTests
     {
         [Fact]

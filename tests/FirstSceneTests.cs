@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 8 to 17: the RV and the diner in "First Scene".</summary>
+    /// <summary>The RV and the diner in "First Scene".</summary>
     public class FirstSceneTests
     {
         static RVController RV => Game.One<RVController>();

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 35 to 38: the watchtower's last four nights, each started as the game starts it.</summary>
+    /// <summary>The watchtower's last four nights, each started as the game starts it.</summary>
     public class LateNightsTests
     {
         static WatchTowerManager Tower => Game.One<WatchTowerManager>();

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 31 to 34: the watchtower's first four nights, each started as the game starts it.</summary>
+    /// <summary>The watchtower's first four nights, each started as the game starts it.</summary>
     public class NightsTests
     {
         static WatchTowerManager Tower => Game.One<WatchTowerManager>();

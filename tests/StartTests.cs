@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 1 to 7: boot, gamma, the main menu, new game, chapters, language, quit and links.</summary>
+    /// <summary>Boot, gamma, the main menu, new game, chapters, language, quit and links.</summary>
     public class StartTests
     {
         static Vector4 MenuGamma() => Game.One<UIManagerMainMenu>().volume.profile.GetSetting<ColorGrading>().gamma.value;

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 18 to 20: the trail start, its ranger, and on to the watchtower.</summary>
+    /// <summary>The trail start, its ranger, and on to the watchtower.</summary>
     public class TrailStartTests
     {
         static ParkRangerTrailStart Ranger => Game.One<ParkRangerTrailStart>();

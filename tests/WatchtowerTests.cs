@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 21 to 30: what the watchtower always offers, whatever the night.</summary>
+    /// <summary>What the watchtower always offers, whatever the night.</summary>
     public class WatchtowerTests
     {
         static WatchTowerManager Tower => Game.One<WatchTowerManager>();
