@@ -300,10 +300,7 @@ public class ComputerManager : MonoBehaviour
     public void VideoSliderUp()
     {
         // Turns the slider fraction back into a frame, e.g. 0.5 of 300 frames gives frame 150.
-        // CeilToInt rounds a partial frame up; the slider's end seeks to the last frame, and a clip
-        // not yet prepared (no frames) to frame 0.
-        float calculatedVal = videoSlider.value * videoPlayer.frameCount;
-        videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(calculatedVal), Mathf.Max(0, (int)videoPlayer.frameCount - 1));
+        videoPlayer.SeekToFraction(videoSlider.value);
         videoPlayer.Play();
         videoSilderValueChanging = false;
         print("slider up");

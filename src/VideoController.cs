@@ -53,7 +53,7 @@ public class VideoController : MonoBehaviour
 		float FrameCount = videoPlayer.frameCount;
 		if (Value != (float)videoPlayer.frame / videoPlayer.frameCount)
 		{
-			videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(Value * FrameCount), Mathf.Max(0, (int)FrameCount - 1));
+			videoPlayer.SeekToFraction(Value);
 		}
 		videoSlider.value = (float)videoPlayer.frame / videoPlayer.frameCount;
 		if(!videoPlayer.isPlaying)
@@ -72,11 +72,8 @@ public class VideoController : MonoBehaviour
 	}
 	public void VideoSliderUp() // slider mouse click up
 	{
-		// The slider fraction maps back to a frame number and is rounded up. For example, 0.25 of
-		// 1201 frames is 300.25, which seeks to frame 301; the slider's end seeks to the last frame,
-		// and a clip not yet prepared (no frames) to frame 0.
-		float NewFrame = videoSlider.value * videoPlayer.frameCount;
-		videoPlayer.frame = Mathf.Min(Mathf.CeilToInt(NewFrame), Mathf.Max(0, (int)videoPlayer.frameCount - 1));
+		// The slider fraction maps back to a frame number, rounded up.
+		videoPlayer.SeekToFraction(videoSlider.value);
 		videoPlayer.Play();
 		videoSilderValueChanging = false;
 		print("slider up");
